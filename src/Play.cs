@@ -1,0 +1,14 @@
+using UnityEngine;
+
+using Manager;
+
+public class Play : MonoBehaviour
+{
+    /// <summary>
+    /// Exposes the static load call to UI events that need an instance method.
+    /// </summary>
+    public void Cargar()
+    {
+        SceneManager.Cargar();
+    }
+}

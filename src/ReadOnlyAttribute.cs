@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Read only attribute.
+/// </summary>
+public class ReadOnlyAttribute : PropertyAttribute {}
