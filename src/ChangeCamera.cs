@@ -1,5 +1,5 @@
 using UnityEngine;
-using Manager;
+using static Manager;
 
 /// <summary>
 /// Walk-in zone that finishes a camera switch: when the player enters it while armed, control is

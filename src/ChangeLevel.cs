@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Manager;
+using static Manager;
 
 /// <summary>
 /// Walk-in zone used after a level load; it turns the player toward look_point and wakes the game

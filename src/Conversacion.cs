@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using GEMS;
-using GEMS.PrimaryResources;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

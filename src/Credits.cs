@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using Manager;
+using static Manager;
 
 public class Credits : MonoBehaviour{
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Manager;
+using static Manager;
 
 public class Dialog : MonoBehaviour {
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Manager;
+using static Manager;
 using GEMS;
 
 public class Loading : GameEventListener {
@@ -162,7 +162,7 @@ public class Loading : GameEventListener {
                                             Time.timeScale = 1f;
                                             SceneManager.GameAwake();
 
-                                            FindObjectOfType<SceneManager>().gameObject.GetComponent<Menus_FX>().Play(0);
+                                            FindObjectOfType<Manager>().gameObject.GetComponent<Menus_FX>().Play(0);
                                             tutorial = false;
                                         }
                                         yield return null;

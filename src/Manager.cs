@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Experimental.Director;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using GEMS;

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using UnityEngine.UI;
 
-using Manager;
+using static Manager;
 
 public class Map : MonoBehaviour
 {

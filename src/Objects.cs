@@ -4,7 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using GEMS;
-using Manager;
+using static Manager;
 
 /// <summary>
 /// Objetos que pueden ser recogidos

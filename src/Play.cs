@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using Manager;
+using static Manager;
 
 public class Play : MonoBehaviour
 {

@@ -1,4 +1,4 @@
-using Manager;
+using static Manager;
 using UnityEngine;
 
 /// <summary>

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
 
-using Manager;
+using static Manager;
 
 /// <summary>
 /// Handles three profile slots saved under "Profile 1".."Profile 3", plus the selected slot under

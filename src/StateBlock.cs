@@ -5,7 +5,7 @@ using System.Collections;
 
 using GEMS;
 
-using Manager;
+using static Manager;
 
 
 /// <summary>

@@ -1,6 +1,6 @@
 using UnityEngine;
 using GEMS;
-using Manager;
+using static Manager;
 
 ///<summary>  
 /// Clase encargada de cambiar el modelo al ejecutar el estado

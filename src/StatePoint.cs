@@ -1,5 +1,5 @@
 using UnityEngine;
-using Manager;
+using static Manager;
 
 /// <summary>
 /// Marks a view point; changeState turns its own Camera on with 1 and off with any other value.

@@ -1,7 +1,6 @@
 using UnityEngine;
 
-using GEHandler;
-using Manager;
+using static Manager;
 
 
 public class UI_Manager : GEMS.GameEventListener
@@ -69,7 +68,7 @@ public class UI_Manager : GEMS.GameEventListener
 
         // Interaction is stopped before time freezes; timeScale 0 stops scaled-time updates until
         // it is restored elsewhere.
-        StopInteraction.Try.Invoke();
+        GEHandler.StopInteraction.Try.Invoke();
         Time.timeScale = 0;
     }
 
@@ -177,7 +176,7 @@ public class UI_Manager : GEMS.GameEventListener
             Instance.Main_Camera.GetComponent<VignetteAndChromaticAberration>().enabled = true;
             Instance.Black_Background.SetActive(true);
             Instance.Tutorial_Menu.SetActive(true);
-            StopInteraction.Try.Invoke();
+            GEHandler.StopInteraction.Try.Invoke();
             Time.timeScale = 0;
 
             SceneManager.GameSleep();
