@@ -511,6 +511,14 @@ namespace GEMS
             StoreHandlerEvents();
 
             m_Initialized = true;
+
+            // Listeners queued before the events existed are bound now.
+            for (int i = m_PendingRegistrants.Count - 1; i > -1; i--)
+            {
+                object pending = m_PendingRegistrants[i];
+                m_PendingRegistrants.RemoveAt(i);
+                Register(pending);
+            }
         }
 
     }

@@ -47,7 +47,7 @@ namespace GEMS
         /**
          * \brief Function that unregisters the script as a listener.
          */
-        protected virtual void OnDiseable()
+        protected virtual void OnDisable()
         {
             if (GEHandler != null)
             {

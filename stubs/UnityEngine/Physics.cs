@@ -77,14 +77,14 @@ namespace UnityEngine
 
     public static class Physics
     {
-        /// <summary>The nearest enabled, non-trigger box collider of an active object hit by the ray.</summary>
+        /// <summary>The nearest enabled box collider of an active object hit by the ray; triggers count, as queriesHitTriggers is on by default.</summary>
         public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance)
         {
             hit = default(RaycastHit);
             float best = maxDistance;
             foreach (BoxCollider c in Object.FindObjectsOfType<BoxCollider>())
             {
-                if (!c.enabled || c.isTrigger) continue;
+                if (!c.enabled) continue;
                 float d = c.Intersect(ray);
                 if (d < 0 || d > best) continue;
                 best = d;

@@ -1,0 +1,34 @@
+// The host's `look`: what the screen shows, one fact a line.
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+static class Look
+{
+    static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
+
+    public static void Print()
+    {
+        Manager m = Manager.SceneManager;
+        Console.WriteLine("level: " + Application.loadedLevelName);
+        Console.WriteLine("time scale: " + Time.timeScale);
+        AudioSource music = Music_Player.Instance ? Music_Player.Instance.GetComponent<AudioSource>() : null;
+        if (music && music.clip)
+            Console.WriteLine("music: clip " + Music_Player.Instance.audio_clips.IndexOf(music.clip) + " " + music.clip.name + (music.isPlaying ? " playing" : " stopped") + " volume " + music.volume);
+        else Console.WriteLine("music: none");
+        Console.WriteLine("cursor: " + (Cursor.visible ? "visible" : "hidden") + (Cursor.texture ? " " + Cursor.texture.name : string.Empty));
+        if (m)
+        {
+            Console.WriteLine("player: " + (m.Player.activeInHierarchy ? "shown at " + m.Player.transform.position : "hidden"));
+            string[] hud = new[] { m.Inventario, m.Tareas, m.Quick, m.Hint }.Where(g => g.activeInHierarchy).Select(g => g.name).ToArray();
+            Console.WriteLine("hud: " + (hud.Length == 0 ? "hidden" : string.Join(", ", hud)));
+        }
+        string[] menus = UnityEngine.Object.FindObjectsOfType<MenuID>().Select(x => x.name).ToArray();
+        Console.WriteLine("menus: " + (menus.Length == 0 ? "none" : string.Join(", ", menus)));
+        string[] images = UnityEngine.Object.FindObjectsOfType<Image>().Where(i => i.isActiveAndEnabled && i.sprite).Select(i => i.sprite.name).ToArray();
+        if (images.Length > 0) Console.WriteLine("images: " + string.Join(", ", images));
+        foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.isActiveAndEnabled && t.text != string.Empty))
+            Console.WriteLine("text " + Path(t.transform) + ": " + t.text.Replace("\n", " / "));
+    }
+}

@@ -1,0 +1,237 @@
+// The host's scenes, made from the game's real classes with the objects, names, tags and fields
+// its scripts look up, as the Unity scenes hold them. Present holds the persistent objects; the
+// other scenes are registered by name for Application.LoadLevel.
+using System.Collections.Generic;
+using GEMS;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using static Build;
+
+static partial class Scenes
+{
+    public static void Register()
+    {
+        Engine.RegisterScene("Present", Present);
+        Engine.RegisterScene("Menus", Menus);
+    }
+
+    /// <summary>The intro scene: the loading image and every object kept across levels.</summary>
+    static void Present()
+    {
+        GameObject game = Go("Game");
+        game.Add<GameEventHandler>();
+        Manager manager = game.Add<Manager>();
+        UI_Manager ui = game.Add<UI_Manager>();
+        game.Add<AudioSource>();
+        game.Add<Menus_FX>(fx => fx.audios.AddRange(new[] { Clip("Menu_Click", 0.3f), Clip("Menu_Refuse", 0.4f) }));
+        game.Add<EventSystem>();
+
+        // Main camera: follows the active view, renders the menus, carries the image effects.
+        GameObject camera = Go("Main Camera", game.transform, true, "MainCamera");
+        camera.Add<Camera>();
+        camera.Add<AudioListener>();
+        camera.Add<DataCamera>();
+        camera.Add<Blur>(b => b.enabled = false);
+        camera.Add<VignetteAndChromaticAberration>(v => v.enabled = false);
+        camera.Add<Credits>();
+        Extras extras = camera.Add<Extras>();
+        camera.Add<Map>();
+
+        GameObject music = Go("Music_Audio_Player", game.transform);
+        music.Add<AudioSource>();
+        music.Add<Music_Player>(m => m.audio_clips.AddRange(new[] { Clip("Menu_Theme", 120), Clip("Credits_Theme", 90), Clip("Bohio_Ambient", 60), Clip("Campamento_Ambient", 60), Clip("Monte_Ambient", 60), Clip("Pueblo_Ambient", 60) }));
+
+        Go("Loading", game.transform).Add<Loading>();
+        Player(game.transform, manager);
+
+        GameObject canvas = Ui("Canvas", game.transform);
+        canvas.Add<Canvas>();
+        manager.imagenCarga = Ui("Loading_Image", canvas.transform);
+        manager.imagenCarga.Add<Image>(i => i.sprite = new Sprite("Present_Loading"));
+        manager.Normal_Cursor_Texture = new Texture2D("Normal_Cursor");
+        manager.Over_Cursor_Texture = new Texture2D("Over_Cursor");
+        manager.outLineMaterial = new Material("Outline");
+        manager.Full_Main_Camera = camera;
+        Cinematics(game.transform, canvas.transform);
+        Hud(canvas.transform, manager);
+
+        ui.Main_Camera = camera;
+        ui.Black_Background = Ui("Black_Background", canvas.transform, false);
+        ui.Black_Background.Add<Image>();
+        ui.Pause_Menu = Menu(canvas.transform, "Pause_Menu", 0);
+        ui.Options_Menu = Menu(canvas.transform, "Options_Menu", 1);
+        ui.Credits_Menu = Menu(canvas.transform, "Credits_Menu", 6);
+        ui.Pause_Confirmation_Dialog = Menu(canvas.transform, "Pause_Confirmation_Dialog", 7);
+        ui.Map_Menu = Menu(canvas.transform, "Map_Menu", 8);
+        ui.Tutorial_Menu = Menu(canvas.transform, "Tutorial_Menu", 14);
+        Label(ui.Tutorial_Menu.transform, "Tutorial_Text", "Haz clic en el suelo para caminar. Esc cierra.", "Click the ground to walk. Esc closes.");
+        GameObject roll = Ui("Roll", ui.Credits_Menu.transform);
+        roll.Animate(Credits(20f));
+        Label(roll.transform, "Credits_Text", "Creditos", "Credits");
+        ExtrasPages(ui.Options_Menu.transform, extras);
+        camera.Add<Sound>(s => { s.dialogos = Volume(ui.Options_Menu.transform, "Dialog_Slider"); s.musica = Volume(ui.Options_Menu.transform, "Music_Slider"); s.fx = Volume(ui.Options_Menu.transform, "Fx_Slider"); });
+        MapPlaces(ui.Map_Menu.transform, manager);
+    }
+
+    static void Player(Transform parent, Manager manager)
+    {
+        GameObject player = Go("Player", parent, true, "Character");
+        player.transform.position = new Vector3(0, 0, 20f);
+        player.Add<BoxCollider>(b => { b.center = new Vector3(0, 1, 0); b.size = new Vector3(0.6f, 2, 0.6f); });
+        player.Add<NavMeshAgent>(a => a.stoppingDistance = 0.1f);
+        player.Animate(Build.Player());
+        player.Add<AudioSource>();
+        player.Add<Player_Movement>(p => p.step_audio_clip = Clip("Step", 0.4f));
+        player.Add<Player_Take>();
+        manager.Player = player;
+        manager.posGlobePlayer = Go("Globe_Pos", player.transform).transform;
+        manager.posGlobePlayer.localPosition = new Vector3(0.5f, 2.2f, 0);
+        manager.posGlobePlayerLeft = Go("Globe_Pos_Left", player.transform).transform;
+        manager.posGlobePlayerLeft.localPosition = new Vector3(-0.8f, 1.6f, 0);
+        manager.posGlobePlayerRigth = Go("Globe_Pos_Right", player.transform).transform;
+        manager.posGlobePlayerRigth.localPosition = new Vector3(0.8f, 1.6f, 0);
+    }
+
+    /// <summary>The movie player: the video image, the subtitles and the three movies in the order Bohio, Campamento, Menus.</summary>
+    static void Cinematics(Transform parent, Transform canvas)
+    {
+        GameObject cinematics = Go("Cinematics", parent);
+        cinematics.Add<AudioSource>();
+        CinematicsControl control = cinematics.Add<CinematicsControl>();
+        Ui("Video", cinematics.transform).Add<RawImage>();
+        GameObject subtitles = Ui("Subtitles", cinematics.transform);
+        subtitles.Add<VerticalLayoutGroup>();
+        control.texUISubtitle = Text(subtitles.transform, "Subtitle", string.Empty);
+        foreach (string movie in new[] { "Bohio", "Campamento", "Menus" })
+            control.cinematicsScenes.Add(new MovieTexture("Cinematica_" + movie, 12f, Clip("Cinematica_" + movie + "_Audio", 12f)));
+    }
+
+    /// <summary>What the player sees in play: inventory, tasks, hint, interaction menu, balloons and the save notice.</summary>
+    static void Hud(Transform canvas, Manager manager)
+    {
+        manager.Inventario = Ui("Inventory", canvas);
+        GameObject inv = Ui("Menu", manager.Inventario.transform, true, "inventario");
+        inv.Animate(Panel());
+        inv.Add<CheckOutMenu>();
+        InvScript bag = inv.Add<InvScript>(b => b.dipx = 10);
+        GameObject label = Ui("Item_Label", canvas, false);
+        label.Add<Image>();
+        bag.slots = Ui("Slots", inv.transform);
+        for (int i = 0; i < 5; i++)
+        {
+            GameObject slot = Ui("Slot" + (i + 1), bag.slots.transform);
+            slot.transform.localPosition = new Vector3(400 + 90 * i, 60, 0);
+            ((RectTransform)slot.transform).sizeDelta = new Vector2(80, 80);
+            slot.Add<Image>();
+            Ui("Item_Label_Pos", slot.transform).transform.localPosition = new Vector3(0, 60, 0);
+            slot.Add<SlotScript>(s => { s.id = i; s.Item_Label = label; });
+            bag.listSlots.Add(slot);
+        }
+        Button(inv.transform, "Left", bag, "Left");
+        Button(inv.transform, "Right", bag, "Right");
+        Ui("Inventory_Button", manager.Inventario.transform).Add<InventoryButton>();
+        bag.DragIconInv = Ui("DragIcon", canvas, false);
+        bag.DragIconInv.Add<Image>();
+
+        manager.Tareas = Ui("Tasks", canvas);
+        GameObject tasks = Ui("Menu", manager.Tareas.transform);
+        tasks.Animate(Panel());
+        tasks.Add<CheckOutMenu>();
+        MissionScript missions = tasks.Add<MissionScript>();
+        Ui("Big_Pen", tasks.transform).Add<Image>();
+        for (int i = 0; i < 7; i++)
+        {
+            Text row = Text(tasks.transform, "Task" + (i + 1), string.Empty);
+            GameObject delete = Ui("Delete", row.transform, false);
+            Ui("Pen", delete.transform).Animate(Pen());
+            Ui("Strike", delete.transform).Animate(Strike());
+            missions.missions.Add(row);
+        }
+
+        manager.Quick = Ui("Quick", canvas);
+        manager.Quick.Add<Image>();
+        manager.Hint = Ui("Hint", canvas);
+        manager.Hint.Add<Text>();
+
+        manager.MenuInteraccion = Ui("MenuInteraccion", canvas, false);
+        manager.MenuInteraccion.Add<InfoMenuInteraction>();
+        foreach (string action in new[] { "Informacion", "Coger", "Hablar" })
+        {
+            GameObject b = Button(manager.MenuInteraccion.transform, action, null, null).gameObject;
+            b.Add<onMouse>();
+            Ui("ImageActive", b.transform).Add<Image>();
+            Ui("ImageInactive", b.transform, false).Add<Image>();
+        }
+
+        manager.GlobesInformation = Ui("GlobesInformation", canvas, false);
+        foreach (string globe in new[] { "Globe_Right", "Globe_Left", "Globe_Bottom_Right", "Globe_Bottom_Left" })
+        {
+            GameObject g = Ui(globe, manager.GlobesInformation.transform, false);
+            g.Add<Image>();
+            Text(g.transform, "Text", string.Empty);
+            Ui("rigth", g.transform).transform.localPosition = new Vector3(120, 0, 0);
+            Ui("left", g.transform).transform.localPosition = new Vector3(-120, 0, 0);
+            Ui("top", g.transform).transform.localPosition = new Vector3(0, 60, 0);
+        }
+        manager.GlobesInformationBlocks = manager.GlobesInformation;
+
+        manager.NotificationSave = Ui("NotificationSave", canvas);
+        manager.NotificationSave.Add<StartNotificationSave>();
+        GameObject es = Ui("Save_es", manager.NotificationSave.transform, false);
+        es.Animate(Notice());
+        Text(es.transform, "Text", "Partida guardada");
+        GameObject en = Ui("Save_en", manager.NotificationSave.transform, false);
+        en.Animate(Notice());
+        Text(en.transform, "Text", "Game saved");
+    }
+
+    /// <summary>A volume slider from 1 to 11, wired to the Sound script on the main camera.</summary>
+    static Slider Volume(Transform options, string name)
+    {
+        return Ui(name, options).Add<Slider>(s => { s.minValue = 1; s.maxValue = 11; s.wholeNumbers = true; });
+    }
+
+    /// <summary>The extras pages: each page holds one text, paired by index with one image.</summary>
+    static void ExtrasPages(Transform options, Extras extras)
+    {
+        GameObject panel = Menu(options, "Extras_Menu", 10);
+        extras.Extra_Text_List = Ui("Extra_Text_List", panel.transform);
+        extras.Extra_Text_List.Add<ScrollRect>();
+        extras.Extra_Image_List = Ui("Extra_Image_List", panel.transform);
+        for (int i = 1; i <= 3; i++)
+        {
+            GameObject page = Ui("Page" + i, extras.Extra_Text_List.transform, i == 1);
+            Text text = Label(page.transform, "Page" + i + "_Text", "Extra " + i, "Extra " + i);
+            text.gameObject.Add<VerticalLayoutGroup>();
+            Ui("Image" + i, extras.Extra_Image_List.transform, i == 1).Add<Image>(im => im.sprite = new Sprite("Extra_" + i));
+        }
+        extras.Extra_Slider = Ui("Extra_Slider", panel.transform).Add<Slider>();
+        extras.Extra_ScrollBar = Ui("Extra_ScrollBar", panel.transform).Add<Scrollbar>();
+    }
+
+    /// <summary>The map's five places, each a container with its place button and label.</summary>
+    static void MapPlaces(Transform map, Manager manager)
+    {
+        string[][] places = { new[] { "Town", "Pueblo" }, new[] { "Hut", "Bohio" }, new[] { "River", "Monte" }, new[] { "Forest", "Monte" }, new[] { "Camp", "Campamento" } };
+        foreach (string[] place in places)
+        {
+            GameObject container = Ui(place[0] + "_Container", map, false);
+            Button(container.transform, place[0], null, null);
+            Text(container.transform, place[0] + "_Label", place[1]);
+            manager.map_elements.Add(container);
+        }
+    }
+
+    /// <summary>The main menu scene.</summary>
+    static void Menus()
+    {
+        GameObject menuUI = Ui("Menu_UI", null, true, "MenuUI");
+        menuUI.Add<Canvas>();
+        GameObject main = Ui("Main_Menu", menuUI.transform);
+        Label(main.transform, "Title", "Menu principal", "Main menu");
+        Label(Button(main.transform, "Play", main.Add<Play>(), "Cargar").transform, "Text", "Jugar", "Play");
+        Label(Button(main.transform, "Options", UI_Manager.Instance, "ShowOptions").transform, "Text", "Opciones", "Options");
+        Label(Button(main.transform, "Exit", UI_Manager.Instance, "Exit").transform, "Text", "Salir", "Exit");
+    }
+}
