@@ -8,6 +8,13 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
+/// <summary>The host's stand-in for Unity's EventTrigger on pointer click: the scene wires it like a button.</summary>
+class PointerClick : MonoBehaviour, UnityEngine.EventSystems.IPointerClickHandler
+{
+    public UnityEngine.Events.UnityEvent onClick = new UnityEngine.Events.UnityEvent();
+    public void OnPointerClick(UnityEngine.EventSystems.PointerEventData data) { onClick.Invoke(); }
+}
+
 static class Build
 {
     public static GameObject Go(string name, Transform parent = null, bool active = true, string tag = null)

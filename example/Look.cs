@@ -26,7 +26,9 @@ static class Look
         }
         string[] menus = UnityEngine.Object.FindObjectsOfType<MenuID>().Select(x => x.name).ToArray();
         Console.WriteLine("menus: " + (menus.Length == 0 ? "none" : string.Join(", ", menus)));
-        string[] images = UnityEngine.Object.FindObjectsOfType<Image>().Where(i => i.isActiveAndEnabled && i.sprite).Select(i => i.sprite.name).ToArray();
+        foreach (RawImage video in UnityEngine.Object.FindObjectsOfType<RawImage>().Where(r => r.isActiveAndEnabled && r.texture is MovieTexture))
+            Console.WriteLine("video: " + video.texture.name + (((MovieTexture)video.texture).isPlaying ? " playing" : " paused"));
+        string[] images = UnityEngine.Object.FindObjectsOfType<Image>().Where(i => i.isActiveAndEnabled && i.sprite).Select(i => i.sprite.name + (i.GetComponent<FillLoadImage>() ? " filled " + i.fillAmount : string.Empty)).ToArray();
         if (images.Length > 0) Console.WriteLine("images: " + string.Join(", ", images));
         foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.isActiveAndEnabled && t.text != string.Empty))
             Console.WriteLine("text " + Path(t.transform) + ": " + t.text.Replace("\n", " / "));

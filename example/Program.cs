@@ -22,12 +22,15 @@ static class Program
                     break;
                 }
         }
-        Scenes.Register();
+        Stage.Register();
         Engine.BeforeUpdate += Mouse.Update;
         Engine.LoadScene("Present");
         string line;
         while (!Engine.HasQuit && (line = Console.ReadLine()) != null)
-            Run(line.Trim());
+        {
+            try { Run(line.Trim()); }
+            catch (Exception e) { Debug.LogException(e); }
+        }
         return 0;
     }
 

@@ -8,12 +8,14 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static Build;
 
-static partial class Scenes
+static partial class Stage
 {
     public static void Register()
     {
         Engine.RegisterScene("Present", Present);
         Engine.RegisterScene("Menus", Menus);
+        Engine.RegisterScene("Cargando", Cargando);
+        Engine.RegisterScene("Bohio", Bohio);
     }
 
     /// <summary>The intro scene: the loading image and every object kept across levels.</summary>
@@ -103,7 +105,8 @@ static partial class Scenes
         GameObject subtitles = Ui("Subtitles", cinematics.transform);
         subtitles.Add<VerticalLayoutGroup>();
         control.texUISubtitle = Text(subtitles.transform, "Subtitle", string.Empty);
-        foreach (string movie in new[] { "Bohio", "Campamento", "Menus" })
+        control.scenesToLoadCinematics.AddRange(new[] { "Bohio", "Campamento", "Menus" });
+        foreach (string movie in control.scenesToLoadCinematics)
             control.cinematicsScenes.Add(new MovieTexture("Cinematica_" + movie, 12f, Clip("Cinematica_" + movie + "_Audio", 12f)));
     }
 
@@ -139,6 +142,8 @@ static partial class Scenes
         tasks.Animate(Panel());
         tasks.Add<CheckOutMenu>();
         MissionScript missions = tasks.Add<MissionScript>();
+        missions.text_mission_es.AddRange(new[] { "Rescatar a Lino", "Héroe", "Convencer a Albinson de que ayude a Katy a hacer la llave", "Hacer una venda para Katy", "Conseguir los 4 amuletos", "Usar el horno del abuelo", "Conseguir medicamentos", "Buscar el gallo", "Honrar a los ancestros", "Escapar del caldero", "Seducir al mago", "Conseguir los artefactos", "Entregar la llave" });
+        missions.text_mission_en.AddRange(new[] { "Rescue Lino", "Hero", "Convince Albinson to help Katy make the key", "Make a bandage for Katy", "Get the 4 amulets", "Use grandpa's oven", "Get medicine", "Find the rooster", "Honour the ancestors", "Escape the cauldron", "Charm the wizard", "Get the artifacts", "Deliver the key" });
         Ui("Big_Pen", tasks.transform).Add<Image>();
         for (int i = 0; i < 7; i++)
         {
@@ -223,6 +228,40 @@ static partial class Scenes
         }
     }
 
+    /// <summary>
+    /// The profile menu: three slots, each an input field whose first text is the name label and second
+    /// the typed text; a click on a slot selects it, Rename and Erase act on the selected one.
+    /// </summary>
+    static void Profiles(GameObject menuUI, Transform main)
+    {
+        Manager manager = Manager.SceneManager;
+        GameObject menu = Menu(menuUI.transform, "Profile_Menu", 13);
+        Profile profile = menuUI.Add<Profile>(p =>
+        {
+            p.Profile_Menu = menu;
+            p.highlighted_color = new Color(1f, 0.8f, 0.2f);
+            p.menu_fx = manager.GetComponent<Menus_FX>();
+            p.current_profile_text = Text(main, "Current_Profile", string.Empty);
+            p.exist_profile = Menu(menuUI.transform, "Profile_Exists", 11);
+            Label(p.exist_profile.transform, "Text", "Ese perfil ya existe", "That profile already exists");
+        });
+        for (int i = 1; i <= 3; i++)
+        {
+            GameObject slot = Ui("Profile" + i, menu.transform);
+            Label(slot.transform, "Label", "Perfil " + i, "Profile " + i);
+            InputField field = slot.Add<InputField>(f => f.textComponent = Text(slot.transform, "Typed", string.Empty));
+            field.onValueChanged.AddPersistentListener(profile, "CanChangeName");
+            field.onEndEdit.AddPersistentListener(profile, "SetName");
+            slot.Add<PointerClick>().onClick.AddPersistentListener(profile, "Curren_Profile", i);
+            profile.profile_list.Add(slot);
+        }
+        Label(Button(menu.transform, "Rename", profile, "ChangeName").transform, "Text", "Cambiar nombre", "Rename");
+        Label(Button(menu.transform, "Erase", profile, "Erase").transform, "Text", "Borrar", "Erase");
+        Button profiles = Button(main, "Profiles", menu, "SetActive", true);
+        profiles.onClick.AddPersistentListener(manager, "set_Current_Active_Menu", menu);
+        Label(profiles.transform, "Text", "Perfiles", "Profiles");
+    }
+
     /// <summary>The main menu scene.</summary>
     static void Menus()
     {
@@ -232,6 +271,7 @@ static partial class Scenes
         Label(main.transform, "Title", "Menu principal", "Main menu");
         Label(Button(main.transform, "Play", main.Add<Play>(), "Cargar").transform, "Text", "Jugar", "Play");
         Label(Button(main.transform, "Options", UI_Manager.Instance, "ShowOptions").transform, "Text", "Opciones", "Options");
+        Profiles(menuUI, main.transform);
         Label(Button(main.transform, "Exit", UI_Manager.Instance, "Exit").transform, "Text", "Salir", "Exit");
     }
 }

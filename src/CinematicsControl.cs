@@ -41,6 +41,7 @@ public class CinematicsControl : MonoBehaviour
     private float finishTime;
     private float timeCinematics;
     private bool isShowSubtitle = false;
+    private bool paused = false;
 
     // Use this for initialization
     void Start()
@@ -85,17 +86,19 @@ public class CinematicsControl : MonoBehaviour
                 {
                     movie.Pause();
                     audio.Pause();
+                    paused = true;
                 }
                 else
                 {
                     movie.Play();
                     audio.Play();
+                    paused = false;
                 }
             }
 
-            // A movie that is no longer playing is treated as finished: the UI is hidden and
-            // endCinematics is raised.
-            if (movie.isPlaying)
+            // A movie that has stopped, and is not paused, is treated as finished: the UI is hidden
+            // and endCinematics is raised.
+            if (movie.isPlaying || paused)
             {
                 GetComponentsInChildren<RawImage>(true)[0].gameObject.SetActive(true);
                 GetComponentsInChildren<RawImage>(true)[0].enabled = true;
