@@ -62,5 +62,8 @@ static partial class Stage
         GameObject ground = Go("Ground", scene.transform);
         ground.transform.position = new Vector3(0, -0.5f, 20);
         ground.Add<BoxCollider>(b => b.size = new Vector3(20, 1, 20));
+        BohioViews(scene);
+        BohioObjects(scene);
+        BohioEffects(scene);
     }
 }

@@ -16,6 +16,7 @@ static partial class Stage
         Engine.RegisterScene("Menus", Menus);
         Engine.RegisterScene("Cargando", Cargando);
         Engine.RegisterScene("Bohio", Bohio);
+        RegisterLevels();
     }
 
     /// <summary>The intro scene: the loading image and every object kept across levels.</summary>
@@ -74,7 +75,18 @@ static partial class Stage
         ExtrasPages(ui.Options_Menu.transform, extras);
         camera.Add<Sound>(s => { s.dialogos = Volume(ui.Options_Menu.transform, "Dialog_Slider"); s.musica = Volume(ui.Options_Menu.transform, "Music_Slider"); s.fx = Volume(ui.Options_Menu.transform, "Fx_Slider"); });
         MapPlaces(ui.Map_Menu.transform, manager);
+        OptionsMenu(ui, camera, canvas.transform);
+        PresentEffects(game, canvas.transform);
     }
+
+    // Parts of the scenes that each job's file adds (Options.cs, Moving.cs, Objects.cs, Effects.cs ...).
+    static partial void RegisterLevels();
+    static partial void OptionsMenu(UI_Manager ui, GameObject camera, Transform canvas);
+    static partial void PresentEffects(GameObject game, Transform canvas);
+    static partial void MenusOptions(GameObject menuUI, Transform main);
+    static partial void BohioViews(GameObject scene);
+    static partial void BohioObjects(GameObject scene);
+    static partial void BohioEffects(GameObject scene);
 
     static void Player(Transform parent, Manager manager)
     {
@@ -272,6 +284,7 @@ static partial class Stage
         Label(Button(main.transform, "Play", main.Add<Play>(), "Cargar").transform, "Text", "Jugar", "Play");
         Label(Button(main.transform, "Options", UI_Manager.Instance, "ShowOptions").transform, "Text", "Opciones", "Options");
         Profiles(menuUI, main.transform);
+        MenusOptions(menuUI, main.transform);
         Label(Button(main.transform, "Exit", UI_Manager.Instance, "Exit").transform, "Text", "Salir", "Exit");
     }
 }
