@@ -12,6 +12,13 @@ static class Host
         return dir;
     }
 
+    /// <summary>Removes every object an earlier in-process test left, so only the test's own objects run.</summary>
+    public static void Clear()
+    {
+        foreach (UnityEngine.GameObject go in System.Linq.Enumerable.ToList(UnityEngine.Engine.AllObjects()))
+            if (go && go.transform.parent == null) UnityEngine.Object.DestroyImmediate(go);
+    }
+
     public static string Run(string commands, string dataFolder = null)
     {
         string build = AppContext.BaseDirectory.Replace(Path.Combine("tests", "bin"), Path.Combine("example", "bin"));
@@ -20,6 +27,7 @@ static class Host
             RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false
         };
         start.Environment["UNITY_PERSISTENT_DATA_PATH"] = dataFolder ?? NewDataFolder();
+        start.Environment.Remove("UNITY_DATA_PATH");
         using (Process p = Process.Start(start))
         {
             p.ErrorDataReceived += (s, e) => { };
