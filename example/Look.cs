@@ -32,5 +32,11 @@ static class Look
         if (images.Length > 0) Console.WriteLine("images: " + string.Join(", ", images));
         foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.isActiveAndEnabled && t.text != string.Empty))
             Console.WriteLine("text " + Path(t.transform) + ": " + t.text.Replace("\n", " / "));
+        foreach (Light l in UnityEngine.Object.FindObjectsOfType<Light>().Where(l => l.isActiveAndEnabled))
+            Console.WriteLine("light " + Path(l.transform) + ": intensity " + l.intensity.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture));
+        foreach (Renderer r in UnityEngine.Object.FindObjectsOfType<Renderer>().Where(r => r.isActiveAndEnabled && r.sharedMaterial && r.sharedMaterial.mainTextureOffset != Vector2.zero))
+            Console.WriteLine("material " + Path(r.transform) + ": " + r.sharedMaterial.name + " offset " + r.sharedMaterial.mainTextureOffset.ToString("F2"));
+        foreach (TextEffect e in UnityEngine.Object.FindObjectsOfType<TextEffect>().Where(e => e.GetComponent<Text>().color.Equals(e.selected_color)))
+            Console.WriteLine("highlighted: " + Path(e.transform) + (e.GetComponent<Outline>().enabled ? ", outlined" : string.Empty));
     }
 }

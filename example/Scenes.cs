@@ -87,6 +87,7 @@ static partial class Stage
     static partial void BohioViews(GameObject scene);
     static partial void BohioObjects(GameObject scene);
     static partial void BohioEffects(GameObject scene);
+    static partial void MenusEffects(GameObject menuUI);
 
     static void Player(Transform parent, Manager manager)
     {
@@ -286,5 +287,6 @@ static partial class Stage
         Profiles(menuUI, main.transform);
         MenusOptions(menuUI, main.transform);
         Label(Button(main.transform, "Exit", UI_Manager.Instance, "Exit").transform, "Text", "Salir", "Exit");
+        MenusEffects(menuUI);
     }
 }

@@ -19,7 +19,7 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    /// <summary>A call wired in the inspector: a method by name on an object, with a fixed argument or the event's own.</summary>
+    /// <summary>A call wired in the inspector: a method by name on an object (engine members too, such as Behaviour.enabled), with a fixed argument or the event's own.</summary>
     [Serializable]
     internal class PersistentCall
     {
@@ -31,7 +31,7 @@ namespace UnityEngine.Events
         {
             if (!target) return;
             object[] args = arguments.Length > 0 ? arguments : eventArgs;
-            MethodInfo m = Engine.FindMethod(target.GetType(), method, args.Length);
+            MethodInfo m = Engine.FindMethod(target.GetType(), method, args.Length) ?? target.GetType().GetMethod(method, args.Select(a => a?.GetType() ?? typeof(object)).ToArray());
             if (m == null && args.Length > 0) m = Engine.FindMethod(target.GetType(), method, (args = new object[0]).Length);
             if (m == null) { Debug.LogError("Method '" + method + "' not found on " + target); return; }
             m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
