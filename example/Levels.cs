@@ -57,7 +57,7 @@ static partial class Stage
     static void Bohio()
     {
         GameObject scene = Go("Scene");
-        GameObject cameras = Go("Cameras", scene.transform);
+        GameObject cameras = Go("Cameras"); // beside Scene: the credits hide Scene, then find "Cameras/<view>"
         ViewCamera(cameras.transform, "CamaraCuarto", new Vector3(0, 8, 8), new Vector3(0, 0, 20), 2);
         GameObject ground = Go("Ground", scene.transform);
         ground.transform.position = new Vector3(0, -0.5f, 20);

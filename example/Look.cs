@@ -24,12 +24,18 @@ static class Look
             string[] hud = new[] { m.Inventario, m.Tareas, m.Quick, m.Hint }.Where(g => g.activeInHierarchy).Select(g => g.name).ToArray();
             Console.WriteLine("hud: " + (hud.Length == 0 ? "hidden" : string.Join(", ", hud)));
         }
+        if (UI_Manager.Instance && UI_Manager.Instance.Main_Camera.GetComponent<Blur>() is Blur blur) Console.WriteLine("blur: " + (blur.enabled ? "on" : "off"));
+        Console.WriteLine("screen: " + Screen.width + "x" + Screen.height + (Screen.fullScreen ? " fullscreen" : " window") + ", quality " + QualitySettings.GetQualityLevel());
+        foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying && a.clip && a != music))
+            Console.WriteLine("sound: " + a.clip.name + " volume " + a.volume);
         string[] menus = UnityEngine.Object.FindObjectsOfType<MenuID>().Select(x => x.name).ToArray();
         Console.WriteLine("menus: " + (menus.Length == 0 ? "none" : string.Join(", ", menus)));
         foreach (RawImage video in UnityEngine.Object.FindObjectsOfType<RawImage>().Where(r => r.isActiveAndEnabled && r.texture is MovieTexture))
             Console.WriteLine("video: " + video.texture.name + (((MovieTexture)video.texture).isPlaying ? " playing" : " paused"));
         string[] images = UnityEngine.Object.FindObjectsOfType<Image>().Where(i => i.isActiveAndEnabled && i.sprite).Select(i => i.sprite.name + (i.GetComponent<FillLoadImage>() ? " filled " + i.fillAmount : string.Empty)).ToArray();
         if (images.Length > 0) Console.WriteLine("images: " + string.Join(", ", images));
+        foreach (Slider s in UnityEngine.Object.FindObjectsOfType<Slider>().Where(s => s.isActiveAndEnabled)) Console.WriteLine("slider " + Path(s.transform) + ": " + s.value);
+        foreach (Toggle t in UnityEngine.Object.FindObjectsOfType<Toggle>().Where(t => t.isActiveAndEnabled)) Console.WriteLine("toggle " + Path(t.transform) + ": " + (t.isOn ? "on" : "off"));
         foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.isActiveAndEnabled && t.text != string.Empty))
             Console.WriteLine("text " + Path(t.transform) + ": " + t.text.Replace("\n", " / "));
     }

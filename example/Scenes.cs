@@ -72,7 +72,7 @@ static partial class Stage
         GameObject roll = Ui("Roll", ui.Credits_Menu.transform);
         roll.Animate(Credits(20f));
         Label(roll.transform, "Credits_Text", "Creditos", "Credits");
-        ExtrasPages(ui.Options_Menu.transform, extras);
+        ExtrasPages(canvas.transform, extras);
         camera.Add<Sound>(s => { s.dialogos = Volume(ui.Options_Menu.transform, "Dialog_Slider"); s.musica = Volume(ui.Options_Menu.transform, "Music_Slider"); s.fx = Volume(ui.Options_Menu.transform, "Fx_Slider"); });
         MapPlaces(ui.Map_Menu.transform, manager);
         OptionsMenu(ui, camera, canvas.transform);
@@ -210,9 +210,9 @@ static partial class Stage
     }
 
     /// <summary>The extras pages: each page holds one text, paired by index with one image.</summary>
-    static void ExtrasPages(Transform options, Extras extras)
+    static void ExtrasPages(Transform canvas, Extras extras)
     {
-        GameObject panel = Menu(options, "Extras_Menu", 10);
+        GameObject panel = Menu(canvas, "Extras_Menu", 9);
         extras.Extra_Text_List = Ui("Extra_Text_List", panel.transform);
         extras.Extra_Text_List.Add<ScrollRect>();
         extras.Extra_Image_List = Ui("Extra_Image_List", panel.transform);

@@ -111,6 +111,7 @@ public class Profile : MonoBehaviour
         // Remembers the name before editing, so an empty or duplicate entry can restore it.
         old_text = profile_list[current_profile - 1].GetComponentsInChildren<Text>(true)[0].text;
         current_profile_text.text = profile_list[current_profile - 1].GetComponentsInChildren<Text>(true)[0].text;
+        SceneManager.SetProfile(current_profile_text.text, string.Empty);
     }
 
     public void CanChangeName()
@@ -205,7 +206,7 @@ public class Profile : MonoBehaviour
 
     public void Erase()
     {
-        // Always removes the name found in slot 1, whichever slot is selected.
+        // Removes the current profile's save (nameSalva); the name passed is not used.
         SceneManager.RemoveProfile(profile_list[0].GetComponentsInChildren<Text>(true)[0].text);
         profile_list[current_profile - 1].GetComponent<InputField>().text = string.Empty;
         // Turning Multi_Language back on brings the default localized label back on its next
@@ -228,6 +229,7 @@ public class Profile : MonoBehaviour
         }
 
         current_profile_text.text = profile_list[current_profile - 1].GetComponentsInChildren<Text>(true)[0].text;
+        SceneManager.SetProfile(current_profile_text.text, string.Empty);
         profile_list[current_profile - 1].GetComponent<InputField>().Select();
     }
 }
