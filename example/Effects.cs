@@ -36,7 +36,7 @@ static partial class Stage
         face.Add<UV_Texture>(u => { u.ReferenceObject = expression; u.ExpresionsCoord = new[] { Vector2.zero, new Vector2(0.25f, 0), new Vector2(0.5f, 0), new Vector2(0.75f, 0) }; });
 
         // Each extras page sizes its text with its layout group once, then turns it off.
-        foreach (Text page in canvas.Find("Options_Menu/Extras_Menu/Extra_Text_List").GetComponentsInChildren<Text>(true))
+        foreach (Text page in canvas.Find("Extras_Menu/Extra_Text_List").GetComponentsInChildren<Text>(true))
             page.gameObject.Add<TextAutoSize>();
     }
 
