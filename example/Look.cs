@@ -20,7 +20,14 @@ static class Look
         Console.WriteLine("cursor: " + (Cursor.visible ? "visible" : "hidden") + (Cursor.texture ? " " + Cursor.texture.name : string.Empty));
         if (m)
         {
-            Console.WriteLine("player: " + (m.Player.activeInHierarchy ? "shown at " + m.Player.transform.position : "hidden"));
+            Transform p = m.Player.transform;
+            Animator a = p.GetComponent<Animator>();
+            string move = a.runtimeAnimatorController.transitions.Select(t => t.to).FirstOrDefault(a.GetCurrentAnimatorStateInfo(0).IsName);
+            string walk = p.GetComponent<NavMeshAgent>().hasPath ? " speed " + p.GetComponent<NavMeshAgent>().speed : string.Empty;
+            Console.WriteLine("player: " + (p.gameObject.activeInHierarchy ? "shown at " + p.position + " facing " + p.forward + " " + move + walk + (p.GetComponent<AudioSource>().isPlaying ? " steps" : string.Empty) : "hidden"));
+            GameObject view = GameObject.Find(DataCamera.Intance.activePoint);
+            AudioSource ambient = view ? view.GetComponent<AudioSource>() : null;
+            if (view) Console.WriteLine("view: " + view.name + " camera at " + DataCamera.Intance.transform.position + (ambient.isPlaying ? " ambient " + ambient.clip.name : string.Empty));
             string[] hud = new[] { m.Inventario, m.Tareas, m.Quick, m.Hint }.Where(g => g.activeInHierarchy).Select(g => g.name).ToArray();
             Console.WriteLine("hud: " + (hud.Length == 0 ? "hidden" : string.Join(", ", hud)));
         }

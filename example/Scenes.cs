@@ -227,14 +227,14 @@ static partial class Stage
         extras.Extra_ScrollBar = Ui("Extra_ScrollBar", panel.transform).Add<Scrollbar>();
     }
 
-    /// <summary>The map's five places, each a container with its place button and label.</summary>
+    /// <summary>The map's five places, each a container with its label and its button taking the player to a gate of its level.</summary>
     static void MapPlaces(Transform map, Manager manager)
     {
-        string[][] places = { new[] { "Town", "Pueblo" }, new[] { "Hut", "Bohio" }, new[] { "River", "Monte" }, new[] { "Forest", "Monte" }, new[] { "Camp", "Campamento" } };
+        string[][] places = { new[] { "Town", "Pueblo", "Pueblo-Bohio" }, new[] { "Hut", "Bohio", "Monte-Bohio" }, new[] { "River", "Monte", "Monte-Bohio" }, new[] { "Forest", "Monte", "Campamento-Monte" }, new[] { "Camp", "Campamento", "Campamento-Monte" } };
         foreach (string[] place in places)
         {
             GameObject container = Ui(place[0] + "_Container", map, false);
-            Button(container.transform, place[0], null, null);
+            Button(container.transform, place[0], manager.Full_Main_Camera.GetComponent<Map>(), "Teleport", place[2] + " " + place[1]);
             Text(container.transform, place[0] + "_Label", place[1]);
             manager.map_elements.Add(container);
         }

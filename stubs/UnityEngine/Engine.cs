@@ -166,7 +166,7 @@ namespace UnityEngine
 
         // ---- frames ----
 
-        /// <summary>Runs one frame of 1/60 s: Start, FixedUpdate, input, Update, invokes, coroutines, LateUpdate, destroys and loads.</summary>
+        /// <summary>Runs one frame of 1/60 s: Start, FixedUpdate, input, Update, triggers, invokes, coroutines, LateUpdate, destroys and loads.</summary>
         public static void Frame()
         {
             Time.Advance(FrameTime);
@@ -188,6 +188,7 @@ namespace UnityEngine
                 if (b is MonoBehaviour m && m.started) Call(m, "Update");
             }
 
+            Physics.Triggers();
             AfterUpdate?.Invoke();
 
             foreach (MonoBehaviour m in Live<MonoBehaviour>())

@@ -1,5 +1,6 @@
 // Part of a plain stand-in for the Unity engine (not Unity): box colliders, ray casts and the
-// navigation agent, which walks a straight path from its place to its destination.
+// navigation agent, which walks a straight path from its place to its destination, entering triggers.
+using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -92,6 +93,34 @@ namespace UnityEngine
             }
             return hit.collider != null;
         }
+
+        /// <summary>
+        /// After Update (in scaled time): each agent's box that has come to overlap an enabled trigger box sends
+        /// OnTriggerEnter to the scripts of both objects, each given the other's collider.
+        /// </summary>
+        internal static void Triggers()
+        {
+            if (Time.timeScale == 0) return;
+            BoxCollider[] triggers = Object.FindObjectsOfType<BoxCollider>().Where(b => b.enabled && b.isTrigger).ToArray();
+            foreach (NavMeshAgent agent in Object.FindObjectsOfType<NavMeshAgent>())
+            {
+                BoxCollider own = agent.GetComponent<BoxCollider>();
+                if (!own || !own.enabled) continue;
+                Bounds a = own.bounds;
+                List<BoxCollider> now = triggers.Where(t => t != own && Overlap(a, t.bounds)).ToList();
+                foreach (BoxCollider t in now.Except(agent.inside))
+                {
+                    foreach (MonoBehaviour m in t.GetComponents<MonoBehaviour>()) Engine.Call(m, "OnTriggerEnter", own);
+                    foreach (MonoBehaviour m in own.GetComponents<MonoBehaviour>()) Engine.Call(m, "OnTriggerEnter", t);
+                }
+                agent.inside = now;
+            }
+        }
+
+        static bool Overlap(Bounds a, Bounds b)
+        {
+            return a.min.x <= b.max.x && b.min.x <= a.max.x && a.min.y <= b.max.y && b.min.y <= a.max.y && a.min.z <= b.max.z && b.min.z <= a.max.z;
+        }
     }
 
     public enum NavMeshPathStatus { PathComplete, PathPartial, PathInvalid }
@@ -109,6 +138,7 @@ namespace UnityEngine
         public float stoppingDistance;
         NavMeshPath current = new NavMeshPath();
         bool stopped;
+        internal List<BoxCollider> inside = new List<BoxCollider>();
 
         public NavMeshPath path { get { return current; } }
         public bool hasPath { get { return current.corners.Length > 1; } }
