@@ -66,7 +66,7 @@ static partial class Stage
 
         // The river: an object the player can look at, its water scrolling; the current sets its flow by name.
         GameObject river = Go("Rio", scene.transform, true, "Obj");
-        river.transform.position = new Vector3(6, 0, 28);
+        river.transform.position = new Vector3(22, 0, 26);
         river.Add<MeshRenderer>(r => r.sharedMaterial = new Material("Agua"));
         river.Add<BoxCollider>(b => b.size = new Vector3(4, 0.2f, 8));
         river.Add<Objects>(o => { o.nombre = new[] { "Río", "River", "" }; o.Informacion = new[] { "El agua no corre.", "The water is still.", "" }; });

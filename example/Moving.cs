@@ -15,7 +15,7 @@ static partial class Stage
     /// <summary>Bohio's living room (north of the room) and yard (east), their floors, a rug in the room, the doors and the gates.</summary>
     static partial void BohioViews(GameObject scene)
     {
-        Transform cameras = scene.transform.Find("Cameras");
+        Transform cameras = GameObject.Find("Cameras").transform;
         GameObject room = cameras.Find("CamaraCuarto").gameObject;
         GameObject hall = ViewCamera(cameras, "CamaraSala", new Vector3(0, 8, 52), new Vector3(0, 0, 40), 2);
         GameObject yard = ViewCamera(cameras, "CamaraPatio", new Vector3(20, 8, 8), new Vector3(20, 0, 20), 2);
@@ -32,7 +32,7 @@ static partial class Stage
     static void Level(string view, int ambientClip, params string[] gates)
     {
         GameObject scene = Go("Scene");
-        GameObject cam = ViewCamera(Go("Cameras", scene.transform).transform, view, new Vector3(0, 8, 8), new Vector3(0, 0, 20), ambientClip);
+        GameObject cam = ViewCamera(Go("Cameras").transform, view, new Vector3(0, 8, 8), new Vector3(0, 0, 20), ambientClip);
         cam.Add<StatePoint>();
         Floor(scene.transform, "Ground", new Vector3(0, -0.5f, 20), new Vector3(20, 1, 20));
         for (int i = 0; i < gates.Length; i++)

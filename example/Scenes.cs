@@ -66,7 +66,7 @@ static partial class Stage
         ui.Options_Menu = Menu(canvas.transform, "Options_Menu", 1);
         ui.Credits_Menu = Menu(canvas.transform, "Credits_Menu", 6);
         ui.Pause_Confirmation_Dialog = Menu(canvas.transform, "Pause_Confirmation_Dialog", 7);
-        ui.Map_Menu = Menu(canvas.transform, "Map_Menu", 8);
+        ui.Map_Menu = Menu(canvas.transform, "Map Menu", 8);
         ui.Tutorial_Menu = Menu(canvas.transform, "Tutorial_Menu", 14);
         Label(ui.Tutorial_Menu.transform, "Tutorial_Text", "Haz clic en el suelo para caminar. Esc cierra.", "Click the ground to walk. Esc closes.");
         GameObject roll = Ui("Roll", ui.Credits_Menu.transform);

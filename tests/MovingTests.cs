@@ -71,13 +71,14 @@ public class MovingTests
     {
         string[] looks = Looks("wait 6\nclick Play\nwait 3\nkey M\nlook\nclick Hut\nwait 0.5\nlook\nkey M\nclick River\nwait 3\nlook\nkey M\nlook\n", SaveWithPlaces("Hut_Container", "River_Container"));
         Assert.StartsWith("Bohio\ntime scale: 0", looks[1]);
-        Assert.Contains("hud: hidden\nmenus: Map_Menu", looks[1]);
-        Assert.Contains("Map_Menu/River_Container/River_Label: Monte", looks[1]);
+        Assert.Contains("hud: hidden", looks[1]);
+        Assert.Contains("menus: Map Menu", looks[1]);
+        Assert.Contains("Map Menu/River_Container/River_Label: Monte", looks[1]);
         Assert.StartsWith("Bohio\ntime scale: 1", looks[2]);
         Assert.Contains("menus: none", looks[2]);
         Assert.StartsWith("Monte\ntime scale: 1", looks[3]);
         Assert.Contains("player: shown at (-7.0, 0.0, 20.0) facing (1.0, 0.0, -0.0) Idle\nview: CamaraRio", looks[3]);
-        Assert.Contains("Map_Menu/Hut_Container/Hut_Label: Bohio", looks[4]);
+        Assert.Contains("Map Menu/Hut_Container/Hut_Label: Bohio", looks[4]);
         Assert.DoesNotContain("River_Label", looks[4]);
     }
 
