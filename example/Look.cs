@@ -30,6 +30,14 @@ static class Look
             if (view) Console.WriteLine("view: " + view.name + " camera at " + DataCamera.Intance.transform.position + (ambient.isPlaying ? " ambient " + ambient.clip.name : string.Empty));
             string[] hud = new[] { m.Inventario, m.Tareas, m.Quick, m.Hint }.Where(g => g.activeInHierarchy).Select(g => g.name).ToArray();
             Console.WriteLine("hud: " + (hud.Length == 0 ? "hidden" : string.Join(", ", hud)));
+            InvScript bag = InvScript.intance;
+            Console.WriteLine("inventory: " + (bag.GetComponent<Animator>().GetBool("Show") ? "shown" : "hidden") + ", slots " + string.Join(", ", bag.listSlots.Select(s => s.GetComponentInChildren<Item>()?.names ?? "-")) + (bag.dragedIcon ? ", dragging " + bag.DragIcon.names + " at " + bag.DragIconInv.transform.position : string.Empty));
+            foreach (Objects o in UnityEngine.Object.FindObjectsOfType<Objects>())
+            {
+                Animator oa = o.GetComponent<Animator>();
+                string state = oa && oa.enabled && oa.runtimeAnimatorController ? " " + oa.runtimeAnimatorController.transitions.Select(t => t.to).Prepend(oa.runtimeAnimatorController.defaultState).First(oa.GetCurrentAnimatorStateInfo(0).IsName) : string.Empty;
+                Console.WriteLine("object " + Path(o.transform) + ": estado " + o.estado + (o.GetComponent<MeshRenderer>().enabled ? " " + o.GetComponent<MeshRenderer>().sharedMaterial.name : " hidden") + " at " + o.transform.position + " turned " + o.transform.eulerAngles + state);
+            }
         }
         if (UI_Manager.Instance && UI_Manager.Instance.Main_Camera.GetComponent<Blur>() is Blur blur) Console.WriteLine("blur: " + (blur.enabled ? "on" : "off"));
         Console.WriteLine("screen: " + Screen.width + "x" + Screen.height + (Screen.fullScreen ? " fullscreen" : " window") + ", quality " + QualitySettings.GetQualityLevel());
@@ -39,7 +47,7 @@ static class Look
         Console.WriteLine("menus: " + (menus.Length == 0 ? "none" : string.Join(", ", menus)));
         foreach (RawImage video in UnityEngine.Object.FindObjectsOfType<RawImage>().Where(r => r.isActiveAndEnabled && r.texture is MovieTexture))
             Console.WriteLine("video: " + video.texture.name + (((MovieTexture)video.texture).isPlaying ? " playing" : " paused"));
-        string[] images = UnityEngine.Object.FindObjectsOfType<Image>().Where(i => i.isActiveAndEnabled && i.sprite).Select(i => i.sprite.name + (i.GetComponent<FillLoadImage>() ? " filled " + i.fillAmount : string.Empty)).ToArray();
+        string[] images = UnityEngine.Object.FindObjectsOfType<Image>().Where(i => i.isActiveAndEnabled && i.sprite && i.GetComponentInParent<Canvas>()).Select(i => i.sprite.name + (i.GetComponent<FillLoadImage>() ? " filled " + i.fillAmount : string.Empty)).ToArray();
         if (images.Length > 0) Console.WriteLine("images: " + string.Join(", ", images));
         foreach (Slider s in UnityEngine.Object.FindObjectsOfType<Slider>().Where(s => s.isActiveAndEnabled)) Console.WriteLine("slider " + Path(s.transform) + ": " + s.value);
         foreach (Toggle t in UnityEngine.Object.FindObjectsOfType<Toggle>().Where(t => t.isActiveAndEnabled)) Console.WriteLine("toggle " + Path(t.transform) + ": " + (t.isOn ? "on" : "off"));

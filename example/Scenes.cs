@@ -58,6 +58,7 @@ static partial class Stage
         manager.Full_Main_Camera = camera;
         Cinematics(game.transform, canvas.transform);
         Hud(canvas.transform, manager);
+        InventoryItems(game, manager.Inventario.GetComponentInChildren<InvScript>());
 
         ui.Main_Camera = camera;
         ui.Black_Background = Ui("Black_Background", canvas.transform, false);
@@ -86,6 +87,7 @@ static partial class Stage
     static partial void MenusOptions(GameObject menuUI, Transform main);
     static partial void BohioViews(GameObject scene);
     static partial void BohioObjects(GameObject scene);
+    static partial void InventoryItems(GameObject game, InvScript bag);
     static partial void BohioEffects(GameObject scene);
     static partial void MenusEffects(GameObject menuUI);
 
@@ -172,14 +174,17 @@ static partial class Stage
         manager.Hint = Ui("Hint", canvas);
         manager.Hint.Add<Text>();
 
+        // The menu's own Image comes first; its buttons have none, their two icons are the Images it switches.
         manager.MenuInteraccion = Ui("MenuInteraccion", canvas, false);
+        manager.MenuInteraccion.Add<Image>();
         manager.MenuInteraccion.Add<InfoMenuInteraction>();
         foreach (string action in new[] { "Informacion", "Coger", "Hablar" })
         {
-            GameObject b = Button(manager.MenuInteraccion.transform, action, null, null).gameObject;
+            GameObject b = Ui(action, manager.MenuInteraccion.transform);
+            b.Add<Button>();
             b.Add<onMouse>();
-            Ui("ImageActive", b.transform).Add<Image>();
-            Ui("ImageInactive", b.transform, false).Add<Image>();
+            Ui("ImageActive", b.transform).Add<Image>(i => i.sprite = new Sprite(action));
+            Ui("ImageInactive", b.transform, false).Add<Image>(i => i.sprite = new Sprite(action + " off"));
         }
 
         manager.GlobesInformation = Ui("GlobesInformation", canvas, false);
