@@ -106,12 +106,12 @@ static class Build
             .Add("Hide", "Idle", 0.3f);
     }
 
-    /// <summary>A task row's pen: Write writes the row, Delete strikes it, Reset brings it back to Idle.</summary>
+    /// <summary>A task row's pen: Write writes the row (Write, then Pen_Write_Task), Delete strikes it (Pen, then Deleted), Reset brings it back to Idle.</summary>
     public static RuntimeAnimatorController Pen()
     {
         return new RuntimeAnimatorController("Pen", "Idle")
             .Add("Idle", "Write", -1, "Write").Add("Write", "Pen_Write_Task", 1f)
-            .Add("Idle", "Delete", -1, "Delete").Add("Delete", "Deleted", 1f)
+            .Add("Idle", "Pen", -1, "Delete").Add("Pen", "Deleted", 1f)
             .Add("Pen_Write_Task", "Idle", -1, "Reset").Add("Deleted", "Idle", -1, "Reset");
     }
 

@@ -65,5 +65,6 @@ static partial class Stage
         BohioViews(scene);
         BohioObjects(scene);
         BohioEffects(scene);
+        LevelObjects(scene, null);
     }
 }

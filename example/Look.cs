@@ -7,6 +7,7 @@ using UnityEngine.UI;
 static class Look
 {
     static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
+    static string State(Animator a) { return a.runtimeAnimatorController.transitions.Select(t => t.to).Prepend(a.runtimeAnimatorController.defaultState).First(a.GetCurrentAnimatorStateInfo(0).IsName); }
 
     public static void Print()
     {
@@ -30,6 +31,8 @@ static class Look
             if (view) Console.WriteLine("view: " + view.name + " camera at " + DataCamera.Intance.transform.position + (ambient.isPlaying ? " ambient " + ambient.clip.name : string.Empty));
             string[] hud = new[] { m.Inventario, m.Tareas, m.Quick, m.Hint }.Where(g => g.activeInHierarchy).Select(g => g.name).ToArray();
             Console.WriteLine("hud: " + (hud.Length == 0 ? "hidden" : string.Join(", ", hud)));
+            MissionScript tasks = MissionScript.Instance;
+            Console.WriteLine("tasks: " + State(tasks.GetComponent<Animator>()) + string.Concat(tasks.missions.Where(r => r.transform.FindChild("Delete").gameObject.activeSelf).Select(r => ", " + r.name + string.Concat(r.GetComponentsInChildren<Animator>().Select(a => " " + a.name + " " + State(a))))));
             InvScript bag = InvScript.intance;
             Console.WriteLine("inventory: " + (bag.GetComponent<Animator>().GetBool("Show") ? "shown" : "hidden") + ", slots " + string.Join(", ", bag.listSlots.Select(s => s.GetComponentInChildren<Item>()?.names ?? "-")) + (bag.dragedIcon ? ", dragging " + bag.DragIcon.names + " at " + bag.DragIconInv.transform.position : string.Empty));
             foreach (Objects o in UnityEngine.Object.FindObjectsOfType<Objects>())

@@ -37,6 +37,7 @@ static partial class Stage
         Floor(scene.transform, "Ground", new Vector3(0, -0.5f, 20), new Vector3(20, 1, 20));
         for (int i = 0; i < gates.Length; i++)
             Gate(scene.transform, gates[i].Split(' ')[0], gates[i].Split(' ')[1], cam, cam, new Vector3(i == 0 ? -9 : 9, 0, 20));
+        LevelObjects(scene, cam);
     }
 
     static void Floor(Transform scene, string name, Vector3 centre, Vector3 size)

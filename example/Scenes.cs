@@ -59,6 +59,7 @@ static partial class Stage
         Cinematics(game.transform, canvas.transform);
         Hud(canvas.transform, manager);
         InventoryItems(game, manager.Inventario.GetComponentInChildren<InvScript>());
+        MissionItems(game, manager.Inventario.GetComponentInChildren<InvScript>());
 
         ui.Main_Camera = camera;
         ui.Black_Background = Ui("Black_Background", canvas.transform, false);
@@ -90,6 +91,8 @@ static partial class Stage
     static partial void InventoryItems(GameObject game, InvScript bag);
     static partial void BohioEffects(GameObject scene);
     static partial void MenusEffects(GameObject menuUI);
+    static partial void MissionItems(GameObject game, InvScript bag);
+    static partial void LevelObjects(GameObject scene, GameObject view);
 
     static void Player(Transform parent, Manager manager)
     {
@@ -164,8 +167,8 @@ static partial class Stage
         {
             Text row = Text(tasks.transform, "Task" + (i + 1), string.Empty);
             GameObject delete = Ui("Delete", row.transform, false);
-            Ui("Pen", delete.transform).Animate(Pen());
-            Ui("Strike", delete.transform).Animate(Strike());
+            Ui("Pen", delete.transform).Animate(Pen()).gameObject.Add<Image>(im => im.sprite = new Sprite("Pen"));
+            Ui("Strike", delete.transform).Animate(Strike()).gameObject.Add<Image>(im => im.sprite = new Sprite("Strike"));
             missions.missions.Add(row);
         }
 

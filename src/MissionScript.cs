@@ -250,7 +250,7 @@ public class MissionScript : MonoBehaviour {
 
 		} else if (animator.GetCurrentAnimatorStateInfo (0).shortNameHash == Animator.StringToHash ("Hide")) {
 			if (id_missionsToDelete != null) {
-				if (id_missionsToDelete.Count == 0)
+				if (id_missionsToDelete.Count == 0 && !end_Delete_List_Missions)
 				{
 					Debug.Log ("Entro");
 					while (pos_missionsToDelete.Count != 0) {
