@@ -32,12 +32,7 @@ namespace UnityEngine
         /// <summary>Runs at the start of each frame's input phase, after Start and FixedUpdate: the host sends mouse messages there.</summary>
         public static event Action BeforeUpdate;
 
-        /// <summary>Runs after the Update messages: physics-like checks such as triggers.</summary>
-        public static event Action AfterUpdate;
-
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
-
-        public static bool HasScene(string name) { return scenes.ContainsKey(name); }
 
         internal sealed class BuildScope : IDisposable
         {
@@ -189,7 +184,6 @@ namespace UnityEngine
             }
 
             Physics.Triggers();
-            AfterUpdate?.Invoke();
 
             foreach (MonoBehaviour m in Live<MonoBehaviour>())
                 foreach (MonoBehaviour.Invocation i in m.invokes.ToList())
@@ -479,15 +473,9 @@ namespace UnityEngine
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue; }
         public static void SetInt(string key, int value) { Set(key, value.ToString()); }
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return Values.TryGetValue(key, out string v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
-        }
-        public static void SetFloat(string key, float value) { Set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
         public static string GetString(string key) { return GetString(key, string.Empty); }
         public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out string v) ? v : defaultValue; }
         public static void SetString(string key, string value) { Set(key, value ?? string.Empty); }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
     }
 
@@ -500,7 +488,7 @@ namespace UnityEngine
         public static void LogException(Exception e) { Console.Error.WriteLine("Exception: " + e); }
     }
 
-    public enum CursorMode { Auto, ForceSoftware }
+    public enum CursorMode { Auto }
 
     public static class Cursor
     {
@@ -547,9 +535,6 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    /// <summary>A loaded scene, by name; the scripts load scenes through Application.</summary>
-    public struct Scene
-    {
-        public string name;
-    }
+    /// <summary>A loaded scene; the scripts only import this namespace and load scenes through Application.</summary>
+    public struct Scene { }
 }

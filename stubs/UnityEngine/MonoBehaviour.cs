@@ -78,8 +78,6 @@ namespace UnityEngine
             return c;
         }
 
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
         /// <summary>Starts the named IEnumerator method of this script, with one argument or none.</summary>
         public Coroutine StartCoroutine(string methodName, object value)
         {
@@ -99,8 +97,6 @@ namespace UnityEngine
             foreach (Coroutine c in coroutines.Where(c => c.routine == routine).ToList()) Stop(c);
         }
 
-        public void StopCoroutine(Coroutine routine) { if (routine != null) Stop(routine); }
-
         public void StopAllCoroutines() { foreach (Coroutine c in coroutines.ToList()) Stop(c); }
 
         void Stop(Coroutine c) { c.done = true; coroutines.Remove(c); }
@@ -117,7 +113,5 @@ namespace UnityEngine
         public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
 
         public bool IsInvoking(string methodName) { return invokes.Any(i => i.method == methodName); }
-
-        public bool IsInvoking() { return invokes.Count > 0; }
     }
 }

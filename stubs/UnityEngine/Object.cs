@@ -21,8 +21,6 @@ namespace UnityEngine
             set { objectName = value; }
         }
 
-        public int GetInstanceID() { return id; }
-
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && IsDead(this); }
@@ -63,21 +61,6 @@ namespace UnityEngine
             if (original is GameObject go) return Cloner.CloneTree(go, null);
             if (original is Component c) return Cloner.CloneTree(c.gameObject, null).GetComponent(c.GetType());
             return Cloner.CopyObject(original);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            GameObject go = original as GameObject ?? (original as Component).gameObject;
-            GameObject copy = Cloner.CloneTree(go, parent);
-            return original is GameObject ? copy as T : copy.GetComponent(original.GetType()) as T;
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T copy = Instantiate(original);
-            Transform t = copy as Transform ?? (copy as GameObject)?.transform ?? (copy as Component)?.transform;
-            if (t) { t.position = position; t.rotation = rotation; }
-            return copy;
         }
 
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }

@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public class Texture : Object
     {
-        public Texture() { }
         public Texture(string name) { this.name = name; }
     }
 
@@ -72,11 +71,6 @@ namespace UnityEngine
 
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
-
-        public static Camera main
-        {
-            get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera")); }
-        }
 
         float FocalPixels { get { return pixelHeight / 2f / Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2f); } }
 

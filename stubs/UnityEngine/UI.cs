@@ -69,7 +69,6 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0> call) { runtime.Add(call); }
         public void Invoke(T0 arg0) { foreach (Delegate d in Prepare(new object[] { arg0 }).ToList()) ((UnityAction<T0>)d)(arg0); }
     }
 }
@@ -95,7 +94,7 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData
     {
-        public enum InputButton { Left, Right, Middle }
+        public enum InputButton { Left }
         public InputButton button;
     }
 
