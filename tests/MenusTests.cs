@@ -5,9 +5,7 @@ using Xunit;
 public class MenusTests
 {
     /// <summary>From start-up to Bohio's pause menu: past the cinematic, the tutorial and the first task's pen.</summary>
-    const string Paused = "wait 6\nclick Play\nwait 15\nkey Escape\nwait 3\nkey Escape\n";
-
-    static string[] Looks(string commands, string data = null) { return Host.Run(commands, data).Split("level: "); }
+    const string Paused = Host.Playing + "key Escape\n";
 
     static string Prefs(string lines)
     {
@@ -22,14 +20,14 @@ public class MenusTests
         string data = Host.NewDataFolder();
         File.WriteAllText(Path.Combine(data, "Perfil 1.dat"), "save");
         File.WriteAllText(Path.Combine(data, "Perfil 2.dat"), "save");
-        string[] looks = Looks("wait 6\nclick Profiles\nclick Profile2\nclick Rename\ntype Profile2 ana\nlook\nclick Profile1\n", data);
+        string[] looks = Host.Looks("wait 6\nclick Profiles\nclick Profile2\nclick Rename\ntype Profile2 ana\nlook\nclick Profile1\n", data);
         Assert.Contains("Profile2/Label: ANA", looks[1]);
         Assert.Contains("Current_Profile: ANA", looks[1]);
         Assert.True(File.Exists(Path.Combine(data, "ANA.dat")));
         Assert.False(File.Exists(Path.Combine(data, "Perfil 2.dat")));
 
         File.AppendAllText(Path.Combine(data, "PlayerPrefs.txt"), "Lang\t1\n");
-        looks = Looks("wait 6\nclick Profiles\nlook\nclick Profile2\nclick Erase\nlook\nkey Escape\nclick Play\n", data);
+        looks = Host.Looks("wait 6\nclick Profiles\nlook\nclick Profile2\nclick Erase\nlook\nkey Escape\nclick Play\n", data);
         Assert.Contains("Profile2/Label: ANA", looks[1]);
         Assert.Contains("Profile2/Label: Profile 2", looks[2]);
         Assert.False(File.Exists(Path.Combine(data, "ANA.dat")));
@@ -40,7 +38,7 @@ public class MenusTests
     [Fact]
     public void ProfileNames_DuplicateRefusedWithDialog_BlankKeepsOld_EscapeBackToMenu()
     {
-        string[] looks = Looks("wait 6\nclick Profiles\nclick Profile2\nclick Rename\ntype Profile2 ana\nclick Profile3\nclick Rename\ntype Profile3 ana\nlook\nkey Escape\nlook\n"
+        string[] looks = Host.Looks("wait 6\nclick Profiles\nclick Profile2\nclick Rename\ntype Profile2 ana\nclick Profile3\nclick Rename\ntype Profile3 ana\nlook\nkey Escape\nlook\n"
             + "click Rename\ntype Profile3\nkey Escape\nlook\n");
         Assert.Contains("menus: Profile_Menu, Profile_Exists", looks[1]);
         Assert.Contains("Profile_Exists/Text: Ese perfil ya existe", looks[1]);
@@ -55,23 +53,23 @@ public class MenusTests
     public void Language_EnglishSwitchesMenusTipAndTasks_AndIsKept()
     {
         string data = Host.NewDataFolder();
-        string[] looks = Looks("wait 6\nclick Options\nclick English\nwait 0.1\nlook\nkey Escape\nclick Play\nwait 1\nlook\nwait 14\nkey Escape\nwait 1\nlook\n", data);
+        string[] looks = Host.Looks("wait 6\nclick Options\nclick English\nwait 0.1\nlook\nkey Escape\nclick Play\nwait 1\nlook\nwait 14\nkey Escape\nwait 1\nlook\n", data);
         Assert.Contains("Options_Menu/Title: Options", looks[1]);
         Assert.Contains("Main_Menu/Play/Text: Play", looks[1]);
         Assert.Contains("images: Cargando_en", looks[2]);
         Assert.Matches("Tip: .*(click|Hold)", looks[2]);
         Assert.Contains("Task1: Rescue Lino", looks[3]);
-        Assert.Contains("Main_Menu/Play/Text: Play", Looks("wait 6\nlook\n", data)[1]);
+        Assert.Contains("Main_Menu/Play/Text: Play", Host.Looks("wait 6\nlook\n", data)[1]);
     }
 
     [Fact]
     public void Sound_SlidersSetMusicAndEffectsVolume_AndAreKept()
     {
         string data = Host.NewDataFolder();
-        string[] looks = Looks("wait 6\nclick Options\nslide Music_Slider 6\nslide Fx_Slider 3\nwait 0.1\nkey Escape\nlook\n", data);
+        string[] looks = Host.Looks("wait 6\nclick Options\nslide Music_Slider 6\nslide Fx_Slider 3\nwait 0.1\nkey Escape\nlook\n", data);
         Assert.Contains("music: clip 0 Menu_Theme playing volume 0.5", looks[1]);
         Assert.Contains("sound: Menu_Click volume 0.2", looks[1]);
-        looks = Looks("wait 6\nclick Options\nlook\n", data);
+        looks = Host.Looks("wait 6\nclick Options\nlook\n", data);
         Assert.Contains("volume 0.5", looks[1]);
         Assert.Contains("Music_Slider: 6", looks[1]);
         Assert.Contains("Fx_Slider: 3", looks[1]);
@@ -81,11 +79,11 @@ public class MenusTests
     public void Graphics_ResolutionUpSkips1280x600_QualityAndFullscreenApplied_Kept()
     {
         string data = Prefs("CRP\t1\n");
-        string[] looks = Looks("wait 6\nclick Options\nlook\nclick Resolution_Up\nslide Quality_Slider 3\nclick Fullscreen\nwait 0.1\nlook\n", data);
+        string[] looks = Host.Looks("wait 6\nclick Options\nlook\nclick Resolution_Up\nslide Quality_Slider 3\nclick Fullscreen\nwait 0.1\nlook\n", data);
         Assert.Contains("Resolution: 1024x768", looks[1]);
         Assert.Contains("Resolution: 1280x720", looks[2]);
         Assert.Contains("screen: 1280x720 fullscreen, quality 3", looks[2]);
-        looks = Looks("wait 6\nclick Options\nlook\n", data);
+        looks = Host.Looks("wait 6\nclick Options\nlook\n", data);
         Assert.Contains("Resolution: 1280x720", looks[1]);
         Assert.Contains("Quality_Slider: 3", looks[1]);
         Assert.Contains("quality 3", looks[1]);
@@ -94,7 +92,7 @@ public class MenusTests
     [Fact]
     public void ResolutionList_StopsAtBothEnds()
     {
-        string[] looks = Looks("wait 6\nclick Options\nclick Resolution_Up\nwait 0.1\nlook\n" + string.Concat(System.Linq.Enumerable.Repeat("click Resolution_Down\n", 6)) + "wait 0.1\nlook\n", Prefs("CRP\t5\n"));
+        string[] looks = Host.Looks("wait 6\nclick Options\nclick Resolution_Up\nwait 0.1\nlook\n" + string.Concat(System.Linq.Enumerable.Repeat("click Resolution_Down\n", 6)) + "wait 0.1\nlook\n", Prefs("CRP\t5\n"));
         Assert.Contains("Resolution: 1920x1080", looks[1]);
         Assert.Contains("Resolution: 800x600", looks[2]);
         Assert.Contains("screen: 800x600", looks[2]);
@@ -103,7 +101,7 @@ public class MenusTests
     [Fact]
     public void Extras_NextAndBackThroughPages_EscapeOrExitBackToPageOne()
     {
-        string[] looks = Looks(Paused + "click Extras\nlook\nclick Next\nclick Next\nclick Next\nlook\nclick Back\nlook\nkey Escape\nclick Extras\nlook\nclick Next\nclick Extras_Menu/Exit\nlook\nclick Extras\nlook\n");
+        string[] looks = Host.Looks(Paused + "click Extras\nlook\nclick Next\nclick Next\nclick Next\nlook\nclick Back\nlook\nkey Escape\nclick Extras\nlook\nclick Next\nclick Extras_Menu/Exit\nlook\nclick Extras\nlook\n");
         Assert.Contains("images: Extra_1", looks[1]);
         Assert.Contains("Page1_Text: Extra 1", looks[1]);
         Assert.Contains("Page3_Text: Extra 3", looks[2]);
@@ -116,7 +114,7 @@ public class MenusTests
     [Fact]
     public void Credits_RollHidesScene_BackToOptionsWhenFinishedOrOnEscape()
     {
-        string[] looks = Looks(Paused + "click Options\nclick Credits\nwait 1\nlook\nwait 20\nlook\nclick Credits\nwait 1\nkey Escape\nwait 1\nlook\n");
+        string[] looks = Host.Looks(Paused + "click Options\nclick Credits\nwait 1\nlook\nwait 20\nlook\nclick Credits\nwait 1\nkey Escape\nwait 1\nlook\n");
         Assert.Contains("music: clip 1 Credits_Theme playing", looks[1]);
         Assert.Contains("cursor: hidden", looks[1]);
         Assert.DoesNotContain("CamaraCuarto_Ambient", looks[1]);
@@ -132,7 +130,7 @@ public class MenusTests
     [Fact]
     public void Pause_EscapeStopsAndResumes_SubMenusBackToPause_ExitQuits()
     {
-        string[] looks = Looks(Paused + "look\nkey Escape\nlook\nkey Escape\nclick Options\nkey Escape\nlook\nclick Exit\nlook\nkey Escape\nlook\nclick Exit\nclick Yes\nlook\n");
+        string[] looks = Host.Looks(Paused + "look\nkey Escape\nlook\nkey Escape\nclick Options\nkey Escape\nlook\nclick Exit\nlook\nkey Escape\nlook\nclick Exit\nclick Yes\nlook\n");
         Assert.Contains("time scale: 0", looks[1]);
         Assert.Contains("blur: on", looks[1]);
         Assert.Contains("hud: hidden", looks[1]);
@@ -149,7 +147,7 @@ public class MenusTests
     [Fact]
     public void Escape_InMenus_ClosesOptionsAndCreditsToTheirParents()
     {
-        string[] looks = Looks("wait 6\nclick Options\nclick Credits\nwait 1\nkey Escape\nlook\nkey Escape\nlook\n");
+        string[] looks = Host.Looks("wait 6\nclick Options\nclick Credits\nwait 1\nkey Escape\nlook\nkey Escape\nlook\n");
         Assert.Contains("menus: Options_Menu\n", looks[1]);
         Assert.Contains("music: clip 0 Menu_Theme", looks[1]);
         Assert.Contains("blur: on", looks[1]);

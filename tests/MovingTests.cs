@@ -7,29 +7,16 @@ using Xunit;
 /// <summary>Jobs 12 to 15: walking, changing view, changing level and the map; then the rules they rest on.</summary>
 public class MovingTests
 {
-    const string Playing = "wait 6\nclick Play\nwait 15\nkey Escape\nwait 3\n";
-
-    static string[] Looks(string commands, string data = null) { return Host.Run(commands, data).Split("level: "); }
-
     /// <summary>A save in Bohio's room whose map has the given places released; Play continues it.</summary>
     static string SaveWithPlaces(params string[] places)
     {
-        string data = Host.NewDataFolder();
-        Type type = typeof(Manager).Assembly.GetType("Salva");
-        object save = Activator.CreateInstance(type, true);
-        type.GetField("currentLevel").SetValue(save, "Bohio");
-        type.GetField("currentCamara").SetValue(save, "CamaraCuarto");
-        places.CopyTo((string[])type.GetField("nameLocationActiveMap").GetValue(save), 0);
-#pragma warning disable SYSLIB0011
-        using (FileStream f = File.Create(Path.Combine(data, "Perfil 1.dat"))) new BinaryFormatter().Serialize(f, save);
-#pragma warning restore SYSLIB0011
-        return data;
+        return Host.WriteSave("Bohio", "CamaraCuarto", save => places.CopyTo(save.nameLocationActiveMap, 0));
     }
 
     [Fact]
     public void Walking_ClickWalksWithSteps_DoubleClickTrots_ArrivalIdles_DoorClickStays()
     {
-        string[] looks = Looks(Playing + "click Rug\nwait 0.5\nlook\nwait 7\nlook\ndblclick Ground\nwait 0.5\nlook\nwait 3\nlook\nclick Cuarto-Patio/Cuarto\nwait 1\nlook\n");
+        string[] looks = Host.Looks(Host.Playing + "click Rug\nwait 0.5\nlook\nwait 7\nlook\ndblclick Ground\nwait 0.5\nlook\nwait 3\nlook\nclick Cuarto-Patio/Cuarto\nwait 1\nlook\n");
         Assert.Matches(@"player: shown at \(0\.[1-9].*Walk speed 1 steps", looks[1]);
         Assert.Contains("player: shown at (4.9, 0.0, 24.8) facing (0.7, 0.0, 0.7) Idle\n", looks[2]);
         Assert.Contains("Troot speed 2.5", looks[3]);
@@ -40,7 +27,7 @@ public class MovingTests
     [Fact]
     public void ChangingView_HoverHints_DoubleClickWarps_ClickWalksIn_ClosedDoorRefuses()
     {
-        string[] looks = Looks(Playing + "point Cuarto-Sala/Cuarto\nlook\ndblclick Cuarto-Sala/Cuarto\nwait 0.5\nlook\nclick Cuarto-Sala/Sala\nwait 0.5\nlook\nwait 3\nlook\ndblclick Cuarto-Patio/Cuarto\nwait 1\nlook\n");
+        string[] looks = Host.Looks(Host.Playing + "point Cuarto-Sala/Cuarto\nlook\ndblclick Cuarto-Sala/Cuarto\nwait 0.5\nlook\nclick Cuarto-Sala/Sala\nwait 0.5\nlook\nwait 3\nlook\ndblclick Cuarto-Patio/Cuarto\nwait 1\nlook\n");
         Assert.Contains("cursor: visible Door_Cursor", looks[1]);
         Assert.Contains("text Game/Canvas/Hint: Ir a la sala", looks[1]);
         Assert.Contains("player: shown at (-2.0, 0.0, 33.0)", looks[2]);
@@ -55,7 +42,7 @@ public class MovingTests
     [Fact]
     public void ChangingLevel_DoorLoadsMonteAtItsGate_PlayResumes_AndBack()
     {
-        string[] looks = Looks(Playing + "dblclick Monte-Bohio/Puerta\nwait 0.2\nlook\nwait 2\nlook\nclick Ground\nwait 0.5\nlook\ndblclick Monte-Bohio/Puerta\nwait 3\nlook\n");
+        string[] looks = Host.Looks(Host.Playing + "dblclick Monte-Bohio/Puerta\nwait 0.2\nlook\nwait 2\nlook\nclick Ground\nwait 0.5\nlook\ndblclick Monte-Bohio/Puerta\nwait 3\nlook\n");
         Assert.StartsWith("Cargando", looks[1]);
         Assert.StartsWith("Monte\ntime scale: 1\nmusic: clip 4 Monte_Ambient playing", looks[2]);
         Assert.Contains("cursor: visible", looks[2]);
@@ -69,7 +56,7 @@ public class MovingTests
     [Fact]
     public void Map_OpensAsleep_CurrentPlaceCloses_OtherPlaceLoadsAtItsGate()
     {
-        string[] looks = Looks("wait 6\nclick Play\nwait 3\nkey M\nlook\nclick Hut\nwait 0.5\nlook\nkey M\nclick River\nwait 3\nlook\nkey M\nlook\n", SaveWithPlaces("Hut_Container", "River_Container"));
+        string[] looks = Host.Looks("wait 6\nclick Play\nwait 3\nkey M\nlook\nclick Hut\nwait 0.5\nlook\nkey M\nclick River\nwait 3\nlook\nkey M\nlook\n", SaveWithPlaces("Hut_Container", "River_Container"));
         Assert.StartsWith("Bohio\ntime scale: 0", looks[1]);
         Assert.Contains("hud: hidden", looks[1]);
         Assert.Contains("menus: Map Menu", looks[1]);
@@ -86,7 +73,7 @@ public class MovingTests
     [Fact]
     public void Map_ResetsTheDoorsOfTheLevelLeft()
     {
-        string[] looks = Looks("wait 6\nclick Play\nwait 3\ndblclick Cuarto-Sala/Cuarto\nwait 1\nkey M\nclick River\nwait 3\nkey M\nclick Hut\nwait 3\nlook\ndblclick Cuarto-Sala/Cuarto\nwait 1\nlook\n", SaveWithPlaces("Hut_Container", "River_Container"));
+        string[] looks = Host.Looks("wait 6\nclick Play\nwait 3\ndblclick Cuarto-Sala/Cuarto\nwait 1\nkey M\nclick River\nwait 3\nkey M\nclick Hut\nwait 3\nlook\ndblclick Cuarto-Sala/Cuarto\nwait 1\nlook\n", SaveWithPlaces("Hut_Container", "River_Container"));
         Assert.Contains("view: CamaraCuarto", looks[1]);
         Assert.Contains("player: shown at (-2.0, 0.0, 33.0)", looks[2]);
         Assert.Contains("view: CamaraSala", looks[2]);

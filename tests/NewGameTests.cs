@@ -1,20 +1,10 @@
 using System.IO;
 using System.Linq;
-using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
 
 /// <summary>Jobs 3 and 21: a new game through the loading screen, the Bohio cinematic and the tutorial.</summary>
 public class NewGameTests
 {
-    static object Field(object o, string name) { return o.GetType().GetField(name).GetValue(o); }
-
-    internal static object ReadSave(string folder, string profile)
-    {
-#pragma warning disable SYSLIB0011
-        using (FileStream f = File.OpenRead(Path.Combine(folder, profile + ".dat"))) return new BinaryFormatter().Deserialize(f);
-#pragma warning restore SYSLIB0011
-    }
-
     [Fact]
     public void NewGame_CreatesSave_LoadsBohioThroughCinematicAndTutorial()
     {
@@ -30,11 +20,11 @@ public class NewGameTests
         Assert.Contains("player: shown", looks[3]);
         Assert.Contains("text Game/Canvas/Tasks/Menu/Task1: Rescatar a Lino", looks[3]);
 
-        object save = ReadSave(data, "Perfil 1");
-        Assert.Equal("Bohio", Field(save, "currentLevel"));
-        Assert.Equal("CamaraCuarto", Field(save, "currentCamara"));
-        Assert.Equal(0, ((int[])Field(save, "idMissions"))[0]);
-        Assert.Equal(new[] { "Campamento", "Menus" }, ((System.Collections.IDictionary)Field(save, "scenesToLoadCinematics")).Keys.Cast<string>().OrderBy(k => k));
+        Salva save = Host.ReadSave(data);
+        Assert.Equal("Bohio", save.currentLevel);
+        Assert.Equal("CamaraCuarto", save.currentCamara);
+        Assert.Equal(0, save.idMissions[0]);
+        Assert.Equal(new[] { "Campamento", "Menus" }, save.scenesToLoadCinematics.Keys.OrderBy(k => k));
     }
 
     [Fact]

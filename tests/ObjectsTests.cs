@@ -11,39 +11,23 @@ using Object = UnityEngine.Object;
 /// <summary>Jobs 16 to 18: looking, taking and talking; the inventory; object states. Then the rules they rest on.</summary>
 public class ObjectsTests
 {
-    const string Playing = "wait 6\nclick Play\nwait 15\nkey Escape\nwait 3\n";
-    const string Continue = "wait 6\nclick Play\nwait 3\n";
-
-    static string[] Looks(string commands, string data = null) { return Host.Run(commands, data).Split("level: "); }
-
     /// <summary>A save in Bohio's room holding the given items; with objects, Bohio's saved estados too.</summary>
     static string Save(string[] items, Dictionary<string, int> objects = null)
     {
-        string data = Host.NewDataFolder();
-        Type type = typeof(Manager).Assembly.GetType("Salva");
-        object save = Activator.CreateInstance(type, true);
-        type.GetField("currentLevel").SetValue(save, "Bohio");
-        type.GetField("currentCamara").SetValue(save, "CamaraCuarto");
-        items.CopyTo((string[])type.GetField("itemsInventory").GetValue(save), 0);
-        if (objects != null)
+        return Host.WriteSave("Bohio", "CamaraCuarto", save =>
         {
-            Type scene = typeof(Manager).Assembly.GetType("DatosSalva");
-            object bohio = Activator.CreateInstance(scene, true);
-            scene.GetField("camaraActiva").SetValue(bohio, "CamaraCuarto");
-            scene.GetField("posCharacter").SetValue(bohio, new float[] { 0, 0, 20 });
-            foreach (KeyValuePair<string, int> o in objects) ((Dictionary<string, int>)scene.GetField("objsScene").GetValue(bohio))[o.Key] = o.Value;
-            type.GetMethod("AddElemento").Invoke(save, new[] { "Bohio", bohio });
-        }
-#pragma warning disable SYSLIB0011
-        using (FileStream f = File.Create(Path.Combine(data, "Perfil 1.dat"))) new BinaryFormatter().Serialize(f, save);
-#pragma warning restore SYSLIB0011
-        return data;
+            items.CopyTo(save.itemsInventory, 0);
+            if (objects == null) return;
+            DatosSalva bohio = new DatosSalva { camaraActiva = "CamaraCuarto", posCharacter = new float[] { 0, 0, 20 } };
+            foreach (KeyValuePair<string, int> o in objects) bohio.objsScene[o.Key] = o.Value;
+            save.AddElemento("Bohio", bohio);
+        });
     }
 
     [Fact]
     public void LookTakeTalk_RefusalAndInformationInBalloons_HoldOpensMenu_TakeFillsSlot_TalkOpensQuestions()
     {
-        string[] looks = Looks(Playing + "press Hamaca\nwait 0.6\npoint Coger\nrelease\nwait 0.5\nlook\npress Hamaca\nwait 0.6\npoint Informacion\nrelease\nwait 0.5\nlook\n"
+        string[] looks = Host.Looks(Host.Playing + "press Hamaca\nwait 0.6\npoint Coger\nrelease\nwait 0.5\nlook\npress Hamaca\nwait 0.6\npoint Informacion\nrelease\nwait 0.5\nlook\n"
             + "point Trapo\nlook\npress Trapo\nwait 0.6\nlook\npoint Coger\nrelease\nwait 2.7\nlook\nwait 1\nlook\nwait 5\npress Katy\nwait 0.6\npoint Hablar\nrelease\nwait 3\nlook\n");
         Assert.Contains("Globe_Right/Text: Es demasiado grande para llevarla.", looks[1]);
         Assert.Contains("Globe_Right/Text: Al moverla cae la telaraña.", looks[2]);
@@ -65,7 +49,7 @@ public class ObjectsTests
     {
         string data = Save(new[] { "trapo", "sabila", "llave", "palo", "escoba", "fosforos" });
         File.WriteAllText(Path.Combine(data, "PlayerPrefs.txt"), "Lang\t1\n");
-        string[] looks = Looks(Continue + "key Mouse1\nwait 1\nlook\nclick Left\npoint Slot1\nlook\nclick Inventory_Button\nwait 1\nlook\n"
+        string[] looks = Host.Looks(Host.Continue + "key Mouse1\nwait 1\nlook\nclick Left\npoint Slot1\nlook\nclick Inventory_Button\nwait 1\nlook\n"
             + "click Inventory_Button\nwait 1\nclick Slot1\nclick Slot2\nwait 0.2\nlook\nclick Slot1\npoint Baúl\nlook\nkey Mouse1\nwait 1\nlook\n"
             + "click Inventory_Button\nwait 1\nclick Slot1\nclick Baúl\nwait 1\nlook\nclick Inventory_Button\nwait 1\nclick Slot2\nclick Telaraña\nwait 1\nlook\n", data);
         Assert.Contains("inventory: shown, slots sabila, llave, palo, escoba, fosforos\n", looks[1]);
@@ -79,8 +63,7 @@ public class ObjectsTests
         Assert.Contains("slots palo, escoba, fosforos, venda, amuleto\n", looks[7]);
         Assert.Matches("object Scene/Baúl: estado 1 .* Abierto", looks[7]);
         Assert.Contains("Save_en/Text: Game saved", looks[7]);
-        object save = NewGameTests.ReadSave(data, "Perfil 1");
-        Assert.Contains(5, (int[])save.GetType().GetField("idHitosCompled").GetValue(save));
+        Assert.Contains(5, Host.ReadSave(data).idHitosCompled);
         Assert.Contains("slots palo, escoba, fosforos, venda, amuleto\n", looks[8]);
         Assert.DoesNotContain("object Scene/Telaraña", looks[8]);
     }
@@ -89,7 +72,7 @@ public class ObjectsTests
     public void ObjectStates_SavedEstadosRestored_ItemMovesObject()
     {
         string data = Save(new[] { "palo" }, new Dictionary<string, int> { ["Trapo"] = -1, ["Hamaca"] = 0, ["Baúl"] = 1, ["Tronco"] = 0, ["Telaraña"] = -2, ["Vela"] = 1, ["Katy"] = 0, ["Río"] = 0 });
-        string[] looks = Looks(Continue + "look\nkey Mouse1\nwait 1\nclick Slot1\nclick Tronco\nwait 1\nlook\n", data);
+        string[] looks = Host.Looks(Host.Continue + "look\nkey Mouse1\nwait 1\nclick Slot1\nclick Tronco\nwait 1\nlook\n", data);
         Assert.Contains("object Scene/Trapo: estado -1 hidden", looks[1]);
         Assert.Matches("object Scene/Baúl: estado 1 .* Abierto", looks[1]);
         Assert.DoesNotContain("Telaraña", looks[1]);

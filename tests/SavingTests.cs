@@ -5,19 +5,15 @@ using Xunit;
 /// <summary>Jobs 4 and 5: saving in play, and continuing a saved game across runs of the host on one data folder.</summary>
 public class SavingTests
 {
-    const string Playing = "wait 6\nclick Play\nwait 15\nkey Escape\nwait 3\n";
-    const string Continue = "wait 6\nclick Play\nwait 3\n";
     const string Talk = "wait 0.6\npoint Hablar\nrelease\nwait 4\n";
     const string Toad = "press Sapo\nwait 0.6\npoint Coger\nrelease\nwait 5\n";
-
-    static string[] Looks(string commands, string data) { return Host.Run(commands, data).Split("level: "); }
 
     [Fact]
     public void Saving_MilestoneWritesWithNoticeInItsLanguageFor8s_LevelChangeKeepsScenesInMemory_QuitDropsThem()
     {
         string data = Host.NewDataFolder();
         File.WriteAllText(Path.Combine(data, "PlayerPrefs.txt"), "Lang\t1\n");
-        string[] looks = Looks(Playing + "dblclick Monte-Bohio/Puerta\nwait 3\ndblclick Monte-Bohio/Puerta\nwait 3\n" + Toad + "look\nwait 7\nlook\nwait 1\nlook\n"
+        string[] looks = Host.Looks(Host.Playing + "dblclick Monte-Bohio/Puerta\nwait 3\ndblclick Monte-Bohio/Puerta\nwait 3\n" + Toad + "look\nwait 7\nlook\nwait 1\nlook\n"
             + "dblclick Cuarto-Sala/Cuarto\nwait 3\ndblclick Monte-Bohio/Puerta\nwait 3\nlook\nquit\n", data);
         Assert.Contains("text Game/Canvas/NotificationSave/Save_en/Text: Game saved", looks[1]);
         Assert.DoesNotContain("Save_es", looks[1]);
@@ -25,7 +21,7 @@ public class SavingTests
         Assert.DoesNotContain("Save_en", looks[3]);
         Assert.StartsWith("Monte", looks[4]);
 
-        Salva save = (Salva)NewGameTests.ReadSave(data, "Perfil 1");
+        Salva save = Host.ReadSave(data);
         Assert.Equal("Bohio", save.currentLevel);
         Assert.Equal(new[] { "Bohio", "Monte" }, save.scenes.Keys.OrderBy(k => k));
         Assert.Equal("CamaraRio", save.scenes["Monte"].camaraActiva);
@@ -42,15 +38,15 @@ public class SavingTests
     public void Continue_LevelWithoutSceneData_ThenWithIt_RestoresMissionsInventoryObjectsDoorsTalkViewAndPlace()
     {
         string data = Host.NewDataFolder();
-        Host.Run(Playing + "quit\n", data);
-        string[] looks = Looks(Continue + "look\npress Trapo\nwait 0.6\npoint Coger\nrelease\nwait 9\npress Katy\n" + Talk + "click Pregunta3\nwait 1\nkey Mouse0\nwait 1\nkey Mouse0\nwait 1\nkey Mouse0\nwait 1\n"
+        Host.Run(Host.Playing + "quit\n", data);
+        string[] looks = Host.Looks(Host.Continue + "look\npress Trapo\nwait 0.6\npoint Coger\nrelease\nwait 9\npress Katy\n" + Talk + "click Pregunta3\nwait 1\nkey Mouse0\nwait 1\nkey Mouse0\nwait 1\nkey Mouse0\nwait 1\n"
             + "click Pregunta2\nwait 1\nkey Mouse0\nwait 1\nkey Mouse0\nwait 2\npress Katy\n" + Talk + "click Pregunta3\nwait 1\nkey Mouse0\nwait 1\nkey Mouse0\nwait 5\ndblclick Cuarto-Sala/Cuarto\nwait 3\n" + Toad + "wait 4\nquit\n", data);
         Assert.StartsWith("Bohio", looks[1]);
         Assert.Contains("player: shown at (0.0, 0.0, 20.0)", looks[1]);
         Assert.Contains("view: CamaraCuarto", looks[1]);
         Assert.Contains("Task1: Rescatar a Lino\n", looks[1]);
 
-        looks = Looks(Continue + "look\npress Katy\nwait 0.6\npoint Hablar\nrelease\nwait 8\nlook\ndblclick Cuarto-Sala/Sala\nwait 3\ndblclick Cuarto-Patio/Cuarto\nwait 3\nlook\n", data);
+        looks = Host.Looks(Host.Continue + "look\npress Katy\nwait 0.6\npoint Hablar\nrelease\nwait 8\nlook\ndblclick Cuarto-Sala/Sala\nwait 3\ndblclick Cuarto-Patio/Cuarto\nwait 3\nlook\n", data);
         Assert.StartsWith("Bohio", looks[1]);
         Assert.Contains("player: shown at (3.0, 0.0, 22.1)", looks[1]);
         Assert.Contains("view: CamaraSala", looks[1]);

@@ -11,31 +11,13 @@ using Xunit;
 /// <summary>Jobs 19 and 20: conversations, missions and milestones through the host; then the rules they rest on.</summary>
 public class TalksTests
 {
-    const string Playing = "wait 6\nclick Play\nwait 15\nkey Escape\nwait 3\n";
-    const string Continue = "wait 6\nclick Play\nwait 3\n";
     const string Talk = "wait 0.6\npoint Hablar\nrelease\nwait 4\n";
     const string Take = "wait 0.6\npoint Coger\nrelease\n";
-
-    static string[] Looks(string commands, string data = null) { return Host.Run(commands, data).Split("level: "); }
-
-    /// <summary>A save of "Perfil 1" in the given level and view, filled by the test.</summary>
-    static string Save(string level, string camera, Action<Salva> fill)
-    {
-        string data = Host.NewDataFolder();
-        Salva save = new Salva { currentLevel = level, currentCamara = camera };
-        fill(save);
-#pragma warning disable SYSLIB0011
-        using (FileStream f = File.Create(Path.Combine(data, "Perfil 1.dat"))) new BinaryFormatter().Serialize(f, save);
-#pragma warning restore SYSLIB0011
-        return data;
-    }
-
-    static Salva Saved(string data) { return (Salva)NewGameTests.ReadSave(data, "Perfil 1"); }
 
     [Fact]
     public void Conversation_QuestionThenAnswersInTurn_ExitGivesPlayBack_NodeKeptAcrossLevels_TaskOfferAddsMission()
     {
-        string[] looks = Looks(Playing + "press Katy\n" + Talk + "look\nclick Pregunta3\nwait 1\nlook\nkey Mouse0\nwait 1\nlook\nkey Mouse0\nwait 1\nlook\nkey Mouse0\nwait 1\nlook\n"
+        string[] looks = Host.Looks(Host.Playing + "press Katy\n" + Talk + "look\nclick Pregunta3\nwait 1\nlook\nkey Mouse0\nwait 1\nlook\nkey Mouse0\nwait 1\nlook\nkey Mouse0\nwait 1\nlook\n"
             + "click Pregunta2\nwait 1\nkey Mouse0\nwait 1\nkey Mouse0\nwait 2\nlook\npress Katy\n" + Talk + "look\nclick Pregunta3\nwait 1\nkey Mouse0\nwait 1\nkey Mouse0\nwait 0.5\nlook\nwait 3\nlook\n"
             + "dblclick Monte-Bohio/Puerta\nwait 3\ndblclick Monte-Bohio/Puerta\nwait 3\npress Katy\n" + Talk + "look\n");
         Assert.Contains("hud: Inventory, Tasks, Quick\n", looks[1]);
@@ -58,8 +40,8 @@ public class TalksTests
     [Fact]
     public void Missions_TabShowsPanel_PenWritesAndStrikes_RowsCloseUp_MilestonesOpenDoorsMoveReleaseAndEndTheGame()
     {
-        string data = Save("Bohio", "CamaraCuarto", s => { s.AddIdMissions(new List<int> { 0, 12 }); s.AddScenesToLoadCinematics("Campamento"); s.AddScenesToLoadCinematics("Menus"); });
-        string[] looks = Looks(Continue + "hold Tab\nwait 0.5\nlook\nfree Tab\nwait 0.5\nlook\npress Sapo\n" + Take + "wait 2.5\nlook\nwait 2\nlook\nwait 6\ndblclick Cuarto-Patio/Cuarto\nwait 1\nlook\n"
+        string data = Host.WriteSave("Bohio", "CamaraCuarto", s => { s.AddIdMissions(new List<int> { 0, 12 }); s.AddScenesToLoadCinematics("Campamento"); s.AddScenesToLoadCinematics("Menus"); });
+        string[] looks = Host.Looks(Host.Continue + "hold Tab\nwait 0.5\nlook\nfree Tab\nwait 0.5\nlook\npress Sapo\n" + Take + "wait 2.5\nlook\nwait 2\nlook\nwait 6\ndblclick Cuarto-Patio/Cuarto\nwait 1\nlook\n"
             + "dblclick Cuarto-Patio/Patio\nwait 1\ndblclick Monte-Bohio/Puerta\nwait 3\npress Liana\n" + Take + "wait 18\nlook\nwait 3\nkey M\nwait 0.5\nlook\n", data);
         Assert.Contains("tasks: Showed\n", looks[1]);
         Assert.Contains("tasks: Idle\n", looks[2]);
@@ -75,13 +57,13 @@ public class TalksTests
         Assert.Contains("tasks: Showed, Task2 Pen Write Strike Idle\n", looks[6]);
         Assert.Contains("Task2: Héroe", looks[6]);
         Assert.Contains("Forest_Label: Monte", looks[7]);
-        Salva save = Saved(data);
+        Salva save = Host.ReadSave(data);
         Assert.Equal(new[] { 1, 2 }, save.idHitosCompled.Take(2));
         Assert.Equal(0, save.idMissionsCompleted[0]);
         Assert.Contains("Forest_Container", save.nameLocationActiveMap);
         Assert.Equal(new[] { true, true }, save.scenes["Bohio"].bloks["Cuarto-Patio1"]);
 
-        data = Save("Campamento", "CamaraEntrada", s =>
+        data = Host.WriteSave("Campamento", "CamaraEntrada", s =>
         {
             s.AddIdMissions(new List<int> { 12 });
             s.AddIdMissionCompleted(new List<int> { 0, 1 });
@@ -93,7 +75,7 @@ public class TalksTests
                 s.scenes[door[0]].addNewBlock(door[1], new[] { false, true });
             }
         });
-        looks = Looks(Continue + "press Cocinero\n" + Talk + "click Pregunta3\nwait 1\nlook\nwait 1\nlook\nkey Mouse0\nwait 1\nkey Mouse0\nwait 4\nlook\nkey M\nwait 0.5\nlook\nkey Escape\nwait 0.5\n", data);
+        looks = Host.Looks(Host.Continue + "press Cocinero\n" + Talk + "click Pregunta3\nwait 1\nlook\nwait 1\nlook\nkey Mouse0\nwait 1\nkey Mouse0\nwait 4\nlook\nkey M\nwait 0.5\nlook\nkey Escape\nwait 0.5\n", data);
         Assert.Contains("tasks: Showed, Task2 Pen Write Strike Idle\n", looks[1]);
         Assert.DoesNotContain("Task3", looks[1]);
         Assert.Contains("tasks: Showed, Task3 Pen Write Strike Idle\n", looks[2]);
@@ -102,11 +84,11 @@ public class TalksTests
         Assert.Contains("Save_es/Text: Partida guardada", looks[3]);
         Assert.Contains("Town_Label: Pueblo", looks[4]);
         Assert.Contains("Hut_Label: Bohio", looks[4]);
-        save = Saved(data);
+        save = Host.ReadSave(data);
         Assert.Equal(new[] { true, true }, save.scenes["Monte"].bloks["Monte-Bohio1"]);
         Assert.Equal(new[] { true, true }, save.scenes["Bohio"].bloks["Pueblo-Bohio1"]);
 
-        looks = Looks(Continue + "press Cocinero\n" + Talk + "click Pregunta3\nwait 1\nkey Mouse0\nwait 1\nkey Mouse0\nwait 4\nlook\nwait 4\nlook\n"
+        looks = Host.Looks(Host.Continue + "press Cocinero\n" + Talk + "click Pregunta3\nwait 1\nkey Mouse0\nwait 1\nkey Mouse0\nwait 4\nlook\nwait 4\nlook\n"
             + "click Pregunta3\nwait 1\nkey Mouse0\nwait 1\nkey Mouse0\nwait 10\nlook\nwait 13\nlook\nkey Escape\nwait 1\nlook\nclick Play\nwait 3\nlook\n", data);
         Assert.Contains("tasks: Showed, Task2 Pen Idle Strike Deleted, Task3 Pen Idle Strike Deleted, Task4 Pen Idle Strike Deleted, Task5 Pen Pen Strike Idle\n", looks[1]);
         Assert.Contains("tasks: Idle\n", looks[2]);
@@ -120,7 +102,7 @@ public class TalksTests
         Assert.Contains("menus: Credits_Menu", looks[4]);
         Assert.Contains("menus: none", looks[5]);
         Assert.Contains("video: Cinematica_Bohio playing", looks[6]);
-        save = Saved(data);
+        save = Host.ReadSave(data);
         Assert.Equal("Bohio", save.currentLevel);
     }
 
