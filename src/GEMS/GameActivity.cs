@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
 namespace GEMS
 {
     /**
@@ -78,19 +82,19 @@ namespace GEMS
         protected override void InitFields ()
         {
             // All four arrays and the prefix indices share one order.
-            System.Type type = GetType();
-            m_Fields = new System.Reflection.FieldInfo[] { type.GetField ("CanStart"), type.GetField ("CanStop"),
+            Type type = GetType();
+            m_Fields = new FieldInfo[] { type.GetField ("CanStart"), type.GetField ("CanStop"),
                                                            type.GetField ("OnStart"), type.GetField ("OnStop"),
                                                            type.GetField ("OnFailStart"), type.GetField ("OnFailStop") };
             this.StoreInvokerFieldNames ();
-            System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
-            System.Reflection.MethodInfo allow = typeof (GameActivity).GetMethod ("Allow", flags);
-            System.Reflection.MethodInfo empty = typeof (GameActivity).GetMethod ("Empty", flags);
-            m_DefaultMethods = new System.Reflection.MethodInfo[] { allow, allow, empty, empty, empty, empty };
-            m_DelegateTypes = new System.Type[] { typeof (GameActivity.Condition), typeof (GameActivity.Condition),
+            BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
+            MethodInfo allow = typeof (GameActivity).GetMethod ("Allow", flags);
+            MethodInfo empty = typeof (GameActivity).GetMethod ("Empty", flags);
+            m_DefaultMethods = new MethodInfo[] { allow, allow, empty, empty, empty, empty };
+            m_DelegateTypes = new Type[] { typeof (GameActivity.Condition), typeof (GameActivity.Condition),
                                                   typeof (GameActivity.Notice), typeof (GameActivity.Notice),
                                                   typeof (GameActivity.Notice), typeof (GameActivity.Notice) };
-            Prefixes = new System.Collections.Generic.Dictionary <string, int> () {
+            Prefixes = new Dictionary <string, int> () {
                 {"CanStart_", 0}, {"CanStop_", 1}, {"OnStart_", 2}, {"OnStop_", 3}, {"OnFailStart_", 4}, {"OnFailStop_", 5} };
             CanStart = new Condition (GameActivity.Allow);
             CanStop = new Condition (GameActivity.Allow);
@@ -109,9 +113,9 @@ namespace GEMS
         public override void Register (System.Object t, string m, int v)
         {
             // v picks the field as well as the delegate type.
-            System.Reflection.FieldInfo field = m_Fields [v];
-            field.SetValue (this, System.Delegate.Combine ((System.Delegate)field.GetValue (this),
-                                                           System.Delegate.CreateDelegate (m_DelegateTypes [v], t, m)));
+            FieldInfo field = m_Fields [v];
+            field.SetValue (this, Delegate.Combine ((Delegate)field.GetValue (this),
+                                                           Delegate.CreateDelegate (m_DelegateTypes [v], t, m)));
             Refresh ();
         }
 
@@ -121,7 +125,7 @@ namespace GEMS
         /// <param name="t">Object to unregister.</param>
         public override void Unregister (System.Object t)
         {
-            foreach (System.Reflection.FieldInfo field in m_Fields)
+            foreach (FieldInfo field in m_Fields)
             {
                 this.RemoveExternalMethodFromField (t, field);
             }
