@@ -22,8 +22,7 @@ static class Look
         if (m)
         {
             Transform p = m.Player.transform;
-            Animator a = p.GetComponent<Animator>();
-            string move = a.runtimeAnimatorController.transitions.Select(t => t.to).FirstOrDefault(a.GetCurrentAnimatorStateInfo(0).IsName);
+            string move = State(p.GetComponent<Animator>());
             string walk = p.GetComponent<NavMeshAgent>().hasPath ? " speed " + p.GetComponent<NavMeshAgent>().speed : string.Empty;
             Console.WriteLine("player: " + (p.gameObject.activeInHierarchy ? "shown at " + p.position + " facing " + p.forward + " " + move + walk + (p.GetComponent<AudioSource>().isPlaying ? " steps" : string.Empty) : "hidden"));
             GameObject view = GameObject.Find(DataCamera.Intance.activePoint);
@@ -38,7 +37,7 @@ static class Look
             foreach (Objects o in UnityEngine.Object.FindObjectsOfType<Objects>())
             {
                 Animator oa = o.GetComponent<Animator>();
-                string state = oa && oa.enabled && oa.runtimeAnimatorController ? " " + oa.runtimeAnimatorController.transitions.Select(t => t.to).Prepend(oa.runtimeAnimatorController.defaultState).First(oa.GetCurrentAnimatorStateInfo(0).IsName) : string.Empty;
+                string state = oa && oa.enabled && oa.runtimeAnimatorController ? " " + State(oa) : string.Empty;
                 Console.WriteLine("object " + Path(o.transform) + ": estado " + o.estado + (o.GetComponent<MeshRenderer>().enabled ? " " + o.GetComponent<MeshRenderer>().sharedMaterial.name : " hidden") + " at " + o.transform.position + " turned " + o.transform.eulerAngles + state);
             }
         }
