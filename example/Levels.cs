@@ -48,8 +48,8 @@ static partial class Stage
         cam.Add<AudioSource>(a => a.clip = Clip(name + "_Ambient", 8));
         cam.Add<Ambient_Player>(a => { a.play_audio_clip = ambientClip; a.rand_min = 1; a.rand_max = 3; });
         cam.Add<Blur>(b => b.enabled = false);
-        cam.Add<VignetteAndChromaticAberration>(v => v.enabled = false);
-        cam.Add<CameraEffects>(e => { e.effects = new Behaviour[0]; e.minimumQuality = new int[0]; });
+        VignetteAndChromaticAberration vignette = cam.Add<VignetteAndChromaticAberration>(v => v.enabled = false);
+        cam.Add<CameraEffects>(e => { e.effects = new Behaviour[] { vignette }; e.minimumQuality = new[] { 3 }; });
         return cam;
     }
 

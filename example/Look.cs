@@ -27,7 +27,8 @@ static class Look
             Console.WriteLine("player: " + (p.gameObject.activeInHierarchy ? "shown at " + p.position + " facing " + p.forward + " " + move + walk + (p.GetComponent<AudioSource>().isPlaying ? " steps" : string.Empty) : "hidden"));
             GameObject view = GameObject.Find(DataCamera.Intance.activePoint);
             AudioSource ambient = view ? view.GetComponent<AudioSource>() : null;
-            if (view) Console.WriteLine("view: " + view.name + " camera at " + DataCamera.Intance.transform.position + (ambient.isPlaying ? " ambient " + ambient.clip.name : string.Empty));
+            string effects = view ? string.Concat(view.GetComponent<CameraEffects>().effects.Where(e => e.enabled).Select(e => " " + e.GetType().Name)) : string.Empty;
+            if (view) Console.WriteLine("view: " + view.name + " camera at " + DataCamera.Intance.transform.position + (ambient.isPlaying ? " ambient " + ambient.clip.name : string.Empty) + ", effects" + (effects == string.Empty ? " none" : effects));
             string[] hud = new[] { m.Inventario, m.Tareas, m.Quick, m.Hint }.Where(g => g.activeInHierarchy).Select(g => g.name).ToArray();
             Console.WriteLine("hud: " + (hud.Length == 0 ? "hidden" : string.Join(", ", hud)));
             MissionScript tasks = MissionScript.Instance;

@@ -190,7 +190,7 @@ static class Mouse
         Input.SetKey(KeyCode.Mouse0, false);
     }
 
-    /// <summary>Over a UI element: its pointer-enter (and onMouse's, as the scenes wire it); over a world object: the cursor moves there.</summary>
+    /// <summary>Over a UI element: its active pointer-enter handlers, as Unity's event system sends them; over a world object: the cursor moves there.</summary>
     public static void Point(GameObject go)
     {
         if (IsUI(go))
@@ -198,8 +198,7 @@ static class Mouse
             if (pointedUI == go) return;
             LeaveUI();
             pointedUI = go;
-            foreach (IPointerEnterHandler h in go.GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(Left);
-            if (go.GetComponent<onMouse>() is onMouse m && m.isActiveAndEnabled) m.OnEnterMouse();
+            foreach (IPointerEnterHandler h in go.GetComponents<IPointerEnterHandler>().Where(h => ((Behaviour)h).isActiveAndEnabled)) h.OnPointerEnter(Left);
             return;
         }
         LeaveUI();
@@ -219,8 +218,7 @@ static class Mouse
     static void LeaveUI()
     {
         if (!pointedUI) { pointedUI = null; return; }
-        foreach (IPointerExitHandler h in pointedUI.GetComponents<IPointerExitHandler>()) h.OnPointerExit(Left);
-        if (pointedUI.GetComponent<onMouse>() is onMouse m && m.isActiveAndEnabled) m.OnExitMouse();
+        foreach (IPointerExitHandler h in pointedUI.GetComponents<IPointerExitHandler>().Where(h => ((Behaviour)h).isActiveAndEnabled)) h.OnPointerExit(Left);
         pointedUI = null;
     }
 }

@@ -42,7 +42,7 @@ static partial class Stage
         camera.Add<Map>();
 
         GameObject music = Go("Music_Audio_Player", game.transform);
-        music.Add<AudioSource>();
+        music.Add<AudioSource>(a => a.loop = true);
         music.Add<Music_Player>(m => m.audio_clips.AddRange(new[] { Clip("Menu_Theme", 120), Clip("Credits_Theme", 90), Clip("Bohio_Ambient", 60), Clip("Campamento_Ambient", 60), Clip("Monte_Ambient", 60), Clip("Pueblo_Ambient", 60) }));
 
         Go("Loading", game.transform).Add<Loading>();
@@ -185,7 +185,10 @@ static partial class Stage
         {
             GameObject b = Ui(action, manager.MenuInteraccion.transform);
             b.Add<Button>();
-            b.Add<onMouse>();
+            onMouse hover = b.Add<onMouse>();
+            PointerHover pointer = b.Add<PointerHover>();
+            pointer.onEnter.AddPersistentListener(hover, "OnEnterMouse");
+            pointer.onExit.AddPersistentListener(hover, "OnExitMouse");
             Ui("ImageActive", b.transform).Add<Image>(i => i.sprite = new Sprite(action));
             Ui("ImageInactive", b.transform, false).Add<Image>(i => i.sprite = new Sprite(action + " off"));
         }

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Efectos de imagen de una camara de vista: cada efecto se enciende si la calidad elegida en
-/// Opciones llega a su minimo.
+/// A view camera's image effects: each effect is switched on when the quality chosen in
+/// Options reaches its minimum.
 /// </summary>
 public class CameraEffects : MonoBehaviour
 {

@@ -109,7 +109,7 @@ public class CheckOutMenu : GameEventListener {
 	{
 		if (GetComponent<Animator> ().GetBool ("Show")) {
 			
-			StartCoroutine("Hide", 0.5f);
+			StartCoroutine("HideAfterTime", 0.5f);
 			GEHandler.PlayInteraction.Try.Invoke();
 			interaccion = true;
 

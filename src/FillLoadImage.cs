@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Barra de progreso de la pantalla de carga: la imagen se llena con el progreso del nivel.
+/// The loading screen's progress bar: the image fills with the level's loading progress.
 /// </summary>
 public class FillLoadImage : MonoBehaviour
 {

@@ -29,7 +29,13 @@ public class Map : MonoBehaviour
 
         // Hides the chosen area's map entry and its label, so the destination just picked is not
         // offered again while there; the entries hidden before are offered again.
-        foreach (GameObject place in SceneManager.map_elements) foreach (Transform entry in place.transform) entry.gameObject.SetActive(true);
+        foreach (GameObject place in SceneManager.map_elements)
+        {
+            foreach (Transform entry in place.transform)
+            {
+                entry.gameObject.SetActive(true);
+            }
+        }
         if (data[1] == "Pueblo")
         {
             SceneManager.map_elements[0].transform.FindChild("Town").gameObject.SetActive(false);

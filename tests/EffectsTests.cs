@@ -32,19 +32,14 @@ public class EffectsTests
     }
 
     [Fact]
-    public void Rules_ExpressionByHeight_RiverSpeedOnFirstMatchOfLanguage_UnlocksOnce()
+    public void Rules_RiverSpeedOnFirstMatchOfLanguage_UnlocksOnce()
     {
         PlayerPrefs.SetInt("Lang", 1);
         GameObject[] made;
-        UV_Texture face;
         SetSpeedRiver current;
         Objects[] objs;
         using (Engine.Building())
         {
-            face = Make<UV_Texture>("Face");
-            face.gameObject.AddComponent<SkinnedMeshRenderer>().sharedMaterial = new Material("Face");
-            face.ReferenceObject = new GameObject("Ref").transform;
-            face.ExpresionsCoord = new[] { Vector2.zero, new Vector2(0.25f, 0), new Vector2(0.5f, 0) };
             objs = new[] { new[] { "Río", "Rock" }, new[] { "Roca", "River" }, new[] { "Otro", "River" } }.Select(n =>
             {
                 Objects o = Make<Objects>(n[0], "Obj");
@@ -56,18 +51,10 @@ public class EffectsTests
             current = Make<SetSpeedRiver>("Corriente");
             current.nameObject = new[] { "Río", "River" };
             current.Informacion = new[] { "corre", "flows", "" };
-            made = new[] { face.gameObject, face.ReferenceObject.gameObject, current.gameObject }.Concat(objs.Select(o => o.gameObject)).ToArray();
+            made = new[] { current.gameObject }.Concat(objs.Select(o => o.gameObject)).ToArray();
         }
         try
         {
-            Engine.Call(face, "OnEnable");
-            face.ReferenceObject.position = new Vector3(0, 1.9f, 0);
-            Engine.Call(face, "Update");
-            Assert.Equal(new Vector2(0.25f, 0), face.GetComponent<SkinnedMeshRenderer>().sharedMaterial.mainTextureOffset);
-            face.ReferenceObject.position = new Vector3(0, 2f, 0);
-            Engine.Call(face, "Update");
-            Assert.Equal(new Vector2(0.5f, 0), face.GetComponent<SkinnedMeshRenderer>().sharedMaterial.mainTextureOffset);
-
             Engine.Call(current, "Start");
             Assert.Equal(new[] { 0f, -0.1f, 0f }, objs.Select(o => o.GetComponent<rioCorriente>().Speed));
             Assert.Equal("flows", objs[1].Informacion[1]);

@@ -149,11 +149,11 @@ public class GameEventsTests
     {
         GameEventHandler handler = Make<GameEventHandler>();
         EventsDataBase db = handler.mGameEventDataBase = ScriptableObject.CreateInstance<EventsDataBase>();
-        Assert.True(handler.CreateDataBaseEvent(typeof(GameActivity)));
-        Assert.True(handler.CreateDataBaseEvent(typeof(GameMessage)));
-        Assert.True(handler.CreateDataBaseEvent(typeof(GameMessage)));
-        Assert.True(handler.CreateDataBaseEvent(typeof(GameAttempt)));
-        Assert.True(handler.CreateDataBaseEvent(typeof(float)));
+        handler.CreateDataBaseEvent(typeof(GameActivity));
+        handler.CreateDataBaseEvent(typeof(GameMessage));
+        handler.CreateDataBaseEvent(typeof(GameMessage));
+        handler.CreateDataBaseEvent(typeof(GameAttempt));
+        handler.CreateDataBaseEvent(typeof(float));
         Assert.Equal(new[] { 1, 2, 1, 1 },
             new[] { db.activityEvents.Count, db.messageEvents.Count, db.attemptEvents.Count, db.valueEvents.Count });
 

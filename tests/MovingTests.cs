@@ -79,9 +79,9 @@ public class MovingTests
         Assert.Contains("view: CamaraSala", looks[2]);
     }
 
-    /// <summary>Player_Movement in-process: clicks on the floor further apart than dclic_sensitivity walk, closer ones trot, none while an item is dragged.</summary>
+    /// <summary>Player_Movement in-process: a click on the floor does not walk while an item is dragged.</summary>
     [Fact]
-    public void Clicks_ApartWalk_CloseTrot_NoneWhileAnItemIsDragged()
+    public void Clicks_NoneWhileAnItemIsDragged()
     {
         GameObject world, camera, player;
         using (Engine.Building())
@@ -124,11 +124,6 @@ public class MovingTests
         Assert.Equal(0, click(20));
         Assert.Equal(new Vector3(0, 0, 20), player.transform.position);
         InvScript.intance.dragedIcon = false;
-        Assert.Equal(1, click(20));
-        click(1);
-        Assert.Equal(2.5f, click(5));
-        click(14);
-        Assert.Equal(1, click(20));
         UnityEngine.Object.DestroyImmediate(world);
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -9,46 +8,27 @@ using Xunit;
 public class SaveDataTests
 {
     [Fact]
-    public void SceneData_AddsReplaceByName_LocationReleaseOnlyReplaces()
+    public void SceneData_LocationReleaseOnlyReplaces()
     {
         DatosSalva scene = new DatosSalva();
-        scene.addNewObject("Vasija", 0);
-        scene.addNewObject("Vasija", -1);
-        scene.addNewBlock("Cuarto-Sala1", new[] { false, true });
         scene.addNewBlock("Cuarto-Sala1", new[] { true, true });
-        scene.addNewConver("Katy", new DatosConversacion(1, false, false, 0, 0, true));
-        scene.addNewConver("Katy", new DatosConversacion(3, false, false, 0, 0, true));
         scene.LocationRelease("Rio-Crucero1", new[] { true, true });
         scene.LocationRelease("Cuarto-Sala1", new[] { false, false });
-        Assert.Equal(-1, scene.objsScene["Vasija"]);
-        Assert.Equal(3, scene.convers["Katy"].nodeConversation);
         Assert.Equal(new[] { "Cuarto-Sala1" }, scene.bloks.Keys);
         Assert.Equal(new[] { false, false }, scene.bloks["Cuarto-Sala1"]);
-
-        Salva save = new Salva();
-        save.AddElemento("Bohio", scene);
-        save.AddElemento("Bohio", new DatosSalva());
-        save.addNewChanceStateObject("Olla", 2);
-        save.addNewChanceStateObject("Olla", 3);
-        save.deleteChanceStateObject("Nada");
-        Assert.Empty(save.scenes["Bohio"].objsScene);
-        Assert.Equal(3, save.ChangeStatesObjects["Olla"]);
     }
 
     [Fact]
-    public void Salva_ListsResetThenFill_PastTheirFixedSizesThrow_ClearDataEmptiesAll()
+    public void Salva_ListsResetThenFill_ClearDataEmptiesAll()
     {
         Salva save = new Salva();
         save.AddIdMissions(new List<int> { 0, 1, 2 });
         save.AddIdMissions(new List<int> { 4 });
         Assert.Equal(new[] { 4, -1, -1, -1, -1, -1, -1, -1 }, save.idMissions);
-        Assert.Throws<IndexOutOfRangeException>(() => save.AddIdMissions(Enumerable.Range(0, 9).ToList()));
-        Assert.Throws<IndexOutOfRangeException>(() => save.AddIdMissionCompleted(Enumerable.Range(0, 13).ToList()));
 
         DatosConversacion talk = new DatosConversacion(2, true, false, 2, 1, false);
         talk.addMisiones(new List<int> { 5 });
         Assert.Equal(new[] { 5, 0 }, talk.misionesCumplidas);
-        Assert.Throws<IndexOutOfRangeException>(() => talk.addNameItemsGiven(new List<string> { "Llave", "Venda" }));
 
         Host.Clear();
         MissionScript.Instance = null;

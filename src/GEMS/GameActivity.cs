@@ -36,20 +36,18 @@ namespace GEMS
         }
     }
 
-    /// <summary>
-    /// GameActivity event: something that is started once its CanStart_ listeners all agree.
-    /// </summary>
-    [System.Serializable]
+    /**
+     * \class GameActivity
+     * \brief GameActivity event: something that is started once its CanStart_ listeners all agree.
+     */
+    [Serializable]
     public class GameActivity : GameEvent
     {
         public delegate bool Condition ();
         public delegate void Notice ();
         public GameActivity.Condition CanStart;
-        public GameActivity.Condition CanStop;
         public GameActivity.Notice OnStart;
-        public GameActivity.Notice OnStop;
         public GameActivity.Notice OnFailStart;
-        public GameActivity.Notice OnFailStop;
 
         //! Whether the activity has started.
         protected bool m_Active;
@@ -57,72 +55,64 @@ namespace GEMS
         //! The argument the activity was last started with.
         protected object m_Argument;
 
-        /// <summary>
-        /// Constructor with a given name.
-        /// </summary>
-        /// <param name="name">Name.</param>
+        /*!
+         * \brief Constructor with a given name.
+         * \param name Name.
+         */
         public GameActivity (string name) : base (name)
         {
             InitFields ();
         }
 
-        /// <summary>
-        /// Default condition: no objection.
-        /// </summary>
+        /*!
+         * \brief Default condition: no objection.
+         */
         protected static bool Allow () { return true; }
 
-        /// <summary>
-        /// Default notice: nothing to do.
-        /// </summary>
+        /*!
+         * \brief Default notice: nothing to do.
+         */
         protected static void Empty () {}
 
-        /// <summary>
-        /// Initialize fields and methods.
-        /// </summary>
+        /*!
+         * \brief Initialize fields and methods.
+         */
         protected override void InitFields ()
         {
-            // All four arrays and the prefix indices share one order.
+            // All three arrays and the prefix indices share one order.
             Type type = GetType();
-            m_Fields = new FieldInfo[] { type.GetField ("CanStart"), type.GetField ("CanStop"),
-                                                           type.GetField ("OnStart"), type.GetField ("OnStop"),
-                                                           type.GetField ("OnFailStart"), type.GetField ("OnFailStop") };
+            m_Fields = new FieldInfo[] { type.GetField ("CanStart"), type.GetField ("OnStart"), type.GetField ("OnFailStart") };
             this.StoreInvokerFieldNames ();
             BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
             MethodInfo allow = typeof (GameActivity).GetMethod ("Allow", flags);
             MethodInfo empty = typeof (GameActivity).GetMethod ("Empty", flags);
-            m_DefaultMethods = new MethodInfo[] { allow, allow, empty, empty, empty, empty };
-            m_DelegateTypes = new Type[] { typeof (GameActivity.Condition), typeof (GameActivity.Condition),
-                                                  typeof (GameActivity.Notice), typeof (GameActivity.Notice),
-                                                  typeof (GameActivity.Notice), typeof (GameActivity.Notice) };
-            Prefixes = new Dictionary <string, int> () {
-                {"CanStart_", 0}, {"CanStop_", 1}, {"OnStart_", 2}, {"OnStop_", 3}, {"OnFailStart_", 4}, {"OnFailStop_", 5} };
+            m_DefaultMethods = new MethodInfo[] { allow, empty, empty };
+            m_DelegateTypes = new Type[] { typeof (GameActivity.Condition), typeof (GameActivity.Notice), typeof (GameActivity.Notice) };
+            Prefixes = new Dictionary <string, int> () { {"CanStart_", 0}, {"OnStart_", 1}, {"OnFailStart_", 2} };
             CanStart = new Condition (GameActivity.Allow);
-            CanStop = new Condition (GameActivity.Allow);
             OnStart = new Notice (GameActivity.Empty);
-            OnStop = new Notice (GameActivity.Empty);
             OnFailStart = new Notice (GameActivity.Empty);
-            OnFailStop = new Notice (GameActivity.Empty);
         }
 
-        /// <summary>
-        /// Register to event.
-        /// </summary>
-        /// <param name="t">Object to register.</param>
-        /// <param name="m">Method.</param>
-        /// <param name="v">Index.</param>
+        /*!
+         * \brief Register to event.
+         * \param t Object to register.
+         * \param m Method.
+         * \param v Index.
+         */
         public override void Register (System.Object t, string m, int v)
         {
             // v picks the field as well as the delegate type.
             FieldInfo field = m_Fields [v];
             field.SetValue (this, Delegate.Combine ((Delegate)field.GetValue (this),
-                                                           Delegate.CreateDelegate (m_DelegateTypes [v], t, m)));
+                                                    Delegate.CreateDelegate (m_DelegateTypes [v], t, m)));
             Refresh ();
         }
 
-        /// <summary>
-        /// Unregister from event.
-        /// </summary>
-        /// <param name="t">Object to unregister.</param>
+        /*!
+         * \brief Unregister from event.
+         * \param t Object to unregister.
+         */
         public override void Unregister (System.Object t)
         {
             foreach (FieldInfo field in m_Fields)
@@ -132,13 +122,12 @@ namespace GEMS
             Refresh ();
         }
 
-        /// <summary>
-        /// Starts the activity unless it is already active. Every CanStart_ listener is asked and
-        /// all must answer true; then the OnStart_ listeners are called. Otherwise the
-        /// OnFailStart_ listeners are called.
-        /// </summary>
-        /// <returns>True if the activity started.</returns>
-        /// <param name="askCanStart">When false the CanStart_ listeners are not asked.</param>
+        /*!
+         * \brief Starts the activity unless it is already active. Every CanStart_ listener is asked and
+         * all must answer true; then the OnStart_ listeners are called. Otherwise the OnFailStart_
+         * listeners are called.
+         * \return Returns true if the activity started.
+         */
         public bool TryStart (bool askCanStart)
         {
             if (m_Active)
@@ -148,13 +137,10 @@ namespace GEMS
 
             bool can_start = true;
 
-            if (askCanStart)
+            foreach (GameActivity.Condition condition in CanStart.GetInvocationList ())
             {
-                foreach (GameActivity.Condition condition in CanStart.GetInvocationList ())
-                {
-                    // Every listener is asked, even after one has refused.
-                    can_start &= condition ();
-                }
+                // Every listener is asked, even after one has refused.
+                can_start &= condition ();
             }
 
             if (!can_start)

@@ -14,13 +14,6 @@ namespace GEMS
         public GameAttempt.Attempt Try;
 
         /// <summary>
-        /// Constructor.
-        /// </summary>
-        public GameAttempt () : base ("empty")
-        {
-            InitFields ();
-        }
-        /// <summary>
         /// Constructor with a given name.
         /// </summary>
         /// <param name="name">Name.</param>
@@ -83,13 +76,6 @@ namespace GEMS
         public delegate bool Attempt (V value);
         public GameAttempt<V>.Attempt Try;
 
-        /// <summary>
-        /// Constructor.
-        /// </summary>
-        public GameAttempt () : base ("empty")
-        {
-            InitFields ();
-        }
         /// <summary>
         /// Constructor with a given name.
         /// </summary>

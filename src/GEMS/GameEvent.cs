@@ -7,7 +7,7 @@ namespace GEMS
     /// <summary>
     /// Base of every game event. A subclass keeps its listeners in public delegate fields and
     /// describes them with parallel arrays: m_Fields[i] holds listeners whose signature is
-    /// m_DelegateTypes[i] and whose fallback is m_DefaultMethods[i] (null when there is none).
+    /// m_DelegateTypes[i] and whose default is m_DefaultMethods[i] (null when there is none).
     /// Prefixes maps each listener-name prefix to that index.
     /// </summary>
     [Serializable]
@@ -25,7 +25,7 @@ namespace GEMS
         //! The delegate fields holding the listeners.
         protected FieldInfo[] m_Fields;
 
-        //! The method each field falls back to when it has no listener left, or null.
+        //! The default method of each field, or null.
         protected MethodInfo[] m_DefaultMethods;
 
         //! The delegate type of each field.
@@ -70,10 +70,7 @@ namespace GEMS
 
             foreach (FieldInfo field in m_Fields)
             {
-                if (field != null)
-                {
-                    names.Add (field.Name);
-                }
+                names.Add (field.Name);
             }
 
             InvokerFieldNames = names;
@@ -81,38 +78,18 @@ namespace GEMS
 
         /// <summary>
         /// Removes from the delegate held in field every invocation whose target is target.
-        /// A field left empty gets back a delegate on its default method, if it has one.
         /// </summary>
         /// <param name="target">Object whose methods are removed.</param>
         /// <param name="field">One of m_Fields.</param>
         protected void RemoveExternalMethodFromField (System.Object target, FieldInfo field)
         {
-            Delegate current = (Delegate)field.GetValue (this);
             Delegate remaining = null;
 
-            if (current != null)
+            foreach (Delegate sub in ((Delegate)field.GetValue (this)).GetInvocationList ())
             {
-                foreach (Delegate sub in current.GetInvocationList ())
+                if (sub.Target != target)
                 {
-                    if (sub.Target != target)
-                    {
-                        remaining = Delegate.Combine (remaining, sub);
-                    }
-                }
-            }
-
-            if (remaining == null)
-            {
-                int index = Array.IndexOf (m_Fields, field);
-                MethodInfo default_method = (m_DefaultMethods != null && index >= 0 && index < m_DefaultMethods.Length)
-                                                ? m_DefaultMethods [index] : null;
-
-                // Without a default method (GameMessage's lookup finds none) the field stays null.
-                if (default_method != null)
-                {
-                    remaining = default_method.IsStatic
-                                    ? Delegate.CreateDelegate (field.FieldType, default_method)
-                                    : Delegate.CreateDelegate (field.FieldType, this, default_method);
+                    remaining = Delegate.Combine (remaining, sub);
                 }
             }
 

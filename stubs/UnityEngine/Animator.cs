@@ -59,12 +59,9 @@ namespace UnityEngine
         }
     }
 
-    public enum AnimatorUpdateMode { Normal, UnscaledTime }
-
     public struct AnimatorStateInfo
     {
         internal string stateName;
-        internal float stateTime;
         public int shortNameHash { get { return Animator.StringToHash(stateName); } }
         public bool IsName(string name) { return name == stateName; }
     }
@@ -72,17 +69,16 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public RuntimeAnimatorController runtimeAnimatorController;
-        public AnimatorUpdateMode updateMode;
         readonly Dictionary<string, float> values = new Dictionary<string, float>();
         readonly HashSet<string> triggers = new HashSet<string>();
         string state;
         float stateTime;
         bool stopped;
 
-        /// <summary>A stable 32-bit hash of the name (FNV-1a).</summary>
         /// <summary>No root motion is computed, so the root keeps the object's own rotation.</summary>
         public Quaternion rootRotation { get { return transform.rotation; } }
 
+        /// <summary>A stable 32-bit hash of the name (FNV-1a).</summary>
         public static int StringToHash(string name)
         {
             unchecked
@@ -95,7 +91,7 @@ namespace UnityEngine
 
         string State { get { return state ?? runtimeAnimatorController?.defaultState ?? string.Empty; } }
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { stateName = State, stateTime = stateTime }; }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { stateName = State }; }
 
         public void SetBool(string name, bool value) { values[name] = value ? 1f : 0f; }
         public bool GetBool(string name) { return values.TryGetValue(name, out float v) && v != 0f; }
@@ -121,7 +117,7 @@ namespace UnityEngine
         internal override void EngineUpdate()
         {
             if (stopped || runtimeAnimatorController == null) return;
-            stateTime += updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime;
+            stateTime += Time.deltaTime;
             foreach (AnimatorStateTransition t in runtimeAnimatorController.transitions)
             {
                 if (t.from != string.Empty && t.from != State || t.from == string.Empty && t.to == State) continue;

@@ -388,11 +388,9 @@ namespace UnityEngine
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float timeScale = 1f;
-        public static int frameCount { get; private set; }
 
         internal static void Advance(float dt)
         {
-            frameCount++;
             unscaledDeltaTime = dt;
             unscaledTime += dt;
             deltaTime = dt * timeScale;
@@ -501,7 +499,6 @@ namespace UnityEngine
     {
         public int width;
         public int height;
-        public int refreshRate;
     }
 
     /// <summary>A display with a fixed list of modes; the window starts at 1280x720, not full screen.</summary>
@@ -517,7 +514,7 @@ namespace UnityEngine
             {
                 int[,] modes = { { 800, 600 }, { 1024, 768 }, { 1280, 600 }, { 1280, 720 }, { 1366, 768 }, { 1600, 900 }, { 1920, 1080 } };
                 Resolution[] list = new Resolution[modes.GetLength(0)];
-                for (int i = 0; i < list.Length; i++) list[i] = new Resolution { width = modes[i, 0], height = modes[i, 1], refreshRate = 60 };
+                for (int i = 0; i < list.Length; i++) list[i] = new Resolution { width = modes[i, 0], height = modes[i, 1] };
                 return list;
             }
         }

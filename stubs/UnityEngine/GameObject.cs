@@ -13,7 +13,6 @@ namespace UnityEngine
         internal bool persistent;
         internal bool activated;
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
 

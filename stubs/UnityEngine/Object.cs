@@ -133,7 +133,6 @@ namespace UnityEngine
         {
             GameObject copy = new GameObject(original.name);
             copy.tag = original.tag;
-            copy.layer = original.layer;
             copy.activeSelfField = original.activeSelf;
             map[original] = copy;
             if (original.transform is RectTransform && !(copy.transform is RectTransform)) copy.AddComponent<RectTransform>();

@@ -30,10 +30,9 @@ namespace UnityEngine
     {
         public Texture mainTexture;
         public Vector2 mainTextureOffset;
-        public Color color = Color.white;
 
         public Material(string name) { this.name = name; }
-        public Material(Material source) { name = source.name; mainTexture = source.mainTexture; mainTextureOffset = source.mainTextureOffset; color = source.color; }
+        public Material(Material source) { name = source.name; mainTexture = source.mainTexture; mainTextureOffset = source.mainTextureOffset; }
     }
 
     public class Renderer : Behaviour

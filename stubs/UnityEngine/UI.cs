@@ -17,7 +17,6 @@ namespace UnityEngine
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     /// <summary>A call wired in the inspector: a method by name on an object (engine members too, such as Behaviour.enabled), with a fixed argument or the event's own.</summary>
     [Serializable]
@@ -69,7 +68,7 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        public void Invoke(T0 arg0) { foreach (Delegate d in Prepare(new object[] { arg0 }).ToList()) ((UnityAction<T0>)d)(arg0); }
+        public void Invoke(T0 arg0) { Prepare(new object[] { arg0 }); }
     }
 }
 
@@ -145,8 +144,6 @@ namespace UnityEngine.UI
     {
         public Color normalColor;
         public Color highlightedColor;
-        public Color pressedColor;
-        public Color disabledColor;
 
         public static ColorBlock defaultColorBlock
         {
@@ -154,8 +151,7 @@ namespace UnityEngine.UI
             {
                 return new ColorBlock
                 {
-                    normalColor = Color.white, highlightedColor = new Color(0.96f, 0.96f, 0.96f),
-                    pressedColor = new Color(0.78f, 0.78f, 0.78f), disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f)
+                    normalColor = Color.white, highlightedColor = new Color(0.96f, 0.96f, 0.96f)
                 };
             }
         }
@@ -163,10 +159,7 @@ namespace UnityEngine.UI
 
     public class Selectable : UIBehaviour
     {
-        public bool interactable { get; set; } = true;
         public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
-
-        public bool IsInteractable() { return interactable; }
 
         /// <summary>Makes this the EventSystem's selected object; without an EventSystem nothing is selected, as in Unity.</summary>
         public void Select() { if (EventSystem.current) EventSystem.current.SetSelectedGameObject(gameObject); }
@@ -178,20 +171,19 @@ namespace UnityEngine.UI
 
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable()) onClick.Invoke();
+            if (eventData.button == PointerEventData.InputButton.Left && IsActive()) onClick.Invoke();
         }
     }
 
     public class ToggleGroup : UIBehaviour
     {
-        public bool allowSwitchOff;
         internal readonly List<Toggle> toggles = new List<Toggle>();
 
         public bool AnyTogglesOn() { return toggles.Any(t => t.isOn); }
         internal void NotifyToggleOn(Toggle on) { foreach (Toggle t in toggles.ToList()) if (t != on) t.isOn = false; }
     }
 
-    /// <summary>A click flips isOn; in a group, turning one on turns the others off and the last one on cannot go off unless allowSwitchOff.</summary>
+    /// <summary>A click flips isOn; in a group, turning one on turns the others off and the last one on cannot go off.</summary>
     public class Toggle : Selectable, IPointerClickHandler
     {
         bool on;
@@ -205,7 +197,7 @@ namespace UnityEngine.UI
             {
                 if (on == value) return;
                 on = value;
-                if (groupField != null && IsActive() && (on || !groupField.AnyTogglesOn() && !groupField.allowSwitchOff))
+                if (groupField != null && IsActive() && (on || !groupField.AnyTogglesOn()))
                 {
                     on = true;
                     groupField.NotifyToggleOn(this);
@@ -231,7 +223,7 @@ namespace UnityEngine.UI
 
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable()) isOn = !isOn;
+            if (eventData.button == PointerEventData.InputButton.Left && IsActive()) isOn = !isOn;
         }
     }
 
@@ -263,12 +255,11 @@ namespace UnityEngine.UI
     public class Scrollbar : Selectable
     {
         float current;
-        public UnityEvent<float> onValueChanged { get; set; } = new UnityEvent<float>();
 
         public float value
         {
             get { return current; }
-            set { float v = Mathf.Clamp01(value); if (v == current) return; current = v; onValueChanged.Invoke(v); }
+            set { current = Mathf.Clamp01(value); }
         }
     }
 
@@ -296,7 +287,7 @@ namespace UnityEngine.UI
         /// <summary>A player typing into the field: it is selected, the characters go in one at a time (the first replaces the old text, which Unity selects on focus), then the field is left.</summary>
         public void EnterText(string typed)
         {
-            if (!IsActive() || !IsInteractable()) return;
+            if (!IsActive()) return;
             Select();
             for (int i = 0; i < typed.Length; i++) text = (i == 0 ? string.Empty : text) + typed[i];
             if (EventSystem.current && EventSystem.current.currentSelectedGameObject == gameObject) EventSystem.current.SetSelectedGameObject(null);
