@@ -89,7 +89,7 @@ public class MenusTests
         Assert.Contains("quality 3", looks[1]);
         foreach ((int quality, string effects) in new[] { (4, "VignetteAndChromaticAberration"), (1, "none") })
         {
-            looks = Host.Looks("wait 6\nclick Options\nslide Quality_Slider " + quality + "\nkey Escape\nclick Play\nwait 15\nkey Escape\nwait 3\ndblclick Cuarto-Sala/Cuarto\nwait 1\nlook\n");
+            looks = Host.Looks("wait 6\nclick Options\nslide Quality_Slider " + quality + "\nkey Escape\n" + Host.Playing + "dblclick Cuarto-Sala/Cuarto\nwait 1\nlook\n");
             Assert.Contains("view: CamaraSala camera at (0.0, 8.0, 52.0) ambient CamaraSala_Ambient, effects " + effects, looks[1]);
         }
     }
