@@ -22,6 +22,7 @@ static partial class Stage
             Item provision = ItemPrefab(items, Provisions[i][0], Provisions[i][1], Provisions[i][2]);
             provision.CumpleMission = true;
             provision.numberMission = i + 2;
+            if (i == 0) provision.gameObject.Add<ItemStateInv>(s => { s.list_objetosTriger.AddRange(new[] { "Cocinero", "chef" }); s.interactionConvertation = true; s.question = new[] { "Aquí tienes los peces.", "Here is the fish." }; s.answer = new[] { "¡Gracias!", "Thanks!" }; });
             bag.listaItemsObjects.Add(provision.gameObject);
         }
     }
@@ -43,6 +44,7 @@ static partial class Stage
                 Gate(scene.transform, "Centro-Campamento-Cinematica", "Campamento", view, view, new Vector3(9, 0, 20));
                 scene.transform.Find("Centro-Campamento-Cinematica/Puerta").GetComponent<StateBlock>().active = false;
                 Objects cook = Thing(scene.transform, new[] { "Cocinero", "chef" }, new Vector3(-3, 0, 24), new[] { "El cocinero del campamento.", "The camp's cook." }, new[] { "No puedo llevarlo.", "I can't carry him." });
+                cook.canItemInteraction = true;
                 Talker(cook, "Cocinero").itemsToCompleteMissions.AddRange(Provisions.Select(p => p[0]));
                 cook.GetComponent<Conversacion>().negativeInformationTask = new[] { "Tráeme lo que te pedí.", "Bring me what I asked for." };
                 break;

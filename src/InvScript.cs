@@ -91,10 +91,10 @@ public class InvScript : GEMS.GameEventListener
             int n = 0;
 
             // Without a pending scroll the window jumps to the last five items. For example, 8
-            // items give pos 3, which shows items 3 to 7.
-            if (listaItems.Count - 5 > 0 && left == false && right == false)
+            // items give pos 3, which shows items 3 to 7; five or fewer give pos 0.
+            if (left == false && right == false)
             {
-                pos = listaItems.Count - 5;
+                pos = listaItems.Count - 5 > 0 ? listaItems.Count - 5 : 0;
             }
             else
             {
@@ -212,14 +212,13 @@ public class InvScript : GEMS.GameEventListener
     }
 
     /// <summary>
-    /// Uses the first item whose names matches. If none matches, nothing happens except the
-    /// placeholder GameObject created above.
+    /// Uses the first item whose names matches. If none matches, nothing happens.
     /// </summary>
     public void GiveItems(string nameItemErase)
     {
         int cont = 0;
         bool itemValido = false;
-        GameObject item = new GameObject();
+        GameObject item = null;
         foreach (GameObject o in listaItems)
         {
             Item i = o.GetComponent<Item>();
@@ -354,7 +353,7 @@ public class InvScript : GEMS.GameEventListener
     public void ItemsCompliesMission(List<string> nameItemsEndMissions)
     {
         bool itemValido = false;
-        GameObject item = new GameObject();
+        GameObject item = null;
         //Colecciones para eliminar las misiones que los items completa
         List<int> idMissionsToComplete = new List<int>();
         List<GameObject> itemsCompliesMiss = new List<GameObject>();
@@ -761,11 +760,15 @@ public class InvScript : GEMS.GameEventListener
     }
 
     /// <summary>
-    /// The list is cleared first, so the slot children destroyed below are no longer referenced by
-    /// it.
+    /// Every listed item is destroyed, shown in a slot or not, and the list is cleared before the
+    /// slot children are destroyed below.
     /// </summary>
     public void CleanItemsInventary()
     {
+        foreach (GameObject o in listaItems)
+        {
+            Destroy(o);
+        }
         listaItems.Clear();
         foreach (GameObject o in listSlots)
         {
@@ -808,7 +811,7 @@ public class InvScript : GEMS.GameEventListener
     /// Moves the drag icon to the mouse, offset by dipx and dipy, and hides the source slot's image
     /// while dragging. A right click cancels the drag.
     /// </summary>
-    void FixedUpdate()
+    void Update()
     {
         if (dragedIcon)
         {
@@ -820,8 +823,6 @@ public class InvScript : GEMS.GameEventListener
             DragIconInv.SetActive(true);
             this.DragIcon.gameObject.GetComponent<Image>().enabled = false;
 
-            // GetKeyDown inside FixedUpdate can miss a click on frames where FixedUpdate does not
-            // run.
             if (Input.GetKeyDown(KeyCode.Mouse1))
             {
                 DragIconInv.SetActive(false);

@@ -84,7 +84,7 @@ public class Item : MonoBehaviour
         changeInSprite(0);
 
         //Si el item esta en lista de recicle no debe aparecer en la lista
-        if (!InvScript.intance.listaItemsRecicle.Contains(names))
+        if (!inventoryInScene.listaItemsRecicle.Contains(names))
         {
             inventoryInScene.ShowItems();
         }

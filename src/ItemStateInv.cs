@@ -89,6 +89,8 @@ public class ItemStateInv : GEMS.GameEventListener
                                     conv.nodeConversation = 3;
                                     conv.gameObject.GetComponent<Objects>().nodoConversacion = 3;
                                 }
+
+                                InvScript.intance.MakeContact();
                             }
                             else if (this.gameObject.GetComponent<Item>().names == "saco boniato")
                             {

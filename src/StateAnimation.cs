@@ -85,16 +85,12 @@ public class StateAnimation : State
 
             if (animator != null && nombreVar != string.Empty && tipo == TipoVar.booleana)
             {
-                // The parameter is set and then set false in the same frame, so only the last
-                // value is seen.
                 animator.SetBool(nombreVar, valueB);
-                animator.SetBool(nombreVar, false);
                 inactiveState = true;
             }
             else if (animator != null && nombreVar != string.Empty && tipo == TipoVar.flotante)
             {
                 animator.SetFloat(nombreVar, valueF);
-                animator.SetBool(nombreVar, false);
                 inactiveState = true;
             }else if(animator != null && nombreVar != string.Empty){
                 animator.SetTrigger(nombreVar);
@@ -151,7 +147,6 @@ public class StateAnimation : State
             if (animator != null && nombreVar != string.Empty && tipo == TipoVar.booleana)
             {
                 animator.SetBool(nombreVar, valueB);
-                animator.SetBool(nombreVar, false);
                 animator.SetTrigger("inactive");
                 Quaternion aa = animator.rootRotation;
             }

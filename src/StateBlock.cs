@@ -474,7 +474,7 @@ public class StateBlock : GameEventListener
             // "Interaccion" is not 0.
             if (interaccion == 0 && !InvScript.intance.dragedIcon && !MissionScript.Instance.delete_mission && !MissionScript.Instance.write_mission && !MissionScript.Instance.write_List_missions && !MissionScript.Instance.delete_List_missions)
             {
-                if (!firs_click)
+                if (!firs_click && active)
                 {
                     first_click_time = Time.time;
                     firs_click = true;

@@ -34,13 +34,10 @@ public class StateModel : State
 
             SceneManager.InitStateObject(temp.GetComponent<Objects>());
             
-            // Destroy takes effect at the end of the frame, so the code below still reads and
-            // writes the old object.
             Destroy(gameObject);
 
-            // tempObj is this object's own Objects, not the new copy's, so the values set below go
-            // to the object being destroyed.
-            Objects tempObj = gameObject.GetComponent<Objects>();
+            // The values set below go to the new copy, not to the object being destroyed.
+            Objects tempObj = temp.GetComponent<Objects>();
             tempObj.name = temp.name;
 
 
@@ -74,7 +71,7 @@ public class StateModel : State
     }
 
     /// <summary>
-    /// Same replacement, matched by trigger name; the old object is not renamed.
+    /// Same replacement, matched by trigger name.
     /// </summary>
     public override bool Ejecutar(string pTriger)
     {
@@ -90,7 +87,7 @@ public class StateModel : State
             
             Destroy(gameObject);
 
-            Objects tempObj = gameObject.GetComponent<Objects>();
+            Objects tempObj = temp.GetComponent<Objects>();
 
             if (mensajeNegativo[0] != string.Empty && mensajeNegativo1[0] != string.Empty)
             {

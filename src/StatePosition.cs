@@ -70,9 +70,8 @@ public class StatePosition : State
 
             }
             obj.estado = estado;
-            // Both lines write canItemInteraction, so the second value is the one that stays.
             obj.canItemInteraction = newCanItemInteraction;
-            obj.canItemInteraction = newExecuteActionInformation;
+            obj.executeActionInformation = newExecuteActionInformation;
             
             return true;
         }
@@ -118,7 +117,7 @@ public class StatePosition : State
             }
             obj.estado = estado;
             obj.canItemInteraction = newCanItemInteraction;
-            obj.canItemInteraction = newExecuteActionInformation;
+            obj.executeActionInformation = newExecuteActionInformation;
             
             return true;
         }

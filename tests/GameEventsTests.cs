@@ -118,7 +118,7 @@ public class GameEventsTests
     }
 
     [Fact]
-    public void ListenerRegisteredBeforeOnEnable_IsBoundWhenEventsExist()
+    public void ListenerRegisteredBeforeOnEnable_IsBoundWhenEventsExist_HandlerReenabledKeepsThem()
     {
         GameObject root;
         Handler handler;
@@ -132,6 +132,12 @@ public class GameEventsTests
         Engine.Activate(root);
         Assert.True(handler.AddMission.Try(5));
         Assert.Equal(5, listener.Arg);
+
+        handler.enabled = false;
+        handler.enabled = true;
+        Listener late = Make<Listener>();
+        Assert.True(handler.AddMission.Try(6));
+        Assert.Equal((6, 6), (listener.Arg, late.Arg));
     }
 
     [Fact]

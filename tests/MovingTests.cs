@@ -14,14 +14,17 @@ public class MovingTests
     }
 
     [Fact]
-    public void Walking_ClickWalksWithSteps_DoubleClickTrots_ArrivalIdles_DoorClickStays()
+    public void Walking_ClickWalksWithSteps_DoubleClickTrots_ArrivalIdles_DoorClickStays_ClosedDoorClickNotKeptForLater()
     {
-        string[] looks = Host.Looks(Host.Playing + "click Rug\nwait 0.5\nlook\nwait 7\nlook\ndblclick Ground\nwait 0.5\nlook\nwait 3\nlook\nclick Cuarto-Patio/Cuarto\nwait 1\nlook\n");
+        string[] looks = Host.Looks(Host.Playing + "click Rug\nwait 0.5\nlook\nwait 7\nlook\ndblclick Ground\nwait 0.5\nlook\nwait 3\nlook\nclick Cuarto-Patio/Cuarto\nwait 1\nlook\n"
+            + "press Sapo\nwait 0.6\npoint Coger\nrelease\nwait 8\nlook\n");
         Assert.Matches(@"player: shown at \(0\.[1-9].*Walk speed 1 steps", looks[1]);
         Assert.Contains("player: shown at (4.9, 0.0, 24.8) facing (0.7, 0.0, 0.7) Idle\n", looks[2]);
         Assert.Contains("Troot speed 2.5", looks[3]);
         Assert.Contains("player: shown at (0.0, 0.0, 19.3) facing (-0.7, 0.0, -0.7) Idle\n", looks[4]);
         Assert.Contains("player: shown at (0.0, 0.0, 19.3) facing (-0.7, 0.0, -0.7) Idle\n", looks[5]);
+        Assert.Contains("Globe_Right/Text: La puerta está cerrada.", looks[5]);
+        Assert.Contains("view: CamaraCuarto", looks[6]);
     }
 
     [Fact]

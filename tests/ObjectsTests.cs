@@ -45,7 +45,7 @@ public class ObjectsTests
     }
 
     [Fact]
-    public void Inventory_ScrollsAndLabels_ShowsAndHides_DragsAndDrops_Combines_UsesOnObjects()
+    public void Inventory_ScrollsAndLabels_ShowsAndHides_DragsAndDrops_Combines_UsesOnObjects_GivenItemLeaves()
     {
         string data = Save(new[] { "trapo", "sabila", "llave", "palo", "escoba", "fosforos" });
         File.WriteAllText(Path.Combine(data, "PlayerPrefs.txt"), "Lang\t1\n");
@@ -66,12 +66,17 @@ public class ObjectsTests
         Assert.Contains(5, Host.ReadSave(data).idHitosCompled);
         Assert.Contains("slots palo, escoba, fosforos, venda, amuleto\n", looks[8]);
         Assert.DoesNotContain("object Scene/Telaraña", looks[8]);
+
+        data = Host.WriteSave("Campamento", "CamaraEntrada", s => s.itemsInventory[0] = "Cubo con Peces");
+        looks = Host.Looks(Host.Continue + "key Mouse1\nwait 1\nclick Slot1\nclick Cocinero\nwait 1\nlook\n", data);
+        Assert.Contains("Globe_Right/Text: Aquí tienes los peces.", looks[1]);
+        Assert.Contains("inventory: hidden, slots -, -, -, -, -\n", looks[1]);
     }
 
     [Fact]
-    public void ObjectStates_SavedEstadosRestored_ItemMovesObject()
+    public void ObjectStates_SavedEstadosRestored_ItemMovesObject_FiveLeftAllInView()
     {
-        string data = Save(new[] { "palo" }, new Dictionary<string, int> { ["Trapo"] = -1, ["Hamaca"] = 0, ["Baúl"] = 1, ["Tronco"] = 0, ["Telaraña"] = -2, ["Vela"] = 1, ["Katy"] = 0, ["Río"] = 0 });
+        string data = Save(new[] { "trapo", "palo", "sabila", "escoba", "fosforos", "llave" }, new Dictionary<string, int> { ["Trapo"] = -1, ["Hamaca"] = 0, ["Baúl"] = 1, ["Tronco"] = 0, ["Telaraña"] = -2, ["Vela"] = 1, ["Katy"] = 0, ["Río"] = 0 });
         string[] looks = Host.Looks(Host.Continue + "look\nkey Mouse1\nwait 1\nclick Slot1\nclick Tronco\nwait 1\nlook\n", data);
         Assert.Contains("object Scene/Trapo: estado -1 hidden", looks[1]);
         Assert.Matches("object Scene/Baúl: estado 1 .* Abierto", looks[1]);
@@ -80,7 +85,7 @@ public class ObjectsTests
         Assert.Contains("object Scene/Vela encendida(Clone): estado 1 Lit candle at (7.0, 0.0, 27.0)", looks[1]);
         Assert.Contains("object Scene/Tronco: estado 0 Log at (6.0, 0.0, 15.0)", looks[1]);
         Assert.Contains("object Scene/Tronco: estado 1 Log (Instance) at (6.0, 0.0, 17.0)", looks[2]);
-        Assert.Contains("inventory: hidden, slots -, -, -, -, -", looks[2]);
+        Assert.Contains("inventory: hidden, slots trapo, sabila, escoba, fosforos, llave\n", looks[2]);
     }
 
     /// <summary>An awake inventory of five slots.</summary>
@@ -120,7 +125,7 @@ public class ObjectsTests
     static string Window(InvScript bag) { return string.Join(",", bag.listSlots.Select(s => s.GetComponentInChildren<Item>()?.names ?? "-")); }
 
     [Fact]
-    public void Rules_WindowShowsNewestFive_ScrollClampsAndHoldsOnce_EarlierDuplicatesDropped()
+    public void Rules_WindowShowsNewestFive_ScrollClampsAndHoldsOnce_EarlierDuplicatesDropped_ItemJoinsItsOwnBag()
     {
         Host.Clear();
         InvScript bag = Bag();
@@ -141,8 +146,113 @@ public class ObjectsTests
             bag.ChangeStateConv("g");
             Assert.Equal("a,b,d,e,f,g,c", string.Join(",", bag.listaItems.Select(o => o.GetComponent<Item>().names)));
             Assert.False(bag.dragedIcon);
+
+            InvScript.intance = null;
+            Item h;
+            using (Engine.Building())
+            {
+                h = new GameObject("h", typeof(RectTransform), typeof(Image)).AddComponent<Item>();
+                (h.names, h.inventoryInScene) = ("h", bag);
+            }
+            TextWriter stderr = Console.Error;
+            StringWriter log = new StringWriter();
+            Console.SetError(log);
+            try { Engine.Activate(h.gameObject); }
+            finally { Console.SetError(stderr); }
+            Assert.DoesNotContain("Exception", log.ToString());
         }
         finally { Host.Clear(); }
+    }
+
+    [Fact]
+    public void Rules_HideInventaryHidesTheBarHalfASecondLater()
+    {
+        Host.Clear();
+        GEMS.GameEventHandler.Instance = null;
+        GameObject root;
+        CheckOutMenu bar;
+        using (Engine.Building())
+        {
+            root = new GameObject("Inventory", typeof(GEMS.GameEventHandler));
+            bar = new GameObject("Bar", typeof(Animator)).AddComponent<CheckOutMenu>();
+            bar.transform.SetParent(root.transform);
+        }
+        Engine.Activate(root);
+        try
+        {
+            Animator animator = bar.GetComponent<Animator>();
+            Engine.Frame();
+            animator.SetBool("Show", true);
+            bar.HideInventary();
+            for (int i = 0; i < 25; i++) Engine.Frame();
+            Assert.True(animator.GetBool("Show"));
+            for (int i = 0; i < 10; i++) Engine.Frame();
+            Assert.False(animator.GetBool("Show"));
+        }
+        finally { Host.Clear(); }
+    }
+
+    /// <summary>A thing with an animator and state T that runs for estado 1 or the item "x", giving information "i" and executeActionInformation.</summary>
+    static T Stated<T>(string name) where T : State
+    {
+        GameObject go = new GameObject(name, typeof(Animator));
+        Objects o = go.AddComponent<Objects>();
+        (o.Informacion, o.mensajeNegativo, o.mensajeNegativo1) = (new[] { "", "", "" }, new[] { "", "", "" }, new[] { "", "", "" });
+        T s = go.AddComponent<T>();
+        (s.estado, s.objetoTriger, s.newExecuteActionInformation) = (1, "x", true);
+        (s.Informacion, s.mensajeNegativo, s.mensajeNegativo1) = (new[] { "i", "i", "" }, new[] { "n", "n", "" }, new[] { "n", "n", "" });
+        return s;
+    }
+
+    [Fact]
+    public void Rules_StatesSetTheirObject_BoolReachesAnimator_FlagsToTheirOwn_NewModelTakesTheState()
+    {
+        Host.Clear();
+        Manager before = Manager.SceneManager;
+        try
+        {
+            StateAnimation open;
+            StatePosition moved;
+            StateModel[] models;
+            using (Engine.Building())
+            {
+                Manager.SceneManager = new GameObject("Game").AddComponent<Manager>();
+                Manager.SceneManager.gameObject.SetActive(false);
+                GameObject prefabs = new GameObject("Prefabs");
+                prefabs.SetActive(false);
+                GameObject lit = new GameObject("Lit", typeof(Objects));
+                lit.transform.SetParent(prefabs.transform);
+                open = Stated<StateAnimation>("Chest");
+                (open.tipo, open.nombreVar, open.valueB) = (StateAnimation.TipoVar.booleana, "Open", true);
+                moved = Stated<StatePosition>("Log");
+                models = new[] { Stated<StateModel>("Candle"), Stated<StateModel>("Lamp") };
+                foreach (StateModel m in models) m.ModeloNuevo = lit;
+            }
+            foreach (State s in new State[] { open, moved, models[0], models[1] }) Engine.Activate(s.gameObject);
+            Animator animator = open.GetComponent<Animator>();
+            Assert.True(open.Ejecutar(1) && animator.GetBool("Open"));
+            animator.SetBool("Open", false);
+            Assert.True(open.Ejecutar("x") && animator.GetBool("Open"));
+
+            Objects log = moved.GetComponent<Objects>();
+            log.canItemInteraction = true;
+            Assert.True(moved.Ejecutar(1));
+            Assert.Equal((false, true), (log.canItemInteraction, log.executeActionInformation));
+            log.executeActionInformation = false;
+            Assert.True(moved.Ejecutar("x"));
+            Assert.True(log.executeActionInformation);
+
+            Assert.True(models[0].Ejecutar(1) && models[1].Ejecutar("x"));
+            Engine.Frame();
+            Objects[] copies = Object.FindObjectsOfType<Objects>().Where(o => o.name.StartsWith("Lit")).ToArray();
+            Assert.Equal(2, copies.Length);
+            Assert.All(copies, c => Assert.Equal(("i", "n", 1, true), (c.Informacion[0], c.mensajeNegativo[0], c.estado, c.executeActionInformation)));
+        }
+        finally
+        {
+            Manager.SceneManager = before;
+            Host.Clear();
+        }
     }
 
     [Fact]

@@ -507,8 +507,12 @@ namespace GEMS
         protected virtual void OnEnable()
         {
             // The events must exist and be keyed before m_Initialized is set, because Register
-            // looks listeners up in m_HandlerEvents.
-            StoreHandlerEvents();
+            // looks listeners up in m_HandlerEvents. Enabled again, the handler keeps the events
+            // it made and the listeners bound to them.
+            if (!m_Initialized)
+            {
+                StoreHandlerEvents();
+            }
 
             m_Initialized = true;
 
