@@ -195,7 +195,7 @@ public class CinematicsControl : MonoBehaviour
                 }                
             }
 
-            if (timeCinematics >= inicTime && timeCinematics <= finishTime)
+            if (texSubtitles != null && timeCinematics >= inicTime && timeCinematics <= finishTime)
             {
                 CleanListTex();
                 var auxTextSubtittle = texSubtitles[0].Trim();
@@ -270,7 +270,7 @@ public class CinematicsControl : MonoBehaviour
     public void StartCinematic(string nameScene)
     {
         StopCoroutine("LoadCinematic");
-        StartCoroutine(LoadCinematic(nameScene));
+        StartCoroutine("LoadCinematic", nameScene);
     }
 
     public IEnumerator LoadCinematic(string nameScene)
@@ -366,6 +366,12 @@ public class CinematicsControl : MonoBehaviour
 
     private bool LoadSubtitle(StreamReader fileName)
     {
+        // A new movie starts again from its first block, with no times or text left from the last.
+        nextBlockSubtitle = 1;
+        valueBlockSubtitle = null;
+        texSubtitles = null;
+        inicTime = finishTime = LastfinishTime = NextinicTime = 0f;
+        isShowSubtitle = false;
         dataSrt = new DataSrtFile();
         subtitle = dataSrt.ProcessFile(fileName);
         return true;

@@ -478,8 +478,8 @@ public class Conversacion : GameEventListener
         bool aux = true;
         showNextGlobe = false;
 
-        // Waits one frame at a time until the player clicks the balloon away, which sets
-        // showNextGlobe.
+        // Waits one frame at a time until the player clicks the balloon away, or no balloon could
+        // be placed; either sets showNextGlobe.
         while (aux)
         {
             if (showNextGlobe)
@@ -510,7 +510,7 @@ public class Conversacion : GameEventListener
         bool var_aux1 = true;
         showNextGlobe = false;
         // Each sub answer is shown in turn and the next starts only after the previous balloon is
-        // dismissed; an answer with no sub answers loops here forever.
+        // dismissed.
         while (var_aux)
         {
             if (answ.L_attAnsw.Count > 0)
@@ -534,8 +534,8 @@ public class Conversacion : GameEventListener
                     }
 
                 }
-                var_aux = false;
             }
+            var_aux = false;
             yield return null;
 
         }
@@ -655,10 +655,10 @@ public class Conversacion : GameEventListener
 
                 bool aux = true;
                 // Waits until the handover coroutine sets endGiveItem before reading which pending
-                // tasks are now complete.
+                // tasks are now complete; with no mission item held there is no handover to wait for.
                 while (aux)
                 {
-                    if (endGiveItem)
+                    if (endGiveItem || contItem == 0)
                     {
                         yield return new WaitForSeconds(0.0001f);
                         UpdateTaskCompletedQuestionMenu();
@@ -1167,7 +1167,7 @@ public class Conversacion : GameEventListener
             }
 
             // The first candidate balloon that lies inside the screen gets the text and the others
-            // are hidden; with none inside, the UI closes with no text shown.
+            // are hidden; with none inside, the UI closes with no text shown and the talk moves on.
             if (Manager.SceneManager.IsinsideScreen(globoDer.gameObject))
             {
                 globoDer.GetComponentInChildren<Text>().text = text;
@@ -1205,6 +1205,11 @@ public class Conversacion : GameEventListener
 
             // The half second delay keeps the click that opened the balloon from closing it.
             yield return new WaitForSeconds(0.5f);
+            // With no balloon placed, the waiting coroutine is told to move on at once.
+            if (!uiGlobesConvers.activeSelf)
+            {
+                showNextGlobe = true;
+            }
 
             while (uiGlobesConvers.activeSelf)
             {
@@ -1277,8 +1282,9 @@ public class Conversacion : GameEventListener
 
     private void Update()
     {
-        // The A and S keys set the pending task state straight away; S also completes the last
-        // pending task.
+        // In the editor only, the A and S debug keys set the pending task state straight away; S
+        // also completes the last pending task.
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.A))
         {
             CallShowMenuQuestion(false);
@@ -1288,6 +1294,7 @@ public class Conversacion : GameEventListener
         {
             CallShowMenuQuestion(true);
         }
+#endif
 
         Debug.Log("SaveConver: " + nodeSaveConversation);
         Debug.Log("taskcompleted: " + taskcompleted);

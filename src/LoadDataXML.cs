@@ -92,8 +92,8 @@ public class LoadDataXML
                 //aumentamos el contador de los nodos que hay en el archivo con conversaciones
                 countNode++;
                 // Example: nodeConversation 2 reads the first and second dialogues and returns the
-                // second. countNode is reset only here, so a call that returns null leaves it
-                // raised for the next call.
+                // second. countNode is reset here and before a null return, so the next call counts
+                // from the first dialogue again.
                 if (countNode == nodeConversation)
                 {
                     //reseteamos el contador cuando se cumpla esta condicion						
@@ -103,6 +103,7 @@ public class LoadDataXML
                 }//fin de condicion del contador
             }//fin del if condicion de numero de nodos
         }//fin del foreach que nombramos al inicio por nodeN que son dialogue
+        countNode = 0;
         return null;
     }//end method
 

@@ -244,6 +244,7 @@ public class MissionScript : MonoBehaviour {
 				delete_mission_pos = -1;
 			} else if (write_mission_pos != -1) {
 				missions[write_mission_pos].transform.FindChild("Delete").gameObject.SetActive(false);
+				write_mission_pos = -1;
 			} else if (write_List_missions_pos != -1 ) {
 				missions[write_List_missions_pos].transform.FindChild("Delete").gameObject.SetActive(false);
 			}
@@ -253,6 +254,8 @@ public class MissionScript : MonoBehaviour {
 				if (id_missionsToDelete.Count == 0 && !end_Delete_List_Missions)
 				{
 					Debug.Log ("Entro");
+					// ReorganizeMissions frees one row; the others cleared in this loop are freed here.
+					cant_missions -= pos_missionsToDelete.Count - 1;
 					while (pos_missionsToDelete.Count != 0) {
 						int pos = pos_missionsToDelete.Dequeue ();
 
@@ -269,8 +272,6 @@ public class MissionScript : MonoBehaviour {
 						missions [pos].text = string.Empty;
 					}
 
-					// ReorganizeMissions lowers cant_missions only by one, however many rows were
-					// cleared in this loop.
 					ReorganizeMissions();
 					delete_List_missions_pos = -1;
 					end_Delete_List_Missions = true;
@@ -323,12 +324,11 @@ public class MissionScript : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Only lists of fewer than 7 ids are accepted, a stricter check than the per-row limit, and
-	/// the ids are not checked against free rows.
+	/// Only lists of fewer than 7 ids that fit in the free rows are accepted.
 	/// </summary>
 	public void AddListMissions(List<int> pMissions){
 		
-		if (pMissions.Count < 7) {
+		if (pMissions.Count < 7 && cant_missions + pMissions.Count <= 7) {
 
 			id_missionsToInclude = new Queue<int> ();
 

@@ -84,7 +84,7 @@ public class Player_Movement : MonoBehaviour {
 		//Mirar en direccion de caminado
 		if (smoot_view) {
 			// A two-or-more corner path looks toward corners[corner_pos]; corner 0 is the start
-			// point.
+			// point. A path still being computed has no corners, and the view waits for it.
 			if(agent.path.corners.Length>1) 
 			{
 				if(corner_pos<agent.path.corners.Length-1)
@@ -107,7 +107,7 @@ public class Player_Movement : MonoBehaviour {
 				Quaternion path_look_at = Quaternion.LookRotation (agent.path.corners [corner_pos] - transform.position);
 				transform.rotation = Quaternion.Slerp (transform.rotation, path_look_at, Time.deltaTime * smooth_rotation_factor);
 			}
-			else
+			else if(agent.path.corners.Length>0)
 			{
 				Quaternion path_look_at = Quaternion.LookRotation (agent.path.corners [0] - transform.position);
 				transform.rotation = Quaternion.Slerp (transform.rotation, path_look_at, Time.deltaTime * smooth_rotation_factor);
@@ -211,7 +211,9 @@ public class Player_Movement : MonoBehaviour {
 		raycast_hit = false;
 		
 		//Populate paths corners
-		previousCorner = agent.path.corners [0];
+		// The path may not be computed yet, so its start corner is taken from the player's own
+		// position.
+		previousCorner = transform.position;
 		// corner_pos starts at 1 so that rotation aims at the first corner past the start point.
 		lengthSoFar = 0;
 		corner_pos = 1;
@@ -249,7 +251,7 @@ public class Player_Movement : MonoBehaviour {
 		raycast_hit = false;
 		
 		//Populate paths corners
-		previousCorner = agent.path.corners [0];
+		previousCorner = transform.position;
 		lengthSoFar = 0;
 		corner_pos = 1;
 		
@@ -277,7 +279,7 @@ public class Player_Movement : MonoBehaviour {
 		raycast_hit = false;
 		
 		//Populate paths corners
-		previousCorner = agent.path.corners [0];
+		previousCorner = transform.position;
 		lengthSoFar = 0;
 		corner_pos = 1;
 
@@ -365,7 +367,7 @@ public class Player_Movement : MonoBehaviour {
 			raycast_hit = false;
 			
 			//Populate paths corners
-			previousCorner = agent.path.corners [0];
+			previousCorner = transform.position;
 			lengthSoFar = 0;
 			corner_pos = 1;
 			
@@ -398,7 +400,7 @@ public class Player_Movement : MonoBehaviour {
 			raycast_hit = false;
 			
 			//Populate paths corners
-			previousCorner = agent.path.corners [0];
+			previousCorner = transform.position;
 			lengthSoFar = 0;
 			corner_pos = 1;
 			

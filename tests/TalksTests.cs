@@ -15,10 +15,10 @@ public class TalksTests
     const string Take = "wait 0.6\npoint Coger\nrelease\n";
 
     [Fact]
-    public void Conversation_QuestionThenAnswersInTurn_ExitGivesPlayBack_NodeKeptAcrossLevels_TaskOfferAddsMission()
+    public void Conversation_QuestionThenAnswersInTurn_ExitGivesPlayBack_NodeKeptAcrossLevels_TaskOfferAddsMission_NoRoomForABalloonMovesOn()
     {
         string[] looks = Host.Looks(Host.Playing + "press Katy\n" + Talk + "look\nclick Pregunta3\nwait 1\nlook\nkey Mouse0\nwait 1\nlook\nkey Mouse0\nwait 1\nlook\nkey Mouse0\nwait 1\nlook\n"
-            + "click Pregunta2\nwait 1\nkey Mouse0\nwait 1\nkey Mouse0\nwait 2\nlook\npress Katy\n" + Talk + "look\nclick Pregunta3\nwait 1\nkey Mouse0\nwait 1\nkey Mouse0\nwait 0.5\nlook\nwait 3\nlook\n"
+            + "click Pregunta2\nwait 1\nkey Mouse0\nwait 1\nkey Mouse0\nwait 2\nlook\npress Katy\n" + Talk + "look\nclick Pregunta3\nwait 1\nkey Mouse0\nwait 1\nkey Mouse0\nwait 0.5\nlook\nwait 3\nlook\nkey S\n"
             + "dblclick Monte-Bohio/Puerta\nwait 3\ndblclick Monte-Bohio/Puerta\nwait 3\npress Katy\n" + Talk + "look\n");
         Assert.Contains("hud: Inventory, Tasks, Quick\n", looks[1]);
         Assert.Contains("Pregunta2: Adiós.\ntext Menu_Conversacion(Clone)/Preguntas/Pregunta3: ¿Qué te pasó, Katy?", looks[1]);
@@ -35,6 +35,11 @@ public class TalksTests
         Assert.Contains("Task1: Rescatar a Lino\ntext Game/Canvas/Tasks/Menu/Task2: Entregar la llave", looks[9]);
         Assert.Contains("hud: Inventory, Tasks, Quick, Hint", looks[9]);
         Assert.Contains("Globe_Right/Text: Primero lleva la llave a Albinson.", looks[10]);
+        Assert.Contains("Task2: Entregar la llave", looks[10]);
+
+        // At 800x600 Katy's answers have no room on screen: they are skipped and her next menu opens.
+        looks = Host.Looks("wait 6\nclick Options\nclick Resolution_Down\nclick Resolution_Down\nkey Escape\n" + Host.Playing + "press Katy\n" + Talk + "click Pregunta3\nwait 1\nkey Mouse0\nwait 2\nlook\n");
+        Assert.Contains("Pregunta3: ¿Te ayudo con la llave?", looks[1]);
     }
 
     [Fact]
@@ -88,6 +93,11 @@ public class TalksTests
         Assert.Equal(new[] { true, true }, save.scenes["Monte"].bloks["Monte-Bohio1"]);
         Assert.Equal(new[] { true, true }, save.scenes["Bohio"].bloks["Pueblo-Bohio1"]);
 
+        // One of the cook's tasks done elsewhere and no provisions held: handing over nothing leads to his next node.
+        looks = Host.Looks(Host.Continue + "press Cocinero\n" + Talk + "click Pregunta3\nwait 1\nkey Mouse0\nwait 1\nkey Mouse0\nwait 6\nlook\n",
+            Host.WriteSave("Campamento", "CamaraEntrada", s => { s.scenes = save.scenes; s.idMissions = save.idMissions; s.AddIdMissionCompleted(new List<int> { 0, 1, 2 }); }));
+        Assert.Contains("Pregunta3: Aquí tienes más.", looks[1]);
+
         looks = Host.Looks(Host.Continue + "press Cocinero\n" + Talk + "click Pregunta3\nwait 1\nkey Mouse0\nwait 1\nkey Mouse0\nwait 4\nlook\nwait 4\nlook\n"
             + "click Pregunta3\nwait 1\nkey Mouse0\nwait 1\nkey Mouse0\nwait 10\nlook\nwait 13\nlook\nkey Escape\nwait 1\nlook\nclick Play\nwait 3\nlook\n", data);
         Assert.Contains("tasks: Showed, Task2 Pen Idle Strike Deleted, Task3 Pen Idle Strike Deleted, Task4 Pen Idle Strike Deleted, Task5 Pen Pen Strike Idle\n", looks[1]);
@@ -102,6 +112,7 @@ public class TalksTests
         Assert.Contains("menus: Credits_Menu", looks[4]);
         Assert.Contains("menus: none", looks[5]);
         Assert.Contains("video: Cinematica_Bohio playing", looks[6]);
+        Assert.Contains("Subtitle: Lino despierta en el bohío.", looks[6]);
         save = Host.ReadSave(data);
         Assert.Equal("Bohio", save.currentLevel);
     }
@@ -124,7 +135,7 @@ public class TalksTests
     }
 
     [Fact]
-    public void Rules_SevenRows_ListsBelowSeven_ReorganizeClosesGapsAndFreesOneRow()
+    public void Rules_SevenRows_ListsBelowSevenThatFit_ReorganizeClosesGapsAndFreesOneRow()
     {
         Host.Clear();
         MissionScript.Instance = null;
@@ -136,17 +147,17 @@ public class TalksTests
             for (int i = 0; i < 8; i++) tasks.AddMission("m" + i);
             tasks.AddItemListMission("x");
             Assert.Equal(new[] { "m0", "m1", "m2", "m3", "m4", "m5", "m6" }, tasks.missions.Select(t => t.text));
-            tasks.AddListMissions(Enumerable.Range(2, 7).ToList());
+            tasks.AddListMissions(Enumerable.Range(2, 6).ToList());
             tasks.DeleteListMissions(Enumerable.Range(2, 7).ToList());
             Assert.False(tasks.write_List_missions || tasks.delete_List_missions || tasks.end_Delete_List_Missions);
             Assert.Empty(tasks.idsMission.Concat(tasks.idsMissionCompleted));
-            tasks.AddListMissions(Enumerable.Range(2, 6).ToList());
-            tasks.DeleteListMissions(new List<int> { 3 });
-            Assert.True(tasks.write_List_missions && tasks.delete_List_missions);
-            Assert.Equal(new[] { 3 }, tasks.idsMissionCompleted);
 
             tasks.missions[1].text = tasks.missions[3].text = string.Empty;
             typeof(MissionScript).GetMethod("ReorganizeMissions", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tasks, null);
+            tasks.AddListMissions(new List<int> { 3 });
+            tasks.DeleteListMissions(new List<int> { 3 });
+            Assert.True(tasks.write_List_missions && tasks.delete_List_missions);
+            Assert.Equal(new[] { 3 }, tasks.idsMissionCompleted);
             tasks.AddMission("n");
             Assert.Equal(new[] { "m0", "m2", "m4", "m5", "m6", "", "n" }, tasks.missions.Select(t => t.text));
         }
