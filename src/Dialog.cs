@@ -25,7 +25,7 @@ public class Dialog : MonoBehaviour {
     public void ChangeLanguage()
     {
         // The first toggle found on is saved as Lang and a language refresh is flagged.
-        Toggle[] toggles = language_list.GetComponentsInChildren<Toggle>();
+        Toggle[] toggles = language_list.GetComponentsInChildren<Toggle>(true);
         for (int i = 0; i < toggles.Length; i++)
         {
             if (toggles[i].isOn)

@@ -25,7 +25,8 @@ public class Graphic : MonoBehaviour {
 			quality.value = PlayerPrefs.GetInt("Quality")-1;
 		}
 
-        // Drops 1280x600 from the list; indices after a removed entry shift down by one.
+        // Drops 1280x600 from the list; indices after a removed entry shift down by one, so the same
+        // index is looked at again.
         resolutions.AddRange(Screen.resolutions);
 
         for (int j = 0;j<resolutions.Count;j++)
@@ -35,6 +36,7 @@ public class Graphic : MonoBehaviour {
                 if (resolutions[j].height == 600)
                 {
                     resolutions.RemoveAt(j);
+                    j--;
                 }
             }
         }
@@ -43,10 +45,10 @@ public class Graphic : MonoBehaviour {
         ScreenResolutionValue.text = Screen.width.ToString()+"x"+Screen.height.ToString();
 
         //Poner la resolucion anterior
-        if (PlayerPrefs.GetInt("CRP")== 0)
+        if (PlayerPrefs.GetInt("CRP")== 0 || PlayerPrefs.GetInt("CRP") >= resolutions.Count)
         {
-            // CRP holds the list index of the chosen resolution; 0 counts as unset, so the current
-            // size is searched and saved.
+            // CRP holds the list index of the chosen resolution; 0 counts as unset, and so does an
+            // index past this device's list, so the current size is searched and saved.
             for (int i = 0; i < resolutions.Count; i++)
             {
                 if (resolutions[i].width == Screen.width)

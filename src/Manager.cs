@@ -374,11 +374,11 @@ public class Manager : GameEventListener
                     Camera activePoint = DataCamera.Intance.Iniciar(SceneManager.salva.currentCamara);
                     if (activePoint)
                     {
-                        SceneManager.Player.GetComponent<NavMeshAgent>().enabled = true;
                         Player.GetComponent<Player_Movement>().activa = activePoint;
                         Player.GetComponent<Transform>().position = new Vector3(0, 0, 20f);
                     }
                 }
+                SceneManager.Player.GetComponent<NavMeshAgent>().enabled = true;
                 
                 GameObject[] objetos = GameObject.FindGameObjectsWithTag("Obj");
                 GameObject[] blocks = GameObject.FindGameObjectsWithTag("BlockWall");
@@ -517,6 +517,10 @@ public class Manager : GameEventListener
         if (SceneManager.salvaInicial) // the save was already loaded before
         {
             cargarnivel();  // loads the new Scene
+            if (SceneManager.current_level == "Bohio")
+            {
+                StartCoroutine(ActivatePlayer());
+            }
         }
         else
         {
@@ -564,10 +568,6 @@ public class Manager : GameEventListener
                 file.Close();
                 Cargar();
             }
-        }
-        if (SceneManager.current_level == "Bohio")
-        {
-            StartCoroutine(ActivatePlayer());
         }
     }
 
@@ -670,9 +670,9 @@ public class Manager : GameEventListener
     public bool RemoveProfile(string pNameSalva)
     {
         bool fileExist = false;       
-        if (File.Exists(direccionSalva + nameSalva + ".dat"))
+        if (File.Exists(direccionSalva + pNameSalva + ".dat"))
         {
-            File.Delete(direccionSalva + nameSalva + ".dat");
+            File.Delete(direccionSalva + pNameSalva + ".dat");
             fileExist = true;
         }
         return fileExist;

@@ -152,7 +152,7 @@ public class Profile : MonoBehaviour
 
             // Matches are compared against the typed text, skipping the selected slot; the first
             // match stops the search.
-            if (texts_array2[0].text == texts_array[1].text && i != current_profile - 1)
+            if (texts_array.Length == 2 && texts_array2[0].text == texts_array[1].text && i != current_profile - 1)
             {
                 repeat = true;
                 break;
@@ -206,8 +206,8 @@ public class Profile : MonoBehaviour
 
     public void Erase()
     {
-        // Removes the current profile's save (nameSalva); the name passed is not used.
-        SceneManager.RemoveProfile(profile_list[0].GetComponentsInChildren<Text>(true)[0].text);
+        // Removes the selected profile's save.
+        SceneManager.RemoveProfile(profile_list[current_profile - 1].GetComponentsInChildren<Text>(true)[0].text);
         profile_list[current_profile - 1].GetComponent<InputField>().text = string.Empty;
         // Turning Multi_Language back on brings the default localized label back on its next
         // OnEnable.

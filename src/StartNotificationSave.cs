@@ -9,10 +9,18 @@ public class StartNotificationSave : MonoBehaviour {
     /// </summary>
     public void startNotificationSave(int idioma)
     {
-            // Stops any earlier timer so that an old coroutine does not hide the new notice early.
+            // Stops any earlier timer so that an old coroutine does not hide the new notice early;
+            // an earlier notice in another language, which that timer would have hidden, is hidden here.
             this.StopCoroutine("stopNotificationSave");
 
             Animator[] anims = this.GetComponentsInChildren<Animator>(true);
+            foreach (Animator anim in anims)
+            {
+                if (anim != anims[idioma])
+                {
+                    anim.gameObject.SetActive(false);
+                }
+            }
             anims[idioma].gameObject.SetActive(true);
             anims[idioma].SetBool("start", true);
             

@@ -4,6 +4,9 @@ using System.Collections;
 
 public class TextAutoSize : MonoBehaviour {
 
+	float ctimescale;
+	bool waiting;
+
 	void OnEnable()
 	{
 		StartCoroutine (DisableVerticalLayout ());
@@ -12,18 +15,25 @@ public class TextAutoSize : MonoBehaviour {
 	void OnDisable()
 	{
 		gameObject.GetComponent<VerticalLayoutGroup> ().enabled = true;
+		// A wait cut short gives back the time scale it took.
+		if (waiting) {
+			Time.timeScale = ctimescale;
+			waiting = false;
+		}
 	}
 
 	/// <summary>
 	/// Lets the layout group run for one short scaled wait, then turns it off; OnDisable turns it
-	/// back on.
+	/// back on, and gives back the time scale if the wait was cut short.
 	/// </summary>
 	IEnumerator DisableVerticalLayout()
 	{
 		Debug.Log ("Esta activo");
-		float ctimescale = Time.timeScale;
+		ctimescale = Time.timeScale;
 		Time.timeScale = 0.001f;
+		waiting = true;
 		yield return new WaitForSeconds (0.0001f);
+		waiting = false;
 		Time.timeScale = ctimescale;
 		gameObject.GetComponent<VerticalLayoutGroup> ().enabled = false;
 		Debug.Log ("Ya no esta activo");

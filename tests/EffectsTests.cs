@@ -106,6 +106,9 @@ public class EffectsTests
             Assert.Equal(1, Time.timeScale);
             text.gameObject.SetActive(false);
             Assert.True(text.GetComponent<VerticalLayoutGroup>().enabled);
+            text.gameObject.SetActive(true);
+            text.gameObject.SetActive(false);
+            Assert.Equal(1, Time.timeScale);
         }
         finally
         {

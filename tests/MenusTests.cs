@@ -1,5 +1,7 @@
 using System.IO;
+using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 /// <summary>Jobs 2 and 6 to 11: profiles, options (language, sound, graphics), extras, credits, pause.</summary>
 public class MenusTests
@@ -33,6 +35,22 @@ public class MenusTests
         Assert.False(File.Exists(Path.Combine(data, "ANA.dat")));
         Assert.True(File.Exists(Path.Combine(data, "Perfil 1.dat")));
         Assert.True(File.Exists(Path.Combine(data, "Profile 2.dat")));
+    }
+
+    /// <summary>Manager in-process: RemoveProfile deletes the save of the profile it is given, not the current one's.</summary>
+    [Fact]
+    public void RemoveProfile_DeletesTheNamedSave()
+    {
+        Manager manager;
+        using (Engine.Building()) manager = Manager.SceneManager = new GameObject("Manager").AddComponent<Manager>();
+        manager.current_level = "Menus";
+        Engine.Call(manager, "Awake");
+        foreach (string name in new[] { "Perfil 1", "Perfil 2" }) File.WriteAllText(Path.Combine(Application.persistentDataPath, name + ".dat"), "save");
+        manager.SetProfile("Perfil 2", string.Empty);
+        Assert.True(manager.RemoveProfile("Perfil 1"));
+        Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "Perfil 1.dat")));
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Perfil 2.dat")));
+        Object.DestroyImmediate(manager.gameObject);
     }
 
     [Fact]
@@ -101,6 +119,7 @@ public class MenusTests
         Assert.Contains("Resolution: 1920x1080", looks[1]);
         Assert.Contains("Resolution: 800x600", looks[2]);
         Assert.Contains("screen: 800x600", looks[2]);
+        Assert.Contains("Resolution: 1024x768", Host.Looks("wait 6\nclick Options\nclick Resolution_Down\nwait 0.1\nlook\n", Prefs("CRP\t9\n"))[1]);
     }
 
     [Fact]

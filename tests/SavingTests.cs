@@ -32,6 +32,11 @@ public class SavingTests
         Assert.Equal(new[] { true, true }, bohio.bloks["Cuarto-Patio1"]);
         Assert.Equal(new[] { "sapo", "" }, save.itemsInventory.Take(2));
         Assert.Equal(0, save.idMissionsCompleted[0]);
+
+        looks = Host.Looks(Host.Continue + "key Mouse1\nwait 1\nclick Slot1\nclick Baúl\nwait 1\nkey Escape\nclick Options\nclick English\nkey Escape\nkey Escape\n" + Toad + "look\n",
+            Host.WriteSave("Bohio", "CamaraCuarto", s => s.itemsInventory[0] = "llave"));
+        Assert.Contains("Save_en/Text: Game saved", looks[1]);
+        Assert.DoesNotContain("Save_es", looks[1]);
     }
 
     [Fact]
