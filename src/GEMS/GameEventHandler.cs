@@ -167,11 +167,11 @@ namespace GEMS
         {
             // Every catalogue entry has the same shape, so only the list it lands in depends on
             // the requested type.
-            object do_event = null;
+            object new_event = null;
 
             try
             {
-                do_event = Activator.CreateInstance(typeof(EventsDataBase.Event));
+                new_event = Activator.CreateInstance(typeof(EventsDataBase.Event));
             }
             catch (ArgumentNullException)
             {
@@ -194,26 +194,26 @@ namespace GEMS
                 return false;
             }
 
-            if (do_event == null)
+            if (new_event == null)
             {
                 return false;
             }
 
             if (type == typeof(GameActivity))
             {
-                mGameEventDataBase.activityEvents.Add((EventsDataBase.Event)do_event);
+                mGameEventDataBase.activityEvents.Add((EventsDataBase.Event)new_event);
             }
             else if (type == typeof(GameMessage))
             {
-                mGameEventDataBase.messageEvents.Add((EventsDataBase.Event)do_event);
+                mGameEventDataBase.messageEvents.Add((EventsDataBase.Event)new_event);
             }
             else if (type == typeof(GameAttempt))
             {
-                mGameEventDataBase.attemptEvents.Add((EventsDataBase.Event)do_event);
+                mGameEventDataBase.attemptEvents.Add((EventsDataBase.Event)new_event);
             }
             else
             {
-                mGameEventDataBase.valueEvents.Add((EventsDataBase.Event)do_event);
+                mGameEventDataBase.valueEvents.Add((EventsDataBase.Event)new_event);
             }
 
             return true;
@@ -226,7 +226,7 @@ namespace GEMS
          */
         public void StoreHandlerEvents()
         {
-            object do_event = null;
+            object new_event = null;
 
             List<FieldInfo> type_fields = GetFields();
             if (type_fields == null || type_fields.Count == 0)
@@ -240,7 +240,7 @@ namespace GEMS
                 {
                     // Each event type must have a constructor that takes the field name as a
                     // string. Types without one are logged and skipped.
-                    do_event = Activator.CreateInstance(field.FieldType, new object[] { field.Name });
+                    new_event = Activator.CreateInstance(field.FieldType, new object[] { field.Name });
                 }
                 catch
                 {
@@ -249,22 +249,22 @@ namespace GEMS
                     continue;
                 }
 
-                if (do_event == null)
+                if (new_event == null)
                 {
                     continue;
                 }
 
                 // The field and the dictionary entries refer to the same event object.
-                field.SetValue(this, do_event);
+                field.SetValue(this, new_event);
 
                 // One key is made per prefix the event exposes. For example, a field
                 // "PlayInteraction" with prefix "OnStart_" gives the key
                 // "OnStart_PlayInteraction". If two keys collide, the first one added wins.
-                foreach (string event_prefix in ((GameEvent)do_event).Prefixes.Keys)
+                foreach (string event_prefix in ((GameEvent)new_event).Prefixes.Keys)
                 {
                     if (!m_HandlerEvents.ContainsKey(event_prefix + field.Name))
                     {
-                        m_HandlerEvents.Add(event_prefix + field.Name, (GameEvent)do_event);
+                        m_HandlerEvents.Add(event_prefix + field.Name, (GameEvent)new_event);
                     }
                 }
             }
@@ -282,15 +282,15 @@ namespace GEMS
 
             FieldInfo[] type_fields = type.GetFields(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public);
 
-            foreach (FieldInfo i in type_fields)
+            foreach (FieldInfo field in type_fields)
             {
                 // Matching is done on the type-name text, so generic forms such as
                 // "GEMS.GameAttempt`1[System.Int32]" match too, as does any type whose name
                 // contains one of these words.
-                if (i.FieldType.ToString().Contains("GameActivity") || i.FieldType.ToString().Contains("GameMessage")
-                                    || i.FieldType.ToString().Contains("GameAttempt") || i.FieldType.ToString().Contains("GameValue"))
+                if (field.FieldType.ToString().Contains("GameActivity") || field.FieldType.ToString().Contains("GameMessage")
+                                    || field.FieldType.ToString().Contains("GameAttempt") || field.FieldType.ToString().Contains("GameValue"))
                 {
-                    FinalFieldList.Add(i);
+                    FinalFieldList.Add(field);
                 }
             }
 
@@ -308,15 +308,15 @@ namespace GEMS
          */
         public string DumpEventHandlerList()
         {
-            string do_prefixes = "Game Event Handler supported prefixes : \n\n";
+            string dump = "Game Event Handler supported prefixes : \n\n";
 
-            foreach (string field in m_SupportedPrefixes)
+            foreach (string prefix in m_SupportedPrefixes)
             {
                 // This leaves a trailing ", " after the last prefix.
-                do_prefixes = do_prefixes + field + ", ";
+                dump = dump + prefix + ", ";
             }
 
-            return do_prefixes + "\n\n All the function in the form: \n\n <prefixe><EventName>\n\n will be use like callback\n";
+            return dump + "\n\n All the function in the form: \n\n <prefixe><EventName>\n\n will be use like callback\n";
         }
 
         /**
@@ -358,22 +358,22 @@ namespace GEMS
                     continue;
                 }
 
-                int handler_parameter;
+                int prefix_index;
                 // The search starts at index 4 so it skips the underscore in "get_" and "set_".
                 // For "get_OnValue_Score", the underscore found is at 11, giving "get_OnValue_";
                 // for "OnStart_X" the underscore is at 7, giving "OnStart_". If the prefix is not
-                // found, handler_parameter stays 0.
+                // found, prefix_index stays 0.
                 game_event.Prefixes.TryGetValue(method.Name.Substring(0, method.Name.IndexOf('_', 4) + 1),
-                                                out handler_parameter);
+                                                out prefix_index);
 
-                if (!CompareMethodSignatures(method, game_event.GetParameterType(handler_parameter), game_event.GetReturnType(handler_parameter)))
+                if (!CompareMethodSignatures(method, game_event.GetParameterType(prefix_index), game_event.GetReturnType(prefix_index)))
                 {
                     continue;
                 }
 
                 // Binding happens only after the signature check passes, so a mismatched method is
                 // logged and left unsubscribed.
-                game_event.Register(target, method.Name, handler_parameter);
+                game_event.Register(target, method.Name, prefix_index);
             }
         }
 
@@ -454,7 +454,7 @@ namespace GEMS
 
             if (scriptMethod.GetParameters().Length == 1)
             {
-                if (((ParameterInfo)scriptMethod.GetParameters().GetValue(0)).ParameterType != handlerParameterType)
+                if (scriptMethod.GetParameters()[0].ParameterType != handlerParameterType)
                 {
                     Debug.LogError("Error: (" + scriptMethod.DeclaringType + ") Parameter type () is not valid for '" + scriptMethod.Name
                         + "'. Parameter type declared in event handler was: ().");
