@@ -70,7 +70,7 @@ public class InvScript : GEMS.GameEventListener
         //Que mantenga su rotacion
         listaItems[posItem].transform.rotation = listSlots[posSlot].transform.rotation;
         //Que tenga el tamaño predeterminado 
-        listaItems[posItem].transform.localScale = new Vector3(1, 1, 1);
+        listaItems[posItem].transform.localScale = Vector3.one;
         // Copying sizeDelta makes the icon fill the slot whatever size its prefab had.
         listaItems[posItem].GetComponent<RectTransform>().sizeDelta = listSlots[posSlot].GetComponent<RectTransform>().sizeDelta;
 
@@ -221,8 +221,8 @@ public class InvScript : GEMS.GameEventListener
         GameObject item = null;
         foreach (GameObject o in listaItems)
         {
-            Item i = o.GetComponent<Item>();
-            if (nameItemErase == i.names)
+            Item itemInList = o.GetComponent<Item>();
+            if (nameItemErase == itemInList.names)
             {
                 item = o;
                 cont++;
@@ -352,8 +352,6 @@ public class InvScript : GEMS.GameEventListener
     /// </summary>
     public void ItemsCompliesMission(List<string> nameItemsEndMissions)
     {
-        bool itemValido = false;
-        GameObject item = null;
         //Colecciones para eliminar las misiones que los items completa
         List<int> idMissionsToComplete = new List<int>();
         List<GameObject> itemsCompliesMiss = new List<GameObject>();
@@ -364,16 +362,11 @@ public class InvScript : GEMS.GameEventListener
                 Item itemInList = o.GetComponent<Item>();
                 if (nameItemMission == itemInList.names)
                 {
-                    Item objectItem = o.GetComponent<Item>();
-                    bool execHito = objectItem.CumpleHito;
-                    int numberHito = objectItem.numberHito;
-                    bool execMission = objectItem.CumpleMission;
-                    int idMission = objectItem.numberMission;
-                    if (execMission)
+                    if (itemInList.CumpleMission)
                     {
                         //Si cumple misiones
-                        itemsCompliesMiss.Add(objectItem.gameObject);
-                        idMissionsToComplete.Add(idMission);
+                        itemsCompliesMiss.Add(itemInList.gameObject);
+                        idMissionsToComplete.Add(itemInList.numberMission);
                         break;
                     }
                 }
@@ -398,15 +391,15 @@ public class InvScript : GEMS.GameEventListener
             MissionScript.Instance.DeleteListMissions(idMissionsToComplete);
 
             // If the flag never becomes true, this loop yields every frame and never ends.
-            bool aux = true;
+            bool waiting = true;
           
-            while (aux)
+            while (waiting)
             {
                 //Buscando si ya se han eliminado de la lista de misiones actuales
                 if (MissionScript.Instance.end_Delete_List_Missions)
                 {
                     yield return new WaitForSeconds(0.0001f);
-                    aux = false;
+                    waiting = false;
                     //Primero Ocultar el inventario
                     InvScript.intance.ShowHideInventary();
            
@@ -603,8 +596,7 @@ public class InvScript : GEMS.GameEventListener
         {
             if (o != null)
             {
-                var _name = o.GetComponent<Item>().names;
-                if (_name == name)
+                if (o.GetComponent<Item>().names == name)
                 {
                     return o;
                 }
@@ -642,15 +634,15 @@ public class InvScript : GEMS.GameEventListener
     {
         foreach (GameObject o in ItemConvinados)
         {
-            Item e = o.GetComponent<Item>();
-            if (e.state != -1)
+            Item item = o.GetComponent<Item>();
+            if (item.state != -1)
             {
-                FindConvinado(e.nameConvinado1, e.nameConvinado2);
+                FindConvinado(item.nameConvinado1, item.nameConvinado2);
 
-                GameObject i;
-                i = Instantiate(o);
-                i.name = e.names;
-                AddItems(i);
+                GameObject newItem;
+                newItem = Instantiate(o);
+                newItem.name = item.names;
+                AddItems(newItem);
 
             }
         }
@@ -669,10 +661,10 @@ public class InvScript : GEMS.GameEventListener
                     // The replacement is spawned only when no item with its names is already held.
                     if (!existeItem(o.GetComponent<Item>().itemRemplace))
                     {
-                        GameObject i;
-                        i = Instantiate(o.GetComponent<Item>().itemRemplace);
-                        i.GetComponent<Item>().state = 0;
-                        i.name = i.GetComponent<Item>().names;
+                        GameObject newItem;
+                        newItem = Instantiate(o.GetComponent<Item>().itemRemplace);
+                        newItem.GetComponent<Item>().state = 0;
+                        newItem.name = newItem.GetComponent<Item>().names;
                     }
                 }
                 Destroy(o);
@@ -688,10 +680,10 @@ public class InvScript : GEMS.GameEventListener
                 {
                     if (!existeItem(o.GetComponent<Item>().itemRemplace))
                     {
-                        GameObject i;
-                        i = Instantiate(o.GetComponent<Item>().itemRemplace);
-                        i.GetComponent<Item>().state = 0;
-                        i.name = i.GetComponent<Item>().names;
+                        GameObject newItem;
+                        newItem = Instantiate(o.GetComponent<Item>().itemRemplace);
+                        newItem.GetComponent<Item>().state = 0;
+                        newItem.name = newItem.GetComponent<Item>().names;
                     }
                 }
                 Destroy(o);
@@ -720,10 +712,10 @@ public class InvScript : GEMS.GameEventListener
                 // existeItem compares names, so an already-held combined item is not added again.
                 if (!existeItem(o))
                 {
-                    GameObject i;
-                    i = Instantiate(o);
-                    i.name = o.GetComponent<Item>().names;
-                    AddItems(i);
+                    GameObject newItem;
+                    newItem = Instantiate(o);
+                    newItem.name = o.GetComponent<Item>().names;
+                    AddItems(newItem);
 
                 }
 
@@ -738,7 +730,6 @@ public class InvScript : GEMS.GameEventListener
             this.DragIcon.gameObject.GetComponent<Image>().enabled = true;
             this.dragedIcon = false;
             this.DragIcon = null;
-            convi = false;
             this.DragIconInv.SetActive(false);
         }
 
@@ -746,9 +737,7 @@ public class InvScript : GEMS.GameEventListener
         // copy of a name that appears more than once is destroyed, not just the extras.
         foreach (GameObject o in new List<GameObject>(listaItems))
         {
-            int _cont = 0;
-            _cont = countItemInventary(o);
-            if (_cont > 1)
+            if (countItemInventary(o) > 1)
             {
                 Destroy(o);
                 listaItems.Remove(o);
@@ -776,8 +765,7 @@ public class InvScript : GEMS.GameEventListener
             if (itemInSlot.Length > 0)
             {
 
-                GameObject temporalItem = o.GetComponentsInChildren<Item>(true)[0].gameObject;
-                Destroy(temporalItem);
+                Destroy(itemInSlot[0].gameObject);
             }
         }
     }

@@ -257,8 +257,6 @@ public class ItemStateInv : GEMS.GameEventListener
                     obj.GetComponent<Objects>().menuInformation = Manager.SceneManager.MenuInteraccion;
                     obj.GetComponent<Objects>().player = Manager.SceneManager.Player;
                     obj.GetComponent<Objects>().globeInteraction = Manager.SceneManager.GlobesInformation;
-                    // v3 is unused in this branch; the object goes to newPosObject.
-                    Vector3 v3 = Manager.SceneManager.Player.transform.position;
                     obj.GetComponent<Transform>().position = newPosObject;
                 }
                 else
@@ -291,31 +289,26 @@ public class ItemStateInv : GEMS.GameEventListener
                 if (!InvScript.intance.existeItem(NewItem))
                 {
                     InvScript.intance.MakeContact();
-                    GameObject invoke;
-                    invoke = Instantiate(NewItem);
-                    invoke.GetComponent<Item>().state = 0;
-                    invoke.name = invoke.GetComponent<Item>().names;
-                    Item objetcItem = invoke.GetComponent<Item>();
-                    bool cumpleHitoAux = objetcItem.CumpleHito;
-                    int numberHitoAux = objetcItem.numberHito;
-
-                    bool cumpleMissionAux = objetcItem.CumpleMission;
-                    int numberMissionAux = objetcItem.numberMission;
+                    GameObject newItem;
+                    newItem = Instantiate(NewItem);
+                    newItem.GetComponent<Item>().state = 0;
+                    newItem.name = newItem.GetComponent<Item>().names;
+                    Item objectItem = newItem.GetComponent<Item>();
 
                     //Controlar que cumpla misiones condicionadas
                     //Solo si el triger en si no esta diciendo que cumpla alguna mision
 
-                    if (cumpleMissionAux && canCompleteMissionItem)
+                    if (objectItem.CumpleMission && canCompleteMissionItem)
                     {
                         
                     
-                        GEHandler.CompleteMission.Try(numberMissionAux);
+                        GEHandler.CompleteMission.Try(objectItem.numberMission);
                     }
 
-                    if (cumpleHitoAux && canCompleteHitoItem)
+                    if (objectItem.CumpleHito && canCompleteHitoItem)
                     {
 
-                        GEHandler.ExecuteHito.Try(numberHitoAux);
+                        GEHandler.ExecuteHito.Try(objectItem.numberHito);
                     }
                     
                 }

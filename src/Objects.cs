@@ -163,9 +163,6 @@ public class Objects : GameEventListener
 			if (menuInformation != null) {
 				Vector3 mousePos = Input.mousePosition;
 
-				Vector3 corner = Vector3.zero;
-				Vector3 corner1 = Vector3.zero;
-				
 				// Screen-space mouse coordinates are used directly as the menu position, so this
 				// assumes an overlay canvas where world and screen coordinates agree.
 				menuInformation.transform.position = new Vector3(mousePos.x, mousePos.y, -1);
@@ -173,7 +170,6 @@ public class Objects : GameEventListener
 			
 				if(!puedoHablar ||  !puedoSerCogido) {
 					foreach (RectTransform button in buttons){
-						string name = button.gameObject.name;
 						Image [] situation = button.GetComponentsInChildren<Image>(true);
 						for(int i = 0;i < situation.Length;i++){
 							if(situation[i].name == "ImageActive"){
@@ -252,10 +248,10 @@ public class Objects : GameEventListener
 				// Gives the take animation half a second before the item shows up in the
 				// inventory.
 				yield return new WaitForSeconds(0.5f);
-				GameObject temp = Instantiate(logoItems);
+				GameObject newItem = Instantiate(logoItems);
 				// A new inventory item starts in state 0.
-				temp.GetComponent<Item>().state = 0;//Establece el estado naranja del objeto a true
-				temp.name = temp.GetComponent<Item>().names;
+				newItem.GetComponent<Item>().state = 0;//Establece el estado naranja del objeto a true
+				newItem.name = newItem.GetComponent<Item>().names;
 				// Same hidden state that coger sets, so a saved estado of -1 restores as taken.
 				estado = -1;
 				gameObject.GetComponentInChildren<MeshRenderer>().enabled = false;
@@ -389,8 +385,7 @@ public class Objects : GameEventListener
     /// </summary>
     /// <param name="pos">Posicion</param>
 	public void InitObjectPosition(float[] pos){
-		Vector3 newPositon = new Vector3 (pos [0],pos [1],pos [2]);
-		gameObject.transform.position = newPositon;
+		gameObject.transform.position = new Vector3 (pos [0],pos [1],pos [2]);
 	}
 
 	#endregion
@@ -564,8 +559,7 @@ public class Objects : GameEventListener
 			// The item is used in place unless moveToObjectItemInteraction makes the player walk
 			// to posPlayerInteraction first.
 			if(!moveToObjectItemInteraction){
-				string inventaryName = InvScript.intance.DragIcon.GetComponent<Item>().names;
-                if (CumpleMission && nameItemToCompletMission == inventaryName)
+                if (CumpleMission && nameItemToCompletMission == itemName)
                 {
                     GEHandler.CompleteMission.Try.Invoke(numberMission);
                 }
@@ -577,7 +571,7 @@ public class Objects : GameEventListener
                 foreach(State state in states){
                     // The object reacts to the item's name, then the item reacts to the object's
                     // name in the current language, so item triggers must use localized names.
-                    refreshed = state.Ejecutar(inventaryName);
+                    refreshed = state.Ejecutar(itemName);
                     if(refreshed)
                         break;
                 }
@@ -603,7 +597,7 @@ public class Objects : GameEventListener
 
                     if (mensajeInteraccionItem[idioma].Length > 0)
                     {
-                        if (nameItemInteraction.Length > 0 && nameItemInteraction == inventaryName)
+                        if (nameItemInteraction.Length > 0 && nameItemInteraction == itemName)
                         {
                             StartCoroutine(showGlobe());
                         }
@@ -624,7 +618,7 @@ public class Objects : GameEventListener
 
                     if (mensajeInteraccionItem[idioma].Length > 0)
                     {
-                        if (nameItemInteraction.Length > 0 && nameItemInteraction == inventaryName)
+                        if (nameItemInteraction.Length > 0 && nameItemInteraction == itemName)
                         {
                             SceneManager.ShowGlobeInformation(mensajeInteraccionItem[idioma], true);
                         }

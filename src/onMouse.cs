@@ -13,8 +13,7 @@ public class onMouse : MonoBehaviour
     {
         onMouseUp = false;
         Image[] boton = GetComponentsInChildren<Image>();
-        string aux = GetComponent<Button>().name;
-        GetComponentInParent<InfoMenuInteraction>().setAccion(aux);
+        GetComponentInParent<InfoMenuInteraction>().setAccion(GetComponent<Button>().name);
         // Only the first Image found, which may be the object's own, decides whether to swap; an
         // object with no Image throws here.
         if (boton[0].name != "ImageInactive")
