@@ -48,17 +48,17 @@ public class StateAnimation : State
     /// <summary>
     /// 0 bool, 1 float, 2 trigger; any other value means nothing is selected.
     /// </summary>
-    public void setTipo(int aa)
+    public void setTipo(int index)
     {
-        if (aa == 0)
+        if (index == 0)
         {
             tipo = TipoVar.booleana;
         }
-        else if (aa == 1)
+        else if (index == 1)
         {
             tipo = TipoVar.flotante;
         }
-        else if (aa == 2)
+        else if (index == 2)
         {
             tipo = TipoVar.triger;
         }
@@ -96,31 +96,31 @@ public class StateAnimation : State
                 animator.SetTrigger(nombreVar);
             }
 
-            Objects g = gameObject.GetComponent<Objects>();
+            Objects obj = gameObject.GetComponent<Objects>();
 
             // Messages are replaced only when the Catalan entries of both arrays are non-empty.
             if (mensajeNegativo[0] != string.Empty && mensajeNegativo1[0] != string.Empty)
             {
-                g.mensajeNegativo[0] = mensajeNegativo[0];
-                g.mensajeNegativo[1] = mensajeNegativo[1];
-                g.mensajeNegativo[2] = mensajeNegativo[2];
+                obj.mensajeNegativo[0] = mensajeNegativo[0];
+                obj.mensajeNegativo[1] = mensajeNegativo[1];
+                obj.mensajeNegativo[2] = mensajeNegativo[2];
 
-                g.mensajeNegativo1[0] = mensajeNegativo1[0];
-                g.mensajeNegativo1[1] = mensajeNegativo1[1];
-                g.mensajeNegativo1[2] = mensajeNegativo1[2];
+                obj.mensajeNegativo1[0] = mensajeNegativo1[0];
+                obj.mensajeNegativo1[1] = mensajeNegativo1[1];
+                obj.mensajeNegativo1[2] = mensajeNegativo1[2];
             }
 
             if (chanceNewState)
             {
-                g.estado = newState;
+                obj.estado = newState;
             }
 
             // Information is always overwritten, even with empty strings.
-            g.Informacion[0] = Informacion[0];
-            g.Informacion[1] = Informacion[1];
-            g.Informacion[2] = Informacion[2];
-            g.canItemInteraction = newCanItemInteraction;
-            g.executeActionInformation = newExecuteActionInformation;
+            obj.Informacion[0] = Informacion[0];
+            obj.Informacion[1] = Informacion[1];
+            obj.Informacion[2] = Informacion[2];
+            obj.canItemInteraction = newCanItemInteraction;
+            obj.executeActionInformation = newExecuteActionInformation;
 
             return true;
         }
@@ -148,7 +148,6 @@ public class StateAnimation : State
             {
                 animator.SetBool(nombreVar, valueB);
                 animator.SetTrigger("inactive");
-                Quaternion aa = animator.rootRotation;
             }
             else if (animator != null && nombreVar != string.Empty && tipo == TipoVar.flotante)
             {
@@ -158,28 +157,28 @@ public class StateAnimation : State
                 animator.SetTrigger(nombreVar);
             }
 
-            Objects g = gameObject.GetComponent<Objects>();
+            Objects obj = gameObject.GetComponent<Objects>();
 
             if (mensajeNegativo[0] != string.Empty && mensajeNegativo1[0] != string.Empty)
             {
-                g.mensajeNegativo[0] = mensajeNegativo[0];
-                g.mensajeNegativo[1] = mensajeNegativo[1];
-                g.mensajeNegativo[2] = mensajeNegativo[2];
+                obj.mensajeNegativo[0] = mensajeNegativo[0];
+                obj.mensajeNegativo[1] = mensajeNegativo[1];
+                obj.mensajeNegativo[2] = mensajeNegativo[2];
 
-                g.mensajeNegativo1[0] = mensajeNegativo1[0];
-                g.mensajeNegativo1[1] = mensajeNegativo1[1];
-                g.mensajeNegativo1[2] = mensajeNegativo1[2];
+                obj.mensajeNegativo1[0] = mensajeNegativo1[0];
+                obj.mensajeNegativo1[1] = mensajeNegativo1[1];
+                obj.mensajeNegativo1[2] = mensajeNegativo1[2];
             }
 
             if (chanceNewState)
             {
-                g.estado = newState;
+                obj.estado = newState;
             }
-            g.Informacion[0] = Informacion[0];
-            g.Informacion[1] = Informacion[1];
-            g.Informacion[2] = Informacion[2];
-            g.canItemInteraction = newCanItemInteraction;
-            g.executeActionInformation = newExecuteActionInformation;
+            obj.Informacion[0] = Informacion[0];
+            obj.Informacion[1] = Informacion[1];
+            obj.Informacion[2] = Informacion[2];
+            obj.canItemInteraction = newCanItemInteraction;
+            obj.executeActionInformation = newExecuteActionInformation;
 
             return true;
         }

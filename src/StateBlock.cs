@@ -79,21 +79,18 @@ public class StateBlock : GameEventListener
     {
         // Relies on child order: Images 0, 2 and 3 are the right, bottom-right and bottom-left
         // balloons; inactive children count too.
-        Image[] ver = globeInteraction.GetComponentsInChildren<Image>(true);
-        globoDer = ver[0];
-        globoBottonDer = ver[2];
-        globoBottonIzq = ver[3];
+        Image[] globes = globeInteraction.GetComponentsInChildren<Image>(true);
+        globoDer = globes[0];
+        globoBottonDer = globes[2];
+        globoBottonIzq = globes[3];
 
         globeInteraction.SetActive(true);
 
         Vector3 positionPlayerCamera = Vector3.zero;
-        Vector3 position = Vector3.zero;
 
         globoDer.gameObject.SetActive(true);
         globoBottonDer.gameObject.SetActive(true);
         globoBottonIzq.gameObject.SetActive(true);
-
-        position = posGlobePlayer.position;
 
         // Each balloon is placed at the screen point of its anchor as seen through the main
         // camera.
@@ -158,9 +155,6 @@ public class StateBlock : GameEventListener
         // Polls each frame; any player movement closes the balloon and ends the coroutine.
         while (globeInteraction.activeSelf)
         {
-           
-            int interaccion = PlayerPrefs.GetInt("Interaccion");
-
             if (SceneManager.Player.GetComponent<Player_Movement>().on_move && globeInteraction.activeSelf)
             {
                 globoDer.gameObject.SetActive(false);
@@ -183,7 +177,7 @@ public class StateBlock : GameEventListener
     {
         // Direction is chosen by the active view: from point1 it goes to point2 and back. If
         // neither matches, only the shared steps at the end run.
-        string kk = MainCamera.GetComponent<DataCamera>().activePoint;
+        string activePoint = MainCamera.GetComponent<DataCamera>().activePoint;
 
         GameObject player = SceneManager.Player;
         player.GetComponent<Player_Movement>().on_block = true;
@@ -199,7 +193,7 @@ public class StateBlock : GameEventListener
             Deactivate.SetActive(false);
         }
 
-        if (point1.name == kk)
+        if (point1.name == activePoint)
         {
             point2.GetComponent<Camera>().enabled = true;
             point1.GetComponent<Camera>().enabled = false;
@@ -224,7 +218,7 @@ public class StateBlock : GameEventListener
             beginPoint2.GetComponent<ChangeCamera>().active = true;
             beginPoint2.transform.parent.gameObject.SetActive(true);
         }
-        else if (point2.name == kk)
+        else if (point2.name == activePoint)
         {
             point2.GetComponent<Camera>().enabled = false;
             point1.GetComponent<Camera>().enabled = true;
@@ -266,7 +260,7 @@ public class StateBlock : GameEventListener
     /// </summary>
     void Teleport()
     {
-        string kk = MainCamera.GetComponent<DataCamera>().activePoint;
+        string activePoint = MainCamera.GetComponent<DataCamera>().activePoint;
 
         GameObject player = SceneManager.Player;
 
@@ -287,7 +281,7 @@ public class StateBlock : GameEventListener
             Deactivate.SetActive(false);
         }
 
-        if (point1.name == kk)
+        if (point1.name == activePoint)
         {
             point2.GetComponent<Camera>().enabled = true;
             point1.GetComponent<Camera>().enabled = false;
@@ -317,7 +311,7 @@ public class StateBlock : GameEventListener
             beginPoint2.GetComponent<ChangeCamera>().active = true;
             beginPoint2.transform.parent.gameObject.SetActive(true);
         }
-        else if (point2.name == kk)
+        else if (point2.name == activePoint)
         {
             point2.GetComponent<Camera>().enabled = false;
             point1.GetComponent<Camera>().enabled = true;
@@ -457,7 +451,7 @@ public class StateBlock : GameEventListener
     /// </summary>
     void OnMouseDown()
     {
-        string kk = MainCamera.GetComponent<DataCamera>().activePoint;
+        string activePoint = MainCamera.GetComponent<DataCamera>().activePoint;
 
         int interaccion = PlayerPrefs.GetInt("Interaccion");
         SceneManager.isGlobeInformationActive = false;
@@ -468,7 +462,7 @@ public class StateBlock : GameEventListener
         }
 
         // Clicks count only while one of this zone's two views is active.
-        if (point1.name == kk  || point2.name == kk)
+        if (point1.name == activePoint  || point2.name == activePoint)
         {
             // Ignored while an inventory icon is dragged, a mission list is being edited, or
             // "Interaccion" is not 0.
@@ -550,10 +544,10 @@ public class StateBlock : GameEventListener
         {
             if (interaccion == 0 && !InvScript.intance.dragedIcon)
             {
-                string kk = MainCamera.GetComponent<DataCamera>().activePoint;
+                string activePoint = MainCamera.GetComponent<DataCamera>().activePoint;
                 if (!Input.GetMouseButton(0))
                 {
-                    if (point1.name == kk || point2.name == kk)
+                    if (point1.name == activePoint || point2.name == activePoint)
                     {
                         Cursor.SetCursor(cursorTexture, Vector2.zero, CursorMode.Auto);
                     }

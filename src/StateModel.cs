@@ -40,10 +40,6 @@ public class StateModel : State
             Objects tempObj = temp.GetComponent<Objects>();
             tempObj.name = temp.name;
 
-
-            int negstate = temp.GetComponent<Objects>().estado;
-            int estate = tempObj.estado;
-
             // Information is copied only with the messages here, unlike StateAnimation.
             if (mensajeNegativo[0] != string.Empty && mensajeNegativo1[0] != string.Empty)
             {

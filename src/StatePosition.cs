@@ -18,9 +18,9 @@ public class StatePosition : State
     /// Only 1 selects mover; every other value, 2 included, selects rotar, so newPosition can't be
     /// reached through this method.
     /// </summary>
-    public void setAccion(int a)
+    public void setAccion(int index)
     {
-        if (a == 1)
+        if (index == 1)
             accion = tipo.mover;
         else
             accion = tipo.rotar;

@@ -75,9 +75,6 @@ namespace UnityEngine
         float stateTime;
         bool stopped;
 
-        /// <summary>No root motion is computed, so the root keeps the object's own rotation.</summary>
-        public Quaternion rootRotation { get { return transform.rotation; } }
-
         /// <summary>A stable 32-bit hash of the name (FNV-1a).</summary>
         public static int StringToHash(string name)
         {
