@@ -1,4 +1,4 @@
-// The host's objects and inventory (jobs 16 to 18): the item prefabs the inventory knows, two that
+// The host's objects and inventory: the item prefabs the inventory knows, two that
 // combine into a third; in Bohio the things to look at, take, use items on and talk to, each State
 // kind on its own object. Prefabs are kept under an inactive holder, as assets out of the scene.
 using System.IO;

@@ -4,7 +4,7 @@ using GEMS;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 23: the game events (GEMS), made and woken by the engine stand-in.</summary>
+/// <summary>The game events (GEMS), made and woken by the engine stand-in.</summary>
 public class GameEventsTests
 {
     /// <summary>Its OnAttempt_ methods have signatures that don't fit the handler's attempts.</summary>

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Jobs 16 to 18: looking, taking and talking; the inventory; object states. Then the rules they rest on.</summary>
+/// <summary>Looking, taking and talking; the inventory; object states. Then the rules they rest on.</summary>
 public class ObjectsTests
 {
     /// <summary>A save in Bohio's room holding the given items; with objects, Bohio's saved estados too.</summary>
