@@ -129,7 +129,6 @@ public class CinematicsControl : MonoBehaviour
             // Se actualizar el subtitulo con respecto al tiempo del audio.
             if (audio.isPlaying)
             {
-                var audioNew = audio.time;
                 timeAudio = audio.time;
             }
             ShowSubtitleInScreen();
@@ -149,8 +148,6 @@ public class CinematicsControl : MonoBehaviour
     {
         if(nameScene != null)
         {
-            var auxNumScene = 0;
-            CinematicsPlayed.TryGetValue(nameScene, out auxNumScene);
             scenesToLoadCinematics.Remove(nameScene);
             movie = null;
             playingCinematics = string.Empty;
@@ -198,13 +195,13 @@ public class CinematicsControl : MonoBehaviour
             if (texSubtitles != null && timeCinematics >= inicTime && timeCinematics <= finishTime)
             {
                 CleanListTex();
-                var auxTextSubtittle = texSubtitles[0].Trim();
+                var text = texSubtitles[0].Trim();
 
                 for (int i = 1; i < texSubtitles.Count; i++)
                 {
-                    auxTextSubtittle = auxTextSubtittle + "\n" + texSubtitles[i].Trim();
+                    text = text + "\n" + texSubtitles[i].Trim();
                 }
-                texUISubtitle.text = auxTextSubtittle;
+                texUISubtitle.text = text;
                 LastfinishTime = finishTime;
                 isShowSubtitle = true;
                 // Once shown, the block is released so the next frame fetches block n+1; the text
@@ -315,16 +312,15 @@ public class CinematicsControl : MonoBehaviour
             if (movie)
             {
                 fileSubtitleName = movie.name;
-                var auxSubtitle = LoadSubtitle(CargartextoPlano(fileSubtitleName));
+                var subtitleLoaded = LoadSubtitle(CargartextoPlano(fileSubtitleName));
                 
                 endCinematics = false;
-                if (auxSubtitle)
+                if (subtitleLoaded)
                 {                    
                     GetComponentsInChildren<RawImage>(true)[0].gameObject.SetActive(false);
                     GetComponentsInChildren<RawImage>(true)[0].enabled = false;
 
-                    var rawImage = GetComponentsInChildren<RawImage>(true)[0];
-                    rawImage.texture = movie;
+                    GetComponentsInChildren<RawImage>(true)[0].texture = movie;
                     audio = GetComponent<AudioSource>();
                     audio.clip = movie.audioClip;
                     audio.gameObject.SetActive(true);
@@ -356,8 +352,7 @@ public class CinematicsControl : MonoBehaviour
         }
         catch (Exception e)
         {
-            var auxExcep = e.Message;
-            Debug.Log(auxExcep);
+            Debug.Log(e.Message);
             yield break;
         }
         yield return new WaitForSeconds(2);
@@ -428,7 +423,7 @@ public class CinematicsControl : MonoBehaviour
         {
             try
             {
-                Dictionary<int, DataSrtFile> subtitleX = new Dictionary<int, DataSrtFile>();
+                Dictionary<int, DataSrtFile> blocks = new Dictionary<int, DataSrtFile>();
                 List<string> blockSubtitle = new List<string>();
 
                 List<string> textoLineas = new List<string>();
@@ -436,7 +431,7 @@ public class CinematicsControl : MonoBehaviour
 
                 if (fileStreamReader != null)
                 {
-                    using (StreamReader crearchivoTextoLeer = fileStreamReader)
+                    using (fileStreamReader)
                     {
                         String lineasTexto;
                         while ((lineasTexto = fileStreamReader.ReadLine()) != null)
@@ -453,8 +448,6 @@ public class CinematicsControl : MonoBehaviour
                 
                 for (int i = 0; i < textoLineas.Count; i++)
                 {
-                    string texx = textoLineas[i].Trim();
-                    
                     // si la linea esta vacia 
                     if (textoLineas[i].Length == 0)
                     {
@@ -463,7 +456,7 @@ public class CinematicsControl : MonoBehaviour
                             dataBlock = dataBlock + 1;
                             // Keys start at 1 and follow file order, matching nextBlockSubtitle's
                             // first value in Start.
-                            subtitleX.Add(dataBlock, new DataSrtFile(blockSubtitle));
+                            blocks.Add(dataBlock, new DataSrtFile(blockSubtitle));
                             blockSubtitle.Clear();
                         }
 
@@ -477,16 +470,15 @@ public class CinematicsControl : MonoBehaviour
                 if (blockSubtitle.Count > 0)
                 {
                     dataBlock = dataBlock + 1;
-                    subtitleX.Add(dataBlock, new DataSrtFile(blockSubtitle));
+                    blocks.Add(dataBlock, new DataSrtFile(blockSubtitle));
                     blockSubtitle.Clear();
                 }
 
-                return subtitleX;
+                return blocks;
             }
             catch (System.Exception e)
             {
-                var auxExcep = e.Message;
-                Debug.Log(auxExcep);
+                Debug.Log(e.Message);
                 // Any malformed block makes the whole file yield null, and then no subtitle is
                 // fetched.
                 return null;
