@@ -475,16 +475,16 @@ public class Conversacion : GameEventListener
 
         }
 
-        bool aux = true;
+        bool waiting = true;
         showNextGlobe = false;
 
         // Waits one frame at a time until the player clicks the balloon away, or no balloon could
         // be placed; either sets showNextGlobe.
-        while (aux)
+        while (waiting)
         {
             if (showNextGlobe)
             {
-                aux = false;
+                waiting = false;
                 showNextGlobe = false;
                 StartCoroutine(ShowGlobeAnswer(answ));
             }
@@ -497,35 +497,27 @@ public class Conversacion : GameEventListener
     {
         Manager.SceneManager.Player.GetComponent<Animator>().SetTrigger("EndConversation");
         GetComponent<Animator>().SetTrigger("Hablando");
-        System.Text.StringBuilder sb = new System.Text.StringBuilder();
 
-        float cantTimeSubAnswer = 0;
-        float timeShowAnswer = 2.5f;
-
-        // Three sub answers give 3 × 2.5 = 7.5 seconds; the value is computed but the display is
-        // paced by clicks.
-        cantTimeSubAnswer = answ.L_attAnsw.Count * timeShowAnswer; // time per subAnser
-
-        bool var_aux = true;
-        bool var_aux1 = true;
+        bool showing = true;
+        bool waitingClick = true;
         showNextGlobe = false;
         // Each sub answer is shown in turn and the next starts only after the previous balloon is
         // dismissed.
-        while (var_aux)
+        while (showing)
         {
             if (answ.L_attAnsw.Count > 0)
             {
-                foreach (LoadDataXML.attributesAnswer attsAnsew in answ.L_attAnsw)
+                foreach (LoadDataXML.attributesAnswer attributesAnswer in answ.L_attAnsw)
                 {
-                    StartCoroutine(ShowGlobeAnswer(attsAnsew.subAnswer));
-                    var_aux1 = true;
-                    while (var_aux1)
+                    StartCoroutine(ShowGlobeAnswer(attributesAnswer.subAnswer));
+                    waitingClick = true;
+                    while (waitingClick)
                     {
                         if (showNextGlobe)
                         {
 
 
-                            var_aux1 = false;
+                            waitingClick = false;
                             showNextGlobe = false;
 
 
@@ -535,7 +527,7 @@ public class Conversacion : GameEventListener
 
                 }
             }
-            var_aux = false;
+            showing = false;
             yield return null;
 
         }
@@ -653,16 +645,16 @@ public class Conversacion : GameEventListener
                     }
                 }
 
-                bool aux = true;
+                bool waiting = true;
                 // Waits until the handover coroutine sets endGiveItem before reading which pending
                 // tasks are now complete; with no mission item held there is no handover to wait for.
-                while (aux)
+                while (waiting)
                 {
                     if (endGiveItem || contItem == 0)
                     {
                         yield return new WaitForSeconds(0.0001f);
                         UpdateTaskCompletedQuestionMenu();
-                        aux = false;
+                        waiting = false;
                     }
                     yield return null;
                 }
@@ -822,17 +814,17 @@ public class Conversacion : GameEventListener
         {
             StartCoroutine(LocateBalloon(question, false, true));
         }
-        bool var_aux1 = true;
+        bool waitingClick = true;
         Manager.SceneManager.Player.GetComponent<Animator>().SetTrigger("Give");
         yield return new WaitForSeconds(0.5f);
         Manager.SceneManager.Player.GetComponent<Animator>().SetTrigger("StartConversation");
         // StopInteraction is raised every frame for as long as the first balloon stays up.
-        while (var_aux1)
+        while (waitingClick)
         {
             GEHandler.StopInteraction.Try.Invoke();
             if (showNextGlobe)
             {
-                var_aux1 = false;
+                waitingClick = false;
                 showNextGlobe = false;
                 StartCoroutine(ShowGlobeAnswer(answ));
                 GetComponent<Animator>().SetTrigger("Agarrando");
@@ -844,10 +836,10 @@ public class Conversacion : GameEventListener
                     InvScript.intance.ShowHideInventary();
                 }
 
-                bool aux2 = true;
+                bool waitingSecondClick = true;
                 // The second click releases the player, resets both animators and, for a closing
                 // exchange, fires milestone 4 after 4 seconds.
-                while (aux2)
+                while (waitingSecondClick)
                 {
                     if (showNextGlobe)
                     {
@@ -857,7 +849,7 @@ public class Conversacion : GameEventListener
                         Manager.SceneManager.Player.GetComponent<Animator>().SetTrigger("EndConversation");
                         Manager.SceneManager.active_Conversation = false;
                         GEHandler.PlayInteraction.Try.Invoke();
-                        aux2 = false;
+                        waitingSecondClick = false;
 
                         if (endConver)
                         {
@@ -884,8 +876,8 @@ public class Conversacion : GameEventListener
     {
         Add_list_itemsGiven(nameItem);
         // The menu is hidden only if it was showing, and is restored afterwards.
-        bool aux = menuText.gameObject.activeSelf;
-        if (aux)
+        bool menuShown = menuText.gameObject.activeSelf;
+        if (menuShown)
         {
             menuText.gameObject.SetActive(false);
         }
@@ -900,29 +892,25 @@ public class Conversacion : GameEventListener
             // several copies.
             if (itemG.GetComponent<Item>().names == nameItem)
             {
-                GameObject temp = Instantiate(itemG);
-                Item hito = temp.GetComponent<Item>();
-                hito.state = 0;
-                temp.name = hito.names;
-                bool CumpleHito = hito.CumpleHito;
-                int number = hito.numberHito;
-                bool cumpleMission = hito.CumpleMission;
-                int numberMission = hito.numberMission;
+                GameObject newItem = Instantiate(itemG);
+                Item item = newItem.GetComponent<Item>();
+                item.state = 0;
+                newItem.name = item.names;
                 // The item's mission is completed only when the caller allows it; its milestone
                 // fires either way.
-                if (cumpleMission && canCompleteMission)
+                if (item.CumpleMission && canCompleteMission)
                 {
-                    GEHandler.CompleteMission.Try.Invoke(numberMission);
+                    GEHandler.CompleteMission.Try.Invoke(item.numberMission);
                 }
-                if (CumpleHito)
+                if (item.CumpleHito)
                 {
-                    GEHandler.ExecuteHito.Try.Invoke(number);
+                    GEHandler.ExecuteHito.Try.Invoke(item.numberHito);
                 }
                 Manager.SceneManager.active_Conversation = false;
             }
 
         }
-        if (aux)
+        if (menuShown)
         {
             menuText.gameObject.SetActive(true);
         }
@@ -977,8 +965,7 @@ public class Conversacion : GameEventListener
     {
         if (taskC)
         {
-            int cont = list_taskCompled.Count - 1;
-            GEHandler.CompleteMission.Try.Invoke(list_taskCompled[cont]);
+            GEHandler.CompleteMission.Try.Invoke(list_taskCompled[list_taskCompled.Count - 1]);
         }
 
         taskcompleted = taskC;
@@ -988,9 +975,9 @@ public class Conversacion : GameEventListener
 
     public bool FindTask(int mission)
     {
-        foreach (var a in list_taskCompled)
+        foreach (var task in list_taskCompled)
         {
-            if (a == mission)
+            if (task == mission)
             {
                 return true;
             }
@@ -1006,13 +993,9 @@ public class Conversacion : GameEventListener
         {
             ObjectToConverst = Manager.SceneManager.Player;
         }
-        Vector3 vectorPostPlayer = posGlobePlayer.position;
-
-        Vector3 vectorPosObject = posGlobeObject.position;
-
         // Screen positions of both anchors decide which side each balloon goes on.
-        positionPlayerCamera = DataCamera.Intance.GetComponent<Camera>().WorldToScreenPoint(vectorPostPlayer);
-        positionObjectCamera = DataCamera.Intance.GetComponent<Camera>().WorldToScreenPoint(vectorPosObject);
+        positionPlayerCamera = DataCamera.Intance.GetComponent<Camera>().WorldToScreenPoint(posGlobePlayer.position);
+        positionObjectCamera = DataCamera.Intance.GetComponent<Camera>().WorldToScreenPoint(posGlobeObject.position);
 
     }
 
@@ -1022,11 +1005,11 @@ public class Conversacion : GameEventListener
     /// </summary>
     private bool DeleteItemToCompleteMission(string itemMission)
     {
-        foreach (string a in itemsToCompleteMissions)
+        foreach (string item in itemsToCompleteMissions)
         {
-            if (a == itemMission)
+            if (item == itemMission)
             {
-                itemsToCompleteMissions.Remove(a);
+                itemsToCompleteMissions.Remove(item);
                 return true;
             }
 
@@ -1135,11 +1118,9 @@ public class Conversacion : GameEventListener
             uiGlobesConvers.SetActive(true);
 
             Vector3 positionPlayerCamera = Vector3.zero;
-            Vector3 position = Vector3.zero;
             globoDer.gameObject.SetActive(true);
             globoBottonDer.gameObject.SetActive(true);
             globoBottonIzq.gameObject.SetActive(true);
-            position = posGlobePlayer.position;
 
             if (playerGlobe)
             {
@@ -1213,7 +1194,6 @@ public class Conversacion : GameEventListener
 
             while (uiGlobesConvers.activeSelf)
             {
-                int interaccion = PlayerPrefs.GetInt("Interaccion");
                 if (Input.GetKeyDown(KeyCode.Mouse0) && uiGlobesConvers.activeSelf)
                 {
                     uiGlobesConvers.GetComponentInChildren<Text>().text = string.Empty;
@@ -1241,11 +1221,11 @@ public class Conversacion : GameEventListener
     private IEnumerator StopInteractionConversation()
     {
 
-        bool aux = true;
+        bool running = true;
         // The Interaccion setting is read again each frame, so a change applies while the
         // conversation is still open.
         int interaccion = PlayerPrefs.GetInt("Interaccion");
-        while (aux)
+        while (running)
         {
             Debug.Log("stop");
             if (interaccion == 0 && !finishConversation)
@@ -1268,7 +1248,7 @@ public class Conversacion : GameEventListener
             // conversation starts fresh.
             if (finishConversation)
             {
-                aux = false;
+                running = false;
                 GEHandler.PlayInteraction.Try.Invoke();
                 finishConversation = false;
                 Manager.SceneManager.active_Conversation = false;
