@@ -62,22 +62,22 @@ public class LoadDataXML
                     objAnsw = new answer();
                     objAnsw.L_attAnsw = new List<attributesAnswer>();
                     //cargamos los atributos del tag question en el objeto answer
-                    objAnsw.nextDialogue = XmlConvert.ToInt32((data.Attributes as XmlAttributeCollection).GetNamedItem("nextDialogue").Value);
-                    objAnsw.task = XmlConvert.ToInt32((data.Attributes as XmlAttributeCollection).GetNamedItem("task").Value);
-                    objAnsw.exitConversation = XmlConvert.ToInt32((data.Attributes as XmlAttributeCollection).GetNamedItem("exit").Value);
+                    objAnsw.nextDialogue = XmlConvert.ToInt32(data.Attributes.GetNamedItem("nextDialogue").Value);
+                    objAnsw.task = XmlConvert.ToInt32(data.Attributes.GetNamedItem("task").Value);
+                    objAnsw.exitConversation = XmlConvert.ToInt32(data.Attributes.GetNamedItem("exit").Value);
 
                     // sacamos la pregunta con SelectSingleNode solo es text ya que solo es una pregunta por question nunca van a ser dos preguntas
                     textQuestion = data.SelectSingleNode("text").InnerText;
                     //hacemos la evaluacion del texto de la pregunta, para hacer un recorrido de solo los subnodos de answer
                     //las cuales necesitamos sacar el mensaje y los atributos respectivos ti y tf de cada texto
-                    foreach (XmlNode ansswers in data.SelectNodes("answers/answer"))
+                    foreach (XmlNode answerNode in data.SelectNodes("answers/answer"))
                     {
                         attAnsw = new attributesAnswer();
                         //cargamos los atributos que predefinimos de cada subnodo que es la respuesta
-                        attAnsw.TimeInic = XmlConvert.ToInt32((ansswers.Attributes as XmlAttributeCollection).GetNamedItem("ti").Value);
-                        attAnsw.TimeEnd = XmlConvert.ToInt32((ansswers.Attributes as XmlAttributeCollection).GetNamedItem("tf").Value);
+                        attAnsw.TimeInic = XmlConvert.ToInt32(answerNode.Attributes.GetNamedItem("ti").Value);
+                        attAnsw.TimeEnd = XmlConvert.ToInt32(answerNode.Attributes.GetNamedItem("tf").Value);
                         //cargamos el mensaje de texto de la respuesta
-                        attAnsw.subAnswer = ansswers.InnerText;
+                        attAnsw.subAnswer = answerNode.InnerText;
 
                         //insertamos el todo a la lista
                         objAnsw.L_attAnsw.Add(attAnsw);
@@ -113,7 +113,7 @@ public class LoadDataXML
         Dictionary<string, answer> dialogue = new Dictionary<string, answer>();
         //creamos un nuevo clave-valor encapsulado con la pregunta y el objeto donde esta la lista de respuestas
         answer objAnsw = new answer();
-        objAnsw.L_attAnsw = new List<attributesAnswer>(); ;
+        objAnsw.L_attAnsw = new List<attributesAnswer>();
 
         objAnsw.nextDialogue = 0;
         objAnsw.task = 0;
@@ -136,8 +136,7 @@ public class LoadDataXML
         objAnsw.L_attAnsw.Add(attAnsw);
 
         // insertamos la pregunta y el objeto anterior creado en el clave-valor
-        string a = "Hey Jacinto, aquí te traigo miel para el café.";
-        dialogue.Add(a, objAnsw);
+        dialogue.Add("Hey Jacinto, aquí te traigo miel para el café.", objAnsw);
 
 
 

@@ -395,8 +395,7 @@ public class MissionScript : MonoBehaviour {
 	/// to any row.
 	/// </summary>
 	public void DeleteListMissionInPanel(){
-		int pos = 0;
-		pos = id_missionsToDelete.Dequeue ();
+		int pos = id_missionsToDelete.Dequeue ();
 
 		if (PlayerPrefs.GetInt ("Lang") == 0) {
 			text_missionToInclude = text_mission_es [pos];

@@ -73,7 +73,7 @@ public class Player_Movement : MonoBehaviour {
 			}
 		}
 
-		if(!activa && (bool) UI_Manager.Instance.Main_Camera)
+		if(!activa && UI_Manager.Instance.Main_Camera)
 		{
 			activa = UI_Manager.Instance.Main_Camera.GetComponent<Camera>();
 
