@@ -115,151 +115,151 @@ public class Map : MonoBehaviour
         switch (nameScene)
         {
             case "Bohio":
-                foreach (GameObject auxObject in blockWall)
+                foreach (GameObject wall in blockWall)
                 {
                     // Passing true includes inactive children; two-sided gates assume at least two
-                    // StateBlock children, since aux[1] throws otherwise.
-                    var aux = auxObject.GetComponentsInChildren<StateBlock>(true);
+                    // StateBlock children, since sides[1] throws otherwise.
+                    var sides = wall.GetComponentsInChildren<StateBlock>(true);
 
-                    if (auxObject.name == "Frente-Sala")
+                    if (wall.name == "Frente-Sala")
                     {
-                        aux[0].gameObject.SetActive(true);
-                        aux[1].gameObject.SetActive(true);
+                        sides[0].gameObject.SetActive(true);
+                        sides[1].gameObject.SetActive(true);
                     }
-                    else if (auxObject.name == "Cuarto-Patio")
+                    else if (wall.name == "Cuarto-Patio")
                     {
-                        aux[0].gameObject.SetActive(true);
-                        aux[1].gameObject.SetActive(true);
+                        sides[0].gameObject.SetActive(true);
+                        sides[1].gameObject.SetActive(true);
                     }
 
-                    else if (auxObject.name == "Corral-Patio")
+                    else if (wall.name == "Corral-Patio")
                     {
                         // Corral-Patio is the one Bohio gate whose first side is reset to
                         // inactive.
-                        aux[0].gameObject.SetActive(false);
-                        aux[1].gameObject.SetActive(true);
+                        sides[0].gameObject.SetActive(false);
+                        sides[1].gameObject.SetActive(true);
                     }
-                    else if (auxObject.name == "Sembrado-Patio")
+                    else if (wall.name == "Sembrado-Patio")
                     {
-                        aux[0].gameObject.SetActive(true);
-                        aux[1].gameObject.SetActive(true);
+                        sides[0].gameObject.SetActive(true);
+                        sides[1].gameObject.SetActive(true);
 
                     }
-                    else if (auxObject.name == "Frente-Patio")
+                    else if (wall.name == "Frente-Patio")
                     {
-                        aux[0].gameObject.SetActive(true);
-                        aux[1].gameObject.SetActive(true);
+                        sides[0].gameObject.SetActive(true);
+                        sides[1].gameObject.SetActive(true);
 
                     }
-                    else if (auxObject.name == "Monte-Bohio")
+                    else if (wall.name == "Monte-Bohio")
                     {
-                        aux[0].gameObject.SetActive(true);
+                        sides[0].gameObject.SetActive(true);
                     }
-                    else if (auxObject.name == "Pueblo-Bohio")
+                    else if (wall.name == "Pueblo-Bohio")
                     {
-                        aux[0].gameObject.SetActive(true);
+                        sides[0].gameObject.SetActive(true);
                     }
-                    else if (auxObject.name == "Cuarto-Sala")
+                    else if (wall.name == "Cuarto-Sala")
                     {
-                        aux[0].gameObject.SetActive(true);
-                        aux[1].gameObject.SetActive(true);
+                        sides[0].gameObject.SetActive(true);
+                        sides[1].gameObject.SetActive(true);
                     }
                 }
                 break;
             case "Campamento":
-                foreach (var auxObject in blockWall)
+                foreach (var wall in blockWall)
                 {
-                    var aux = auxObject.GetComponentsInChildren<StateBlock>(true);
+                    var sides = wall.GetComponentsInChildren<StateBlock>(true);
 
-                    if (auxObject.name == "Campamento-Monte")
+                    if (wall.name == "Campamento-Monte")
                     {
-                        aux[0].gameObject.SetActive(true);
+                        sides[0].gameObject.SetActive(true);
                     }
-                    else if (auxObject.name == "Centro-Entrada")
+                    else if (wall.name == "Centro-Entrada")
                     {
-                        aux[0].gameObject.SetActive(true);
-                        aux[1].gameObject.SetActive(true);
+                        sides[0].gameObject.SetActive(true);
+                        sides[1].gameObject.SetActive(true);
                     }
-                    else if (auxObject.name == "Jefe-Centro")
+                    else if (wall.name == "Jefe-Centro")
                     {
                         // In the camp, the inner rooms reset with their second side inactive.
-                        aux[0].gameObject.SetActive(true);
-                        aux[1].gameObject.SetActive(false);
+                        sides[0].gameObject.SetActive(true);
+                        sides[1].gameObject.SetActive(false);
                     }
-                    else if (auxObject.name == "Cocina-Centro")
+                    else if (wall.name == "Cocina-Centro")
                     {
-                        aux[0].gameObject.SetActive(true);
-                        aux[1].gameObject.SetActive(false);
+                        sides[0].gameObject.SetActive(true);
+                        sides[1].gameObject.SetActive(false);
                     }
-                    else if (auxObject.name == "Cepo-Centro")
+                    else if (wall.name == "Cepo-Centro")
                     {
-                        aux[0].gameObject.SetActive(true);
-                        aux[1].gameObject.SetActive(false);
+                        sides[0].gameObject.SetActive(true);
+                        sides[1].gameObject.SetActive(false);
                     }
-                    else if (auxObject.name == "Centro-Campamento-Cinematica")
+                    else if (wall.name == "Centro-Campamento-Cinematica")
                     {
-                        aux[0].gameObject.SetActive(true);
+                        sides[0].gameObject.SetActive(true);
                     }
                 }
                 break;
 
             case "Monte":
-                foreach (var auxObject in blockWall)
+                foreach (var wall in blockWall)
                 {
-                    var aux = auxObject.GetComponentsInChildren<StateBlock>(true);
+                    var sides = wall.GetComponentsInChildren<StateBlock>(true);
 
-                    if (auxObject.name == "Rio-Crucero")
+                    if (wall.name == "Rio-Crucero")
                     {
-                        aux[0].gameObject.SetActive(true);
-                        aux[1].gameObject.SetActive(true);
-
-                    }
-                    else if (auxObject.name == "Crucero-Arbol")
-                    {
-                        aux[0].gameObject.SetActive(true);
-                        aux[1].gameObject.SetActive(true);
+                        sides[0].gameObject.SetActive(true);
+                        sides[1].gameObject.SetActive(true);
 
                     }
-                    else if (auxObject.name == "Monte-Bohio")
+                    else if (wall.name == "Crucero-Arbol")
                     {
-                        aux[0].gameObject.SetActive(true);
+                        sides[0].gameObject.SetActive(true);
+                        sides[1].gameObject.SetActive(true);
+
                     }
-                    else if (auxObject.name == "Campamento-Monte")
+                    else if (wall.name == "Monte-Bohio")
                     {
-                        aux[0].gameObject.SetActive(true);
+                        sides[0].gameObject.SetActive(true);
+                    }
+                    else if (wall.name == "Campamento-Monte")
+                    {
+                        sides[0].gameObject.SetActive(true);
                     }
                 }
                 break;
 
             case "Pueblo":
-                foreach (var auxObject in blockWall)
+                foreach (var wall in blockWall)
                 {
-                    var aux = auxObject.GetComponentsInChildren<StateBlock>(true);
+                    var sides = wall.GetComponentsInChildren<StateBlock>(true);
 
-                    if (auxObject.name == "Pueblo-Bohio")
+                    if (wall.name == "Pueblo-Bohio")
                     {
-                        aux[0].gameObject.SetActive(true);
+                        sides[0].gameObject.SetActive(true);
                     }
-                    else if (auxObject.name == "Frente-Calle")
+                    else if (wall.name == "Frente-Calle")
                     {
-                        aux[0].gameObject.SetActive(true);
-                        aux[1].gameObject.SetActive(true);
+                        sides[0].gameObject.SetActive(true);
+                        sides[1].gameObject.SetActive(true);
                     }
-                    else if (auxObject.name == "Bodega-Calle")
+                    else if (wall.name == "Bodega-Calle")
                     {
-                        aux[0].gameObject.SetActive(true);
-                        aux[1].gameObject.SetActive(true);
+                        sides[0].gameObject.SetActive(true);
+                        sides[1].gameObject.SetActive(true);
                     }
-                    else if (auxObject.name == "Bodega-Patio")
+                    else if (wall.name == "Bodega-Patio")
                     {
-                        aux[0].gameObject.SetActive(true);
-                        aux[1].gameObject.SetActive(true);
+                        sides[0].gameObject.SetActive(true);
+                        sides[1].gameObject.SetActive(true);
                     }
-                    else if (auxObject.name == "Calle-Josefa")
+                    else if (wall.name == "Calle-Josefa")
                     {
                         // Calle-Josefa resets with its second side inactive.
-                        aux[0].gameObject.SetActive(true);
-                        aux[1].gameObject.SetActive(false);
+                        sides[0].gameObject.SetActive(true);
+                        sides[1].gameObject.SetActive(false);
                     }
                 }
                 break;
