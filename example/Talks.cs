@@ -1,4 +1,4 @@
-// The host's conversations, missions and milestones (jobs 19 and 20): Katy's line for a task still
+// The host's conversations, missions and milestones: Katy's line for a task still
 // pending; in Bohio the toad, taking it is milestone 1; in Monte the vine, taking it is milestone 2;
 // in Campamento the gate milestone 2 leads to and the cook, whose dialogue offers task 3 (milestone 3
 // and missions 2 to 7), takes the six provisions that complete them and ends the game (milestone 4).

@@ -4,7 +4,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 12 to 15: walking, changing view, changing level and the map; then the rules they rest on.</summary>
+/// <summary>Walking, changing view, changing level and the map; then the rules they rest on.</summary>
 public class MovingTests
 {
     /// <summary>A save in Bohio's room whose map has the given places released; Play continues it.</summary>

@@ -2,7 +2,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-/// <summary>Jobs 3 and 21: a new game through the loading screen, the Bohio cinematic and the tutorial.</summary>
+/// <summary>A new game through the loading screen, the Bohio cinematic and the tutorial.</summary>
 public class NewGameTests
 {
     [Fact]

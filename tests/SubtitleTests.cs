@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The subtitle rules job 21 rests on: CinematicsControl's SRT reading and timing, in-process.</summary>
+/// <summary>The subtitle rules the cinematics rest on: CinematicsControl's SRT reading and timing, in-process.</summary>
 public class SubtitleTests
 {
     /// <summary>Plays the Bohio movie with the given subtitle file (none when null) and reads the subtitle at each audio time.</summary>

@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 19 and 20: conversations, missions and milestones through the host; then the rules they rest on.</summary>
+/// <summary>Conversations, missions and milestones through the host; then the rules they rest on.</summary>
 public class TalksTests
 {
     const string Talk = "wait 0.6\npoint Hablar\nrelease\nwait 4\n";
