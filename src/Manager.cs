@@ -324,24 +324,24 @@ public class Manager : GameEventListener
                             Destroy(stateObj.gameObject); //if is not in list of the scene, the object is destoy
                         }
                     }
-                    DatosConversacion localList;
-                    if (dataScene.convers.TryGetValue(stateObj.nombre[idioma], out localList))
+                    DatosConversacion conversationData;
+                    if (dataScene.convers.TryGetValue(stateObj.nombre[idioma], out conversationData))
                     {
-                        stateObj.nodoConversacion = localList.nodeConversation;
+                        stateObj.nodoConversacion = conversationData.nodeConversation;
                         if (stateObj.GetComponent<Conversacion>())
                         {
                             stateObj.GetComponent<Conversacion>().posGlobePlayer = posGlobePlayer;
                             stateObj.GetComponent<Conversacion>().posGlobePlayerLeft = posGlobePlayerLeft;
                             stateObj.GetComponent<Conversacion>().posGlobePlayerRigth = posGlobePlayerRigth;
-                            stateObj.GetComponent<Conversacion>().nodeSaveConversation = localList.nodeConversation;
-                            stateObj.GetComponent<Conversacion>().taskcompleted = localList.estadoMission;
-                            stateObj.GetComponent<Conversacion>().CumplingMisions = localList.cumplingMission;
-                            stateObj.GetComponent<Conversacion>().needObjectToSpeak = localList.needObjectToSpeak;
+                            stateObj.GetComponent<Conversacion>().nodeSaveConversation = conversationData.nodeConversation;
+                            stateObj.GetComponent<Conversacion>().taskcompleted = conversationData.estadoMission;
+                            stateObj.GetComponent<Conversacion>().CumplingMisions = conversationData.cumplingMission;
+                            stateObj.GetComponent<Conversacion>().needObjectToSpeak = conversationData.needObjectToSpeak;
                             stateObj.GetComponent<Conversacion>().uiGlobesConvers = SceneManager.GlobesInformation;
                         }
 
-                        int[] misionsCompled = localList.misionesCumplidas;
-                        string[] itemsGiv = localList.itemsGiven;
+                        int[] misionsCompled = conversationData.misionesCumplidas;
+                        string[] itemsGiv = conversationData.itemsGiven;
 
                         foreach (int miCup in misionsCompled)
                         {
@@ -717,7 +717,6 @@ public class Manager : GameEventListener
     /// <param name="scene"></param> 
     public void DeleteSceneCinematics(string scene) //delete the name scene of list cinematics  
     {        
-        string currentScene = SceneManager.sceneToLoad;
         SceneManager.salva.scenesToLoadCinematics.Remove(scene);
     }
 
@@ -776,11 +775,9 @@ public class Manager : GameEventListener
 
         GlobesInformation.SetActive(true);
         Vector3 positionPlayerCamera = Vector3.zero;
-        Vector3 position = Vector3.zero;
         globoDer.gameObject.SetActive(true);
         globoBottonDer.gameObject.SetActive(true);
         globoBottonIzq.gameObject.SetActive(true);
-        position = posGlobePlayer.position;
 
         //work with the canvas guest to behind the player
 
@@ -843,8 +840,7 @@ public class Manager : GameEventListener
         while (GlobesInformation.activeSelf)
         {
             UnityEngine.Debug.Log(DataCamera.Intance.GetComponent<Camera>().pixelWidth + "x" + DataCamera.Intance.GetComponent<Camera>().pixelHeight);
-            UnityEngine.Vector3 posGlobeDer1 = globoDer.rectTransform.position;
-            UnityEngine.Debug.Log(posGlobeDer1);
+            UnityEngine.Debug.Log(globoDer.rectTransform.position);
             if (!SceneManager.isGlobeInformationActive) // active to close the globes
             {
                 if (GlobesInformation.activeSelf)
@@ -1524,7 +1520,7 @@ public class Manager : GameEventListener
                         bool isTrue = localScene.objsScene.TryGetValue(nameObject[idioma], out actualState);
                         if (isTrue && actualState != newState)
                         {
-                            DatosSalva localSave = new DatosSalva();
+                            DatosSalva localSave;
                             if (SceneManager.salva.scenes.TryGetValue(nameSceneToLoadData, out localSave))
                             {
                                 localSave.addNewObject(nameObject[idioma], newState);
