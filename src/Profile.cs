@@ -148,11 +148,11 @@ public class Profile : MonoBehaviour
 
         for (int i = 0; i < profile_list.Count; i++)
         {
-            Text[] texts_array2 = profile_list[i].GetComponentsInChildren<Text>(true);
+            Text[] slot_texts = profile_list[i].GetComponentsInChildren<Text>(true);
 
             // Matches are compared against the typed text, skipping the selected slot; the first
             // match stops the search.
-            if (texts_array.Length == 2 && texts_array2[0].text == texts_array[1].text && i != current_profile - 1)
+            if (texts_array.Length == 2 && slot_texts[0].text == texts_array[1].text && i != current_profile - 1)
             {
                 repeat = true;
                 break;

@@ -179,9 +179,9 @@ class Salva
             scenes.Add(nomb, pSalva);
     }
 
-    public void setNumber(int a)
+    public void setNumber(int pNumber)
     {
-        number = a;
+        number = pNumber;
     }
 
     public void AddItemConv(string item, int pState)
@@ -275,25 +275,20 @@ class Salva
     }
 
     /// <summary>
-    /// nnumero is a local reset to 0 on each call, so every scene is always stored with value 0;
-    /// the increment has no effect.
+    /// numero is a local reset to 0 on each call, so every scene is always stored with value 0.
     /// </summary>
     public void AddScenesToLoadCinematics(string scenes)
     {
-        int nnumero = 0;
-        bool encontro = false;
-
-        encontro = scenesToLoadCinematics.ContainsKey(scenes);
+        int numero = 0;
+        bool encontro = scenesToLoadCinematics.ContainsKey(scenes);
 
         if (encontro)
         {
             scenesToLoadCinematics.Remove(scenes);
-            scenesToLoadCinematics.Add(scenes, nnumero);
+            scenesToLoadCinematics.Add(scenes, numero);
         }
         else
-            scenesToLoadCinematics.Add(scenes, nnumero);
-
-        nnumero++;
+            scenesToLoadCinematics.Add(scenes, numero);
 
     }
 
