@@ -43,11 +43,11 @@ public class Loading_Helper : MonoBehaviour {
                         {
                             // Int Random.Range excludes the upper bound, so any tip can be picked;
                             // the array needs at least one tip.
-                            helper.text = HelpArray[i].array[Random.Range(0, HelpArray[i].array.Length)].Esp.ToString();
+                            helper.text = HelpArray[i].array[Random.Range(0, HelpArray[i].array.Length)].Esp;
                         }
                         else if (PlayerPrefs.GetInt("Lang") == 1)
                         {
-                            helper.text = HelpArray[i].array[Random.Range(0, HelpArray[i].array.Length)].Eng.ToString();
+                            helper.text = HelpArray[i].array[Random.Range(0, HelpArray[i].array.Length)].Eng;
                         }
                         break;
                     }
@@ -61,11 +61,11 @@ public class Loading_Helper : MonoBehaviour {
                         // Here Lang 0 uses Esp and every other value uses Eng.
                         if (PlayerPrefs.GetInt("Lang") == 0)
                         {
-                            helper.text = HelpArray[i].array[Random.Range(0, HelpArray[i].array.Length)].Esp.ToString();
+                            helper.text = HelpArray[i].array[Random.Range(0, HelpArray[i].array.Length)].Esp;
                         }
                         else
                         {
-                            helper.text = HelpArray[i].array[Random.Range(0, HelpArray[i].array.Length)].Eng.ToString();
+                            helper.text = HelpArray[i].array[Random.Range(0, HelpArray[i].array.Length)].Eng;
                         }
                         break;
                     }
@@ -78,11 +78,11 @@ public class Loading_Helper : MonoBehaviour {
                     {
                         if (PlayerPrefs.GetInt("Lang") == 0)
                         {
-                            helper.text = HelpArray[i].array[Random.Range(0, HelpArray[i].array.Length)].Esp.ToString();
+                            helper.text = HelpArray[i].array[Random.Range(0, HelpArray[i].array.Length)].Esp;
                         }
                         else
                         {
-                            helper.text = HelpArray[i].array[Random.Range(0, HelpArray[i].array.Length)].Eng.ToString();
+                            helper.text = HelpArray[i].array[Random.Range(0, HelpArray[i].array.Length)].Eng;
                         }
                         break;
                     }
