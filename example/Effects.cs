@@ -1,4 +1,4 @@
-// The host's scene effects (job 22): the FPS counter, the player's face and animator parameters,
+// The host's scene effects: the FPS counter, the player's face and animator parameters,
 // the menu texts' hover colours and the extras pages' layout; in Bohio the fire light, the river
 // and its flow, and a view point camera that looks at the player.
 using UnityEngine;

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 22: the scene effects and the small components.</summary>
+/// <summary>The scene effects and the small components.</summary>
 public class EffectsTests
 {
     [Fact]

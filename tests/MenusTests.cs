@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Jobs 2 and 6 to 11: profiles, options (language, sound, graphics), extras, credits, pause.</summary>
+/// <summary>Profiles, options (language, sound, graphics), extras, credits, pause.</summary>
 public class MenusTests
 {
     /// <summary>From start-up to Bohio's pause menu: past the cinematic, the tutorial and the first task's pen.</summary>

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The rules the saves rest on (jobs 4, 5 and 20): Salva, DatosSalva and DatosConversacion.</summary>
+/// <summary>The rules the saves rest on: Salva, DatosSalva and DatosConversacion.</summary>
 public class SaveDataTests
 {
     [Fact]

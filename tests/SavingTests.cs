@@ -2,7 +2,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-/// <summary>Jobs 4 and 5: saving in play, and continuing a saved game across runs of the host on one data folder.</summary>
+/// <summary>Saving in play, and continuing a saved game across runs of the host on one data folder.</summary>
 public class SavingTests
 {
     const string Talk = "wait 0.6\npoint Hablar\nrelease\nwait 4\n";

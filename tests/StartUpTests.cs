@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>Job 1: the intro scene, then the main menu with its music.</summary>
+/// <summary>The intro scene, then the main menu with its music.</summary>
 public class StartUpTests
 {
     [Fact]
